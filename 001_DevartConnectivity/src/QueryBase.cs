@@ -1,0 +1,8 @@
+namespace Devart.Connectivity
+{
+  public abstract class QueryBase
+  {
+    protected QueryBase()
+    { }
+  }
+}

@@ -1,0 +1,10 @@
+namespace Devart.Data.QuickBooksDesktop
+{
+	internal enum CountryEdition
+	{
+		US,
+		CA,
+		UK,
+		AU
+	}
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Devart.Data.QuickBooksDesktop
+{
+	[Flags]
+    internal enum FieldLineTypes
+	{
+		Note,
+		Line,
+		GroupLine,
+	}
+}

@@ -1,0 +1,9 @@
+namespace Devart.Data.QuickBooksDesktop
+{
+	internal enum ObjectType
+    	{
+       		None,
+			List,
+			Txn
+	}
+}

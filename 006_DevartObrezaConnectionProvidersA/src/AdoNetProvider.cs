@@ -1,0 +1,41 @@
+namespace Devart.Obreza.ConnectionProviders.AdoNet
+{
+	public enum AdoNetProvider
+	{
+		SqlServer,
+		AzureDWH,
+		MySql,
+		PgSql,
+		Oracle,
+		Redshift,
+		Salesforce,
+        NetSuite,
+		Dynamics,
+        Zoho,
+        Sugar,
+        SQLite,
+        QuickBooks,
+        MailChimp,
+        Bigcommerce,
+        Magento,
+        ExactTarget,
+        FreshBooks,
+        GoogleApps,
+        Zendesk,
+        Freshdesk,
+        WooCommerce,
+        Marketo,
+        Shopify,
+        HubSpot,
+        RestProvider,
+        Xero,
+        BigQuery,
+		MongoDb,
+		OData,
+        Snowflake,
+        Pipedrive,
+        DynamicsCRM,
+        Odbc,
+        Podio
+	}
+}

@@ -1,0 +1,8 @@
+namespace Devart.Obreza
+{
+    public enum ProviderErrorCodes
+    {
+        Unspecified = 0,
+        MissingParameter = 10001,
+    }
+}

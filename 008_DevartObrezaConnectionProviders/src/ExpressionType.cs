@@ -1,0 +1,10 @@
+namespace Devart.Obreza.ConnectionProviders 
+{
+	public enum ExpressionType 
+	{
+		Column,
+		Function,
+		Constant,
+		Parameter
+	}
+}

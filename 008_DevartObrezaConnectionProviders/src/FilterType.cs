@@ -1,0 +1,8 @@
+namespace Devart.Obreza.ConnectionProviders 
+{
+	public enum FilterType 
+	{
+		Condition,
+		Group
+	}
+}

@@ -1,0 +1,9 @@
+namespace Devart.Obreza.ConnectionProviders 
+{
+	public enum GroupOperator 
+	{
+		And,
+		Or,
+		Xor
+	}
+}

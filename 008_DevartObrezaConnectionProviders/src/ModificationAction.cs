@@ -1,0 +1,13 @@
+namespace Devart.Obreza.ConnectionProviders 
+{
+	public enum ModificationAction 
+	{
+		Insert = 1,
+
+		Update,
+
+		Delete,
+
+		Upsert
+	}
+}

@@ -1,0 +1,31 @@
+namespace Devart.Obreza.ConnectionProviders
+{
+    /// <summary>
+    /// Represents a query parameter.
+    /// </summary>
+    public class QueryParameterDto
+    {
+        string _name;
+        int _type;
+
+        public QueryParameterDto()
+        {
+        }
+
+        /// <summary>
+        /// Parameter name.
+        /// </summary>
+        public string Name {
+            get { return this._name; }
+            set { this._name = value; }
+        }
+
+        /// <summary>
+        /// Parameter type.
+        /// </summary>
+        public int Type {
+            get { return this._type; }
+            set { this._type = value; }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Devart.Obreza.Net.Dto
+{
+  public class ServerHandshakeDto
+  {
+    public ServerHandshakeDto()
+    {
+    }
+  }
+}

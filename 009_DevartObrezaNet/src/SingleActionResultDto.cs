@@ -1,0 +1,7 @@
+namespace Devart.Obreza.Net
+{
+  public sealed class SingleActionResultDto
+  {
+    public string Message { get; set; }
+  }
+}

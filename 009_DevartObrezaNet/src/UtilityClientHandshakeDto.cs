@@ -1,0 +1,11 @@
+using Devart.Obreza.Net.Dto;
+
+namespace Devart.Obreza.Net
+{
+	public class UtilityClientHandshakeDto : ClientHandshakeDto
+	{
+		public UtilityClientHandshakeDto()
+		{
+		}
+	}
+}

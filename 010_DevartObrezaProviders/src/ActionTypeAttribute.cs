@@ -1,0 +1,23 @@
+using System;
+
+#pragma warning disable CS0109
+
+namespace Devart.Obreza.Providers
+{
+	[AttributeUsage(AttributeTargets.Class)]
+	public class ActionTypeAttribute : Attribute
+	{
+		private ActionType[] _value; 
+
+		public ActionTypeAttribute(ActionType[] value)
+		{
+			Value = value;
+		}
+
+		public ActionType[] Value
+		{
+			get { return _value; }
+			set { _value = value; }
+		}
+	}
+}

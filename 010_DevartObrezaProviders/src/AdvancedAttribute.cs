@@ -1,0 +1,9 @@
+namespace Devart.Obreza.Providers
+{
+    using System;
+
+    [AttributeUsage(AttributeTargets.Property)]
+    public class AdvancedAttribute : Attribute
+    {
+    }
+}

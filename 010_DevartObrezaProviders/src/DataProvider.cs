@@ -1,0 +1,9 @@
+namespace Devart.Obreza.Providers
+{
+  public abstract class DataProvider : Provider
+  {
+    protected DataProvider()
+    {
+    }
+  }
+}

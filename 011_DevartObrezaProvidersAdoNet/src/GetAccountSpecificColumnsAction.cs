@@ -1,0 +1,10 @@
+namespace Devart.Obreza.Providers.AdoNet
+{
+  [ActionDisplayName("GetAccountSpecificColumnsAction")]
+  public class GetAccountSpecificColumnsAction : IActionBase
+  {
+    public GetAccountSpecificColumnsAction()
+    {
+    }
+  }
+}

@@ -1,0 +1,10 @@
+namespace Devart.Obreza.Providers.AdoNet
+{
+  [ActionDisplayName("Get Backup ExcludeColumnsAction")]
+  public class GetBackupExcludeColumnsAction : IActionBase
+  {
+    public GetBackupExcludeColumnsAction()
+    {
+    }
+  }
+}

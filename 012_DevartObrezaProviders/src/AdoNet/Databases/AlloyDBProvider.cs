@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using Devart.Obreza.ConnectionProviders.PostgreSqlAdoNet;
+using Devart.Obreza.Providers;
+using Devart.Obreza.Providers.AdoNet;
+
+namespace Devart.Obreza.Providers.AdoNet.Databases
+{
+	public class AlloyDBProvider : PgSqlProvider
+	{
+		public AlloyDBProvider(IDictionary<string, object> parameters)
+			: base(parameters)
+		{
+		}
+	}
+}

@@ -1,0 +1,4 @@
+namespace Devart.Obreza.Providers.AdoNet.SqlShim
+{
+	public class GetNewAction: GetChangesActionBase { }
+}

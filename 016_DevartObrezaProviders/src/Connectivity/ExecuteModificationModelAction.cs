@@ -1,0 +1,11 @@
+namespace Devart.Obreza.Providers.Connectivity
+{
+    using Devart.Obreza.ConnectionProviders;
+
+    [ActionDisplayName("Execute Modification")]
+    [ActionType(ActionType.Export)]
+    public class ExecuteModificationModelAction : IActionBase
+    {
+        public ModificationModelDto ModificationModel { get; set; }
+    }
+}

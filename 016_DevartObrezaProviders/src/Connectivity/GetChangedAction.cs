@@ -1,0 +1,6 @@
+namespace Devart.Obreza.Providers.Connectivity
+{
+    public class GetChangedAction : GetChangesActionBase
+    {
+    }
+}

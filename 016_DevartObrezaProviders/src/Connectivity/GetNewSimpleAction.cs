@@ -1,0 +1,13 @@
+namespace Devart.Obreza.Providers.Connectivity
+{
+    public class GetNewSimpleAction : IActionBase
+    {
+        [Required(true)]
+        [SubType("object:queryable")]
+        [RefreshParameters]
+        [RefreshSchema]
+        public string Table { get; set; }
+
+        public string[] Columns { get; set; }
+    }
+}

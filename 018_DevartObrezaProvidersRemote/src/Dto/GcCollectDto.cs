@@ -1,0 +1,6 @@
+namespace Devart.Obreza.Providers.Remote.Dto
+{
+	public class GcCollectDto
+	{
+	}
+}

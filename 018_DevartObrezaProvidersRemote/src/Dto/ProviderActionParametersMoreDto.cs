@@ -1,0 +1,9 @@
+using System;
+
+namespace Devart.Obreza.Providers.Remote.Dto
+{
+	public class ProviderActionParametersMoreDto
+	{
+		public Guid ExecutionId { get; set; }
+	}
+}

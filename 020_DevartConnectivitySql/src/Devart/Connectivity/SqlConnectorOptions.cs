@@ -1,0 +1,7 @@
+namespace Devart.Connectivity
+{
+    public abstract class SqlConnectorOptions : BaseConnectorOptions
+    {
+        public string CacheFolder { get; set; }
+    }
+}

@@ -1,0 +1,34 @@
+using Antlr.Runtime; 
+using Antlr.Runtime.Tree; 
+
+namespace Devart.Connectivity.Sql.Internal.Parser
+{
+public partial class Sql92Parser : SqlParser
+{
+	protected class DFA36 : DFA
+	{
+		public DFA36( BaseRecognizer recognizer )  
+		{
+			this.recognizer = recognizer;
+			this.decisionNumber = 36;
+			this.eot = DFA36_eot;
+			this.eof = DFA36_eof;
+			this.min = DFA36_min;
+			this.max = DFA36_max;
+			this.accept = DFA36_accept;
+			this.special = DFA36_special;
+			this.transition = DFA36_transition;
+		}
+
+		public override string Description 
+		{ 
+			get 
+			{ 
+				return "456:15: ( enclosedArgumentList )?"; 
+			} 
+		}
+
+	}
+
+}
+}

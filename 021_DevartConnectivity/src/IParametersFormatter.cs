@@ -1,0 +1,7 @@
+namespace Devart.Connectivity
+{
+  public interface IParametersFormatter
+  {
+    object Format(IParameters parameters);
+  }
+}

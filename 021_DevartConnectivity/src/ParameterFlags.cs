@@ -1,0 +1,16 @@
+using System;
+
+namespace Devart.Connectivity
+{
+  [Flags]
+  public enum ParameterFlags
+  {
+    None = 0x0,
+    Nullable = 0x1,
+    Enum = 0x2,
+    MultiEnum = 0x4,
+    Array = 0x8,
+    Optional = 0x10,
+    Defaulted = 0x20,
+  }
+}

@@ -1,0 +1,6 @@
+using System;
+
+interface IColorWriter
+{
+    void WriteColored(string value, ConsoleColor color);
+}

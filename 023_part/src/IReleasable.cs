@@ -1,0 +1,4 @@
+interface IReleasable
+{
+    void Release();
+}
