@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -180,6 +181,14 @@ namespace Devart.Connectivity
 			Metadata = CreateMetadata(metadataStore);
 
 			return Task.FromResult(true);
+		}
+
+		/// <summary>
+		/// See <see cref="IConnectorService.CreateOperation" />. A service that offers named operations overrides this.
+		/// </summary>
+		public virtual IOperation CreateOperation(string name, Dictionary<string, object> options = null)
+		{
+			throw new NotSupportedException(string.Format("Operation '{0}' is not supported.", name));
 		}
 
 		private IMetadataStore CreateMetadataStore(string address)

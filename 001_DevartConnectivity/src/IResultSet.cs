@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Threading;
 using System.Threading.Tasks;
-using Devart.Common;
 
 #nullable enable
 namespace Devart.Connectivity

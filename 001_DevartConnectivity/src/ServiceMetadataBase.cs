@@ -1,4 +1,3 @@
-using Devart.Connectivity.Extensions.System.Threading;
 using System;
 using System.Collections.Generic;
 using System.IO;

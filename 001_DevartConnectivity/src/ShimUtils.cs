@@ -6,7 +6,6 @@
  * object or complex type that each field names. JSON arrays and objects are flattened into
  * bracketed form parameters by two private formatters that call each other.
  */
-using Devart.Connectivity.DataProvider;
 using Newtonsoft.Json.Linq;
 using System;
 using System.IO.Compression;

@@ -826,13 +826,13 @@ namespace Devart.Connectivity.Acumatica {
         case AcumaticaNativeType.Long:
         case AcumaticaNativeType.Double:
         case AcumaticaNativeType.Decimal:
-          return SupportedFilterOperation.GreaterThen | SupportedFilterOperation.GreaterThenOrEquals | SupportedFilterOperation.LessThen | SupportedFilterOperation.LessThenOrEquals | SupportedFilterOperation.EqualsOrNull | SupportedFilterOperation.NotEquals;
+          return SupportedFilterOperation.GreaterThan | SupportedFilterOperation.GreaterThanOrEquals | SupportedFilterOperation.LessThan | SupportedFilterOperation.LessThanOrEquals | SupportedFilterOperation.EqualsOrNull | SupportedFilterOperation.NotEquals;
         case AcumaticaNativeType.Boolean:
         case AcumaticaNativeType.Guid:
           return SupportedFilterOperation.EqualsOrNull | SupportedFilterOperation.NotEquals;
         case AcumaticaNativeType.Date:
         case AcumaticaNativeType.DateTime:
-          return SupportedFilterOperation.GreaterThen | SupportedFilterOperation.GreaterThenOrEquals | SupportedFilterOperation.LessThen | SupportedFilterOperation.LessThenOrEquals;
+          return SupportedFilterOperation.GreaterThan | SupportedFilterOperation.GreaterThanOrEquals | SupportedFilterOperation.LessThan | SupportedFilterOperation.LessThanOrEquals;
         case AcumaticaNativeType.Text:
         case AcumaticaNativeType.Picklist:
           return SupportedFilterOperation.EqualsOrNull | SupportedFilterOperation.NotEquals;

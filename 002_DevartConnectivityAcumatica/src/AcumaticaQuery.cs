@@ -60,11 +60,11 @@ namespace Devart.Connectivity.Acumatica
 			{
 				var mdField = (AcumaticaMetadataField)mdArg;
 
-				if (mdArg.NativeType == (int)EdmPropertyType.Complex)
+				if (mdArg.NativeType == (int)AcumaticaNativeType.JsonObject)
 					return FormatJObjectValue(mdField, value);
-				if (mdArg.NativeType == (int)EdmPropertyType.Collection)
+				if (mdArg.NativeType == (int)AcumaticaNativeType.JsonArray)
 					return FormatJArrayValue(mdField, value);
-				if (mdArg.NativeType == (int)EdmPropertyType.SByte)
+				if (mdArg.NativeType == (int)AcumaticaNativeType.MultiEnum)
 					return FormatMultiEnumValue(mdField, value);
 				if (mdField.Primary)
 				{
@@ -86,9 +86,9 @@ namespace Devart.Connectivity.Acumatica
 		{
 			if (mdField != null)
 			{
-				if (mdField.NativeType == (int)EdmPropertyType.Collection)
+				if (mdField.NativeType == (int)AcumaticaNativeType.JsonArray)
 					return new JArray();
-				if (mdField.NativeType == (int)EdmPropertyType.Complex)
+				if (mdField.NativeType == (int)AcumaticaNativeType.JsonObject)
 					return new JObject();
 			}
 			return null;
@@ -133,11 +133,11 @@ namespace Devart.Connectivity.Acumatica
 					object fieldValue = null;
 					switch (field.NativeType)
 					{
-						case (int)EdmPropertyType.Collection:
+						case (int)AcumaticaNativeType.JsonArray:
 							fieldValue = TypeUtils.IsEmpty(((JObject)value)[field.Name])
 								? new JArray() : JArray.Parse(FormatJArrayValue(field, ((JObject)value)[field.Name]));
 							break;
-						case (int)EdmPropertyType.Complex:
+						case (int)AcumaticaNativeType.JsonObject:
 							fieldValue = TypeUtils.IsEmpty(((JObject)value)[field.Name])
 								? new JObject() : JObject.Parse(FormatJObjectValue(field, ((JObject)value)[field.Name]));
 							break;
@@ -210,11 +210,11 @@ namespace Devart.Connectivity.Acumatica
 						object fieldValue = null;
 						switch (field.NativeType)
 						{
-							case (int)EdmPropertyType.Collection:
+							case (int)AcumaticaNativeType.JsonArray:
 								fieldValue = TypeUtils.IsEmpty(jObject[field.Name])
 									? new JArray() : JArray.Parse(FormatJArrayValue(field, jObject[field.Name]));
 								break;
-							case (int)EdmPropertyType.Complex:
+							case (int)AcumaticaNativeType.JsonObject:
 								fieldValue = TypeUtils.IsEmpty(jObject[field.Name])
 									? new JObject() : JObject.Parse(FormatJObjectValue(field, jObject[field.Name]));
 								break;

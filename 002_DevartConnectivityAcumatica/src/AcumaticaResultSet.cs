@@ -191,7 +191,7 @@ namespace Devart.Connectivity.Acumatica
       }
       else
       {
-        if (mdField.NativeType == AcumaticaNativeType.JsonArray)
+        if (mdField.NativeType == (int)AcumaticaNativeType.JsonArray)
           return GetArrayValue(mdField, token);
         if (token.Type == JTokenType.String && mdField.DbType == System.Data.DbType.Binary)
           return Convert.FromBase64String((string)token);
@@ -284,10 +284,10 @@ namespace Devart.Connectivity.Acumatica
         return array.ToString(Formatting.None);
 
       IMetadataObject childMdObject;
-      if (((AcumaticaServerMetadata)mdField.Parent.Metadata).ComplexTypeExists(mdField.ObjectName))
-        childMdObject = ((AcumaticaServerMetadata)mdField.Parent.Metadata).GetComplexType(mdField.ObjectName);
+      if (((AcumaticaMetadata)mdField.Parent.Metadata).ComplexTypeExists(mdField.ObjectName))
+        childMdObject = ((AcumaticaMetadata)mdField.Parent.Metadata).GetComplexType(mdField.ObjectName);
       else
-        childMdObject = ((AcumaticaServerMetadata)mdField.Parent.Metadata).GetObject(mdField.ObjectName);
+        childMdObject = ((AcumaticaMetadata)mdField.Parent.Metadata).GetObject(mdField.ObjectName);
 
       JArray resValue = new JArray();
       using (var childRs = new AcumaticaResultSet(null, (AcumaticaMetadataObject)childMdObject
@@ -319,12 +319,12 @@ namespace Devart.Connectivity.Acumatica
 
     protected bool IsArrayField(int i)
     {
-      return metadataFields[i].NativeType == AcumaticaNativeType.JsonArray;
+      return metadataFields[i].NativeType == (int)AcumaticaNativeType.JsonArray;
     }
 
     protected bool IsObjectField(int i)
     {
-      return metadataFields[i].NativeType == AcumaticaNativeType.JsonObject;
+      return metadataFields[i].NativeType == (int)AcumaticaNativeType.JsonObject;
     }
 
     protected override void Dispose(bool disposing)

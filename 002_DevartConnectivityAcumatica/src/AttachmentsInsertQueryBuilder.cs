@@ -11,7 +11,7 @@ using Devart.RestClient.Html;
 
 namespace Devart.Connectivity.Acumatica
 {
-	internal class AttachmentsInsertQueryBuilder : QueryBuilder.DmlQueryBuilder
+	internal class AttachmentsInsertQueryBuilder : DmlQueryBuilder
 	{
 		readonly SqlInsert sqlInsert;
 

@@ -10,7 +10,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Devart.Connectivity.Acumatica
 {
-	internal class AttachmentsUpdateQueryBuilder : QueryBuilder.DmlQueryBuilder
+	internal class AttachmentsUpdateQueryBuilder : DmlQueryBuilder
 	{
 		readonly SqlUpdate sqlUpdate;
 

@@ -7,7 +7,7 @@ using Devart.RestClient.Metadata;
 
 namespace Devart.Connectivity.Acumatica
 {
-	internal class DeleteQueryBuilder : QueryBuilder.DmlQueryBuilder
+	internal class DeleteQueryBuilder : DmlQueryBuilder
 	{
 		readonly SqlDelete sqlDelete;
 

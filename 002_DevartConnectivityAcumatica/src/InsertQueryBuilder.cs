@@ -9,7 +9,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Devart.Connectivity.Acumatica
 {
-	internal class InsertQueryBuilder : QueryBuilder.DmlQueryBuilder
+	internal class InsertQueryBuilder : DmlQueryBuilder
 	{
 		readonly SqlInsert sqlInsert;
 

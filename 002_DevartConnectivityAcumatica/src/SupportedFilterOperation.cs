@@ -6,10 +6,15 @@ namespace Devart.Connectivity.Acumatica
   internal enum SupportedFilterOperation
   {
     None = 0,
-    Equal = 1,
-    LessThan = 2,
-    GreaterThan = 4,
-    Range = 8,
-    All = Range | GreaterThan | LessThan | Equal,
+    Equals = 1 << 1,
+    NotEquals = 1 << 2,
+    LessThan = 1 << 3,
+    LessThanOrEquals = 1 << 4,
+    GreaterThan = 1 << 5,
+    GreaterThanOrEquals = 1 << 6,
+    Range = 1 << 7,
+    EqualsOrNull = 1 << 8 | Equals,
+    Equal = Equals,
+    All = ~None
   }
 }

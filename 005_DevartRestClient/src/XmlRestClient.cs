@@ -98,7 +98,7 @@ namespace Devart.RestClient
               string responseString = ReadResponseString(response);
               // The parser looks only at the first token: an object or array is loaded with
               // date-like values kept as strings, and anything else yields null.
-              JContainer parsedJson = this.SafeParseJson(responseString, false, (body) =>
+              JContainer parsedJson = this.SafeParseJson<JContainer>(responseString, false, (body) =>
               {
                 using (JsonTextReader jtr = new JsonTextReader(new StringReader(body)))
                 {

@@ -36,6 +36,10 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet
         Pipedrive,
         DynamicsCRM,
         Odbc,
-        Podio
+        Podio,
+        Unknown,
+        DBAdoNetSQLite,
+        OracleDirect,
+        PgSqlAdoNetProvider
 	}
 }

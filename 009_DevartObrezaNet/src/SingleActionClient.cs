@@ -16,7 +16,7 @@ namespace Devart.Obreza.Net
     protected readonly object obj;
 
     public SingleActionClient(string clientId, IChannel channel, object obj)
-      : base(clientId, channel, loginMethodTimeout: 1000)
+      : base(clientId, channel, reconnectTimeout: 1000)
     {
       this.obj = obj;
     }

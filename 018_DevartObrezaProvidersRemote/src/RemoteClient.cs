@@ -44,6 +44,7 @@ namespace Devart.Obreza.Providers.Remote
       this.compress = compress;
       this.pingInterval = pingInterval;
       this.checkSyncTimer = new Timer(CheckSync, null, 30000, 30000);
+      this.pingTimer = pingInterval > 0 ? new Timer(Ping, null, pingInterval, pingInterval) : null;
       this.creationTimeout = creationTimeout > 0 ? creationTimeout : 60000;
 
       this.messageBus.OnConnect = () =>
@@ -219,13 +220,13 @@ namespace Devart.Obreza.Providers.Remote
       if (reader != null)
       {
         bool isCompress = false;
-        if (parameters == null || parameters.TryGet(AccessProperties.CompressParameters, ref isCompress) == false)
+        if (parameters == null || parameters.TryGet(AccessProperties.CompressParameters, out isCompress) == false)
         {
           isCompress = this.compress;
         }
 
         int bufferSize = 0;
-        if (parameters == null || parameters.TryGet(AccessProperties.ParameterBufferSize, ref bufferSize) == false || bufferSize <= 0)
+        if (parameters == null || parameters.TryGet(AccessProperties.ParameterBufferSize, out bufferSize) == false || bufferSize <= 0)
         {
           bufferSize = this.bufferSize;
         }
@@ -292,13 +293,13 @@ namespace Devart.Obreza.Providers.Remote
       monitor.TrackExecute(id, name);
 
       bool isCompress = false;
-      if (parameters == null || parameters.TryGet(AccessProperties.CompressParameters, ref isCompress) == false)
+      if (parameters == null || parameters.TryGet(AccessProperties.CompressParameters, out isCompress) == false)
       {
         isCompress = this.compress;
       }
 
       int bufferSize = 0;
-      if (parameters == null || parameters.TryGet(AccessProperties.ParameterBufferSize, ref bufferSize) == false || bufferSize <= 0)
+      if (parameters == null || parameters.TryGet(AccessProperties.ParameterBufferSize, out bufferSize) == false || bufferSize <= 0)
       {
         bufferSize = this.bufferSize;
       }

@@ -328,7 +328,8 @@ namespace Devart.Obreza.Providers.Remote
 			{
 				var up = new UploadParameters
 				{
-					TempFile = Path.Combine(_tempDirectory, o.ExecutionId.ToString("N") + ".uploadparams"),
+					TempFile = string.IsNullOrEmpty(_tempDirectory) ? null : Path.Combine(_tempDirectory, o.ExecutionId.ToString("N") + ".uploadparams"),
+					Stream = string.IsNullOrEmpty(_tempDirectory) ? new MemoryStream() : null,
 					Semaphore = new AsyncAutoResetEvent()
 				};
 				_uploadParameters[o.ExecutionId] = up;
@@ -341,7 +342,10 @@ namespace Devart.Obreza.Providers.Remote
 					await up.Semaphore.WaitAsync().ConfigureAwait(false);
 					Stream parameters = null;
 					if (string.IsNullOrEmpty(up.TempFile))
+					{
+						up.Stream.Position = 0;
 						parameters = up.Stream;
+					}
 					else
 						parameters = File.OpenRead(up.TempFile);
 					try

@@ -69,6 +69,16 @@ namespace Devart.Connectivity {
       return inner.Read();
     }
 
+    public async System.Threading.Tasks.Task<bool> ReadAsync(System.Threading.CancellationToken cancellationToken = default) {
+      rowIndex++;
+      isErrorRow = errorRows?.TryGetValue(rowIndex, out errorMessage) == true;
+      if (isErrorRow)
+        return true;
+      if (rowIndex > totalRows - 1)
+        return false;
+      return await inner.ReadAsync(cancellationToken).ConfigureAwait(false);
+    }
+
     public event EventHandler Disposed {
       add { inner.Disposed += value; }
       remove { inner.Disposed -= value; }

@@ -21,6 +21,14 @@ namespace Devart.Connectivity
             this.tokenConverter = tokenConverter;
             CheckFile();
         }
+        public System.Threading.Tasks.Task<TokenInfo> GetTokenAsync(long? version = null)
+        {
+            return System.Threading.Tasks.Task.Run(() => GetToken(version));
+        }
+        public System.Threading.Tasks.Task<TokenInfo> SetTokenAsync(string value)
+        {
+            return System.Threading.Tasks.Task.Run(() => SetToken(value));
+        }
         public TokenInfo GetToken(long? version = null)
         {
             CheckFile();

@@ -13,6 +13,14 @@ namespace Devart.Connectivity
         {
             this.address = address;
         }
+        public System.Threading.Tasks.Task<TokenInfo> GetTokenAsync(long? version = null)
+        {
+            return System.Threading.Tasks.Task.Run(() => GetToken(version));
+        }
+        public System.Threading.Tasks.Task<TokenInfo> SetTokenAsync(string value)
+        {
+            return System.Threading.Tasks.Task.Run(() => SetToken(value));
+        }
         public TokenInfo GetToken(long? version = null)
         {
             string query = string.Format("version={0}", version.HasValue ? version.Value.ToString() : string.Empty);

@@ -19,6 +19,10 @@ namespace Devart.Connectivity {
       return false;
     }
 
+    public override System.Threading.Tasks.Task<bool> ReadAsync(System.Threading.CancellationToken cancellationToken = default) {
+      return System.Threading.Tasks.Task.FromResult(false);
+    }
+
     #endregion
   }
 }

@@ -21,7 +21,7 @@ namespace Devart.Connectivity.RestClient
     protected override void InternalLogin()
     {
       base.InternalLogin();
-      this.RestClient = new JsonRestClient(proxy: this.GetWebProxy(), validateCertificate: true, cacheFirstTimer: false, useCompression: false);
+      this.RestClient = new JsonRestClient(proxy: this.GetWebProxy());
       this.RestClient.UserAgent = this.Options.UserAgent;
     }
 
@@ -111,7 +111,7 @@ namespace Devart.Connectivity.RestClient
     protected override async Task InternalLoginAsync(CancellationToken cancellationToken = default (CancellationToken))
     {
       await base.InternalLoginAsync(cancellationToken).ConfigureAwait(false);
-      this.RestClient = new JsonRestClient(proxy: this.GetWebProxy(), validateCertificate: true, cacheFirstTimer: false, useCompression: false);
+      this.RestClient = new JsonRestClient(proxy: this.GetWebProxy());
       this.RestClient.UserAgent = this.Options.UserAgent;
     }
 

@@ -119,7 +119,7 @@ namespace Devart.Connectivity.RestClient
         protected override async Task InternalLoginAsync(CancellationToken cancellationToken = default)
         {
             await base.InternalLoginAsync(cancellationToken).ConfigureAwait(false);
-            RestClient = new XmlRestClient()
+            RestClient = new XmlRestClient(GetWebProxy())
             {
                 UserAgent = Options.UserAgent
             };

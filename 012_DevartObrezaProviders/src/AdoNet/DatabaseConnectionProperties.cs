@@ -25,7 +25,7 @@ namespace Devart.Obreza.Providers.AdoNet
         private object agentId;
 
         [Display("Agent"), SubType("select"), Required(true), OrderNumber(2),
-        DependOn("ConnectionMode", DatabaseConnectionMode.ViaTxAgent, DatabaseConnectionMode.ViaCloudSqlConnect),
+        DependOn("ConnectionMode", DatabaseConnectionMode.Agent, DatabaseConnectionMode.AgentWithAlias),
         Resolve("getAgents")]
         public object AgentId
         {

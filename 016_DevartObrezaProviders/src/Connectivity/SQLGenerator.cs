@@ -36,6 +36,8 @@ namespace Devart.Obreza.Providers.Connectivity
 
         public abstract string Unquote(string name);
 
+        public abstract string GetUK_AddText(ObjectDto table, FieldDto[] columns);
+
         protected abstract void GeneratePagingSql(StringBuilder str, IEnumerable<ResultColumnDto> columns, int limit, int offset, bool distinct,
             IEnumerable<OrderByColumn> orderBy, Dictionary<string, ObjectDto> sourceTableAliases);
 
@@ -1884,7 +1886,7 @@ WHERE
 
         protected virtual bool NeedExplicitNULLInColumnDefenition { get { return false; } }
 
-        private string GetServerDataTypeDefinition(FieldDto column, bool includeDetails)
+        protected string GetServerDataTypeDefinition(FieldDto column, bool includeDetails)
         {
             string serverDataType = ServerDataType(column);
             var resultBuilder = new StringBuilder(serverDataType.ToUpperInvariant());
@@ -1998,7 +2000,7 @@ WHERE
             Split(name, true, out schemaName, out tableName);
         }
 
-        public bool Split(string name, bool throwError, out string schemaName, out string tableName)
+        public virtual bool Split(string name, bool throwError, out string schemaName, out string tableName)
         {
             if (String.IsNullOrEmpty(name))
                 throw new ArgumentNullException("name");

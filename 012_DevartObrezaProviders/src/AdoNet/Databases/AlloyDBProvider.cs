@@ -7,6 +7,8 @@ namespace Devart.Obreza.Providers.AdoNet.Databases
 {
 	public class AlloyDBProvider : PgSqlProvider
 	{
+		public new const string TypeName = "AlloyDB";
+
 		public AlloyDBProvider(IDictionary<string, object> parameters)
 			: base(parameters)
 		{

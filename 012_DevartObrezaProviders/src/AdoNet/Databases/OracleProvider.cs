@@ -14,6 +14,8 @@ namespace Devart.Obreza.Providers.AdoNet.Databases
 {
     public class OracleProvider : DevartDatabaseAdoNetProvider
     {
+        public const string TypeName = OracleConnectionProvider.ConnectionType;
+
         public OracleProvider(IDictionary<string, object> parameters)
             : base(parameters)
         {

@@ -27,6 +27,8 @@ namespace Devart.Obreza.Providers.AdoNet.Databases
 	/// </summary>
 	public class SQLiteProvider : DevartDatabaseAdoNetProvider
 	{
+		public const string TypeName = SQLiteConnectionProvider.ConnectionType;
+
 		//---------------------------------------------------------------------
 		#region Constructor
 

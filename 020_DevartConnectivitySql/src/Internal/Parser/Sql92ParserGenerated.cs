@@ -1,8 +1,7 @@
 using Antlr.Runtime; 
 using Antlr.Runtime.Tree; 
 
-namespace Devart.Connectivity.Sql.Internal.Parser
-{
+using Devart.Connectivity.Sql.Internal.Parser;
 public partial class Sql92Parser : SqlParser
 {
 	protected class DFA36 : DFA
@@ -30,5 +29,4 @@ public partial class Sql92Parser : SqlParser
 
 	}
 
-}
 }

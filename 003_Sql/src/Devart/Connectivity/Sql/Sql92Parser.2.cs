@@ -9,15 +9,14 @@
  * exactStringTypeNames and approximateStringTypeNames, and both of these reach
  * nationalStringTypeNames.
  */
-namespace Devart.Connectivity.Sql
-{
+using Devart.Connectivity.Sql;
 	using System.Collections.Generic;
 
 	using Antlr.Runtime;
 
 	using IList 		= System.Collections.IList;
 	using ArrayList 	= System.Collections.ArrayList;
-	using Stack 		= Antlr.Runtime.Collections.StackList;
+	using Stack 		= System.Collections.Generic.Stack<object>;
 
 	using IDictionary	= System.Collections.IDictionary;
 	using Hashtable 	= System.Collections.Hashtable;
@@ -1279,4 +1278,3 @@ namespace Devart.Connectivity.Sql
 	
 	}
 	
-}

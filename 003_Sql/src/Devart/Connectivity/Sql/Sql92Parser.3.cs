@@ -11,8 +11,7 @@
 using System;
 using Antlr.Runtime;
 using Antlr.Runtime.Tree;
-namespace Devart.Connectivity.Sql
-{
+using Devart.Connectivity.Sql;
 	using Devart.Connectivity.Sql.Internal.Parser;
 	using Devart.Connectivity.Sql.Expressions;
 	
@@ -1073,4 +1072,3 @@ namespace Devart.Connectivity.Sql
 		}
 		// $ANTLR end "withTableHint"
 	}
-}

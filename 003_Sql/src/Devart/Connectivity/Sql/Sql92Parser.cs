@@ -7,8 +7,7 @@
  * checks the failed flag after each sub-rule. Values and the statement count are set only when
  * backtracking is 0, and in AntlRecover mode each rule clears synpredHelper on exit at top level.
  */
-namespace Devart.Connectivity.Sql
-{
+using Devart.Connectivity.Sql;
 	using System;
 	using System.Collections;
 	using Antlr.Runtime;
@@ -1136,5 +1135,4 @@ namespace Devart.Connectivity.Sql
         return value;
     }
     // $ANTLR end expressionBase
-}
 }

@@ -14,8 +14,7 @@ using System.Data.Common;
 using Antlr.Runtime;
 using Antlr.Runtime.Tree;
 
-namespace Devart.Connectivity.Sql.Internal.Parser
-{
+using Devart.Connectivity.Sql.Internal.Parser;
 public partial class Sql92Parser : SqlParser
 {
 	/// <summary>
@@ -1126,4 +1125,3 @@ public partial class Sql92Parser : SqlParser
 	}
 
 } // End of class Sql92Parser
-} // End namespace Devart.Connectivity.Sql.Internal.Parser

@@ -8,7 +8,7 @@
  * recoveryMode and synpredHelper. Every rule also reports syntax errors and recovers instead of
  * throwing them to its caller.
  */
-namespace Devart.Connectivity.Sql.Internal.Parser {
+using Devart.Connectivity.Sql.Internal.Parser;
 	using Antlr.Runtime;
 	
 	
@@ -1159,4 +1159,3 @@ namespace Devart.Connectivity.Sql.Internal.Parser {
 	
 	
 	}
-}

@@ -17,7 +17,7 @@ using ParserAction = Devart.Connectivity.Sql.Internal.Parser.ParserAction;
 
 using StmtClauseType = Devart.Connectivity.Sql.Internal.Parser.StmtClauseType;
 
-namespace  Devart.Connectivity.Sql.Internal.Parser {
+using Devart.Connectivity.Sql.Internal.Parser;
 public partial class Sql92Parser : SqlParser {
 	/// <summary>
 	/// Matches a parenthesized, comma-separated list of table hints.
@@ -1238,5 +1238,4 @@ public partial class Sql92Parser : SqlParser {
 	    return ;
 	}
 	// $ANTLR end "computeParameterList"
-}
 }

@@ -13,8 +13,7 @@ using Antlr.Runtime;
 using Devart.Connectivity;
 using Devart.Connectivity.Sql;
 
-namespace  Devart.Connectivity.Sql.Internal.Parser 
-{
+using Devart.Connectivity.Sql.Internal.Parser;
 public partial class Sql92Parser : SqlParser
 {
 	/// <summary>
@@ -1141,4 +1140,3 @@ public partial class Sql92Parser : SqlParser
 	}
 
 } // partial class Sql92Parser
-} // namespace Devart.Connectivity.Sql.Internal.Parser

@@ -9,7 +9,7 @@
  * move the token position and the failed flag. Each rule catches RecognitionException, reports it
  * and recovers, then clears synpredHelper at backtracking 0 in AntlRecover mode.
  */
-namespace Devart.Connectivity.Sql.Internal.Parser {
+using Devart.Connectivity.Sql.Internal.Parser;
 using System.Collections.Generic;
 using Antlr.Runtime;
 using Devart.Connectivity.Sql.Expressions;
@@ -1083,4 +1083,3 @@ public partial class Sql92Parser : SqlParser
 	// $ANTLR end "inOperationArgs"
 }
 
-}

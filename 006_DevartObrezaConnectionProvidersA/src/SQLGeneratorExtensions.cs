@@ -1,0 +1,13 @@
+namespace Devart.Obreza.ConnectionProviders.AdoNet
+{
+	public static class SQLGeneratorExtensions
+	{
+		/// <summary>
+		/// True for a name that is not quoted and holds a space, such as "sales orders", which callers read as schema then object.
+		/// </summary>
+		public static bool IsUnquotedWithSpaces(this ISQLGenerator generator, string name)
+		{
+			return !string.IsNullOrEmpty(name) && !generator.IsQuoted(name) && name.Contains(" ");
+		}
+	}
+}

@@ -1,0 +1,24 @@
+// Stand-in (not the maker's code) for the maker's MySQL data reader: reads through MySqlConnector's reader; the schema
+// table gives ProviderType as a MySqlType number.
+using System;
+using System.Data.Common;
+using Devart.Data.Proxy;
+
+namespace Devart.Data.MySql
+{
+	public class MySqlDataReader : ProxyDataReader
+	{
+		public MySqlDataReader(DbDataReader inner) : base(inner)
+		{
+		}
+
+		public TimeSpan GetTimeSpan(int ordinal) => ((MySqlConnector.MySqlDataReader)Inner).GetTimeSpan(ordinal);
+
+		protected override int GetProviderType(string dataTypeName, Type dataType, int columnSize)
+		{
+			if (dataType == typeof(bool))
+				return (int)MySqlType.Bit;
+			return (int)MySqlUtils.TypeFromName(dataTypeName);
+		}
+	}
+}

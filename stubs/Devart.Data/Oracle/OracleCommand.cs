@@ -1,0 +1,14 @@
+// Stand-in (not the maker's code): no Oracle client is served here, so the Oracle classes are plain stand-ins that let the
+// provider's code run up to opening a connection, which is refused.
+using System.Data.Common;
+using Devart.Data.Proxy;
+
+namespace Devart.Data.Oracle
+{
+	public class OracleCommand : ProxyCommand
+	{
+		protected override ProxyParameter CreateProxyParameter() => new OracleParameter();
+
+		protected override ProxyDataReader CreateProxyReader(DbDataReader reader) => new OracleDataReader(reader);
+	}
+}

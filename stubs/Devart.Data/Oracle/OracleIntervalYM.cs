@@ -1,0 +1,16 @@
+// Stand-in (not the maker's code): no Oracle client is served here, so the Oracle classes are plain stand-ins that let the
+// provider's code run up to opening a connection, which is refused.
+namespace Devart.Data.Oracle
+{
+	public struct OracleIntervalYM
+	{
+		private readonly int months;
+
+		public OracleIntervalYM(int months)
+		{
+			this.months = months;
+		}
+
+		public override string ToString() => (months / 12) + "-" + System.Math.Abs(months % 12);
+	}
+}

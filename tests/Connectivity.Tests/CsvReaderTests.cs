@@ -1,0 +1,64 @@
+using System.Data;
+using System.IO;
+using System.Text;
+using Devart.Connectivity;
+using Xunit;
+
+namespace Connectivity.Tests
+{
+  public class CsvReaderTests
+  {
+    private static CsvReader Open(string text)
+    {
+      var reader = new CsvReader(new MemoryStream(Encoding.UTF8.GetBytes(text)));
+      reader.Encoding = Encoding.UTF8;
+      reader.ColumnNamesInFirstRow = true;
+      return reader;
+    }
+
+    [Fact]
+    public void ReadsHeaderTypedValuesAndQuotedFieldsSpanningLines()
+    {
+      using (var reader = Open("Id,Name,Amount\r\n1,\"Smith, \"\"J\"\"\r\nline two\",2.5\r\n2,Plain,7"))
+      {
+        reader.SetTypes(new[] { DbType.Int32, DbType.String, DbType.Decimal });
+
+        Assert.True(reader.Read());
+        Assert.Null(reader.ErrorMessage);
+        Assert.Equal(0, reader.GetColumnIndex("Id"));
+        Assert.Equal(1, reader["Id"]);
+        Assert.Equal("Smith, \"J\"line two", reader["Name"]);
+        Assert.Equal(2.5m, reader["Amount"]);
+
+        Assert.True(reader.Read());
+        Assert.Null(reader.ErrorMessage);
+        Assert.Equal(2, reader[0]);
+        Assert.Equal("Plain", reader[1]);
+        Assert.Equal(7m, reader[2]);
+        Assert.False(reader.Read());
+      }
+    }
+
+    [Fact]
+    public void BadRowIsReportedAndReadingGoesOn()
+    {
+      using (var reader = Open("Id,Name\r\nx,First\r\n3\r\n4,Last\r\n"))
+      {
+        reader.SetTypes(new[] { DbType.Int32, DbType.String });
+
+        Assert.True(reader.Read());
+        Assert.Equal("Invalid cast", reader.ErrorMessage);
+        Assert.Equal("x,First", reader.ErrorRow);
+
+        Assert.True(reader.Read());
+        Assert.StartsWith("Values count(1)", reader.ErrorMessage);
+
+        Assert.True(reader.Read());
+        Assert.Null(reader.ErrorMessage);
+        Assert.Equal(4, reader["Id"]);
+        Assert.Equal("Last", reader["Name"]);
+        Assert.Equal(2, reader.ErrorsCount);
+      }
+    }
+  }
+}

@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using Devart.Obreza;
+using Devart.Obreza.Net.Tcp;
+using Devart.Obreza.Providers;
+using Devart.Obreza.Providers.Json;
+using Devart.Obreza.Providers.Remote;
+using Devart.Obreza.Providers.Remote.Dto;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Remote.Tests
+{
+	// A RemoteServer behind a TcpChannelListener and a RemoteClient on a TcpChannel to it, in this process.
+	public sealed class TcpRemote : IDisposable
+	{
+		// The machine the test server listens on (loopback unless REMOTE_TEST_HOST says otherwise).
+		static readonly string Host = Environment.GetEnvironmentVariable("REMOTE_TEST_HOST") ?? "127.0.0.1";
+
+		readonly TcpChannelListener listener;
+		readonly TcpChannel channel;
+		internal readonly ChannelMessageBus ClientBus;
+		internal readonly RemoteClient Client;
+
+		public TcpRemote()
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+
+			var serverReady = new ManualResetEventSlim();
+			listener = new TcpChannelListener(Host, port);
+			listener.ChannelConnected += (s, ch) =>
+			{
+				new RemoteServer(new ChannelMessageBus(ch), Providers.Create(), 1024, false, null);
+				serverReady.Set();
+			};
+			listener.Start();
+
+			channel = new TcpChannel(Host, port);
+			ClientBus = new ChannelMessageBus(channel);
+			channel.BeginConnect();
+			Assert.True(serverReady.Wait(10000), "the server did not accept the channel");
+			Client = new RemoteClient(ClientBus, defferedCreation: false, bufferSize: 4096, pingInterval: 300);
+		}
+
+		public void Dispose()
+		{
+			channel.BeginDisconnect();
+			listener.Stop();
+		}
+	}
+
+	static class Providers
+	{
+		public static ProvidersManager Create()
+		{
+			var manager = new ProvidersManager();
+			manager.Register("test", parameters => new TestProvider());
+			return manager;
+		}
+
+		public static Task<IObjectReader> Run(this IProvider provider, string action, Dictionary<string, object> properties, IObjectReader input = null, CancellationToken cancel = default(CancellationToken))
+		{
+			return provider.Execute(action, properties, input, cancel, default(ProviderActionBehaviour), false);
+		}
+	}
+
+	public class RemoteServerTests : IClassFixture<TcpRemote>
+	{
+		readonly TcpRemote remote;
+
+		public RemoteServerTests(TcpRemote remote)
+		{
+			this.remote = remote;
+		}
+
+		IProvider NewProvider()
+		{
+			return remote.Client.Create("test", new Dictionary<string, object>());
+		}
+
+		[Fact]
+		public async Task Action_with_parameters_runs_on_the_provider_created_by_type()
+		{
+			var items = new JArray(Enumerable.Range(0, 2000).Select(i => new JObject { ["v"] = i }));
+			var input = new RichJsonStreamReader(new JObject { ["items"] = items }.ToString(), null);
+
+			var result = await NewProvider().Run("Echo", new Dictionary<string, object> { ["x"] = 5 }, input);
+
+			var json = await result.ToJsonAsync();
+			Assert.Equal(5, (int)json["x"]);
+			Assert.Equal(2000, json["input"]["items"].Count());
+			Assert.Equal(1999, (int)json["input"]["items"].Last["v"]);
+			Assert.Contains(remote.ClientBus.Received, o => o is ProviderActionParametersMoreDto);
+		}
+
+		[Fact]
+		public async Task Large_result_is_read_in_parts()
+		{
+			var result = await NewProvider().Run("Rows", new Dictionary<string, object> { ["count"] = 3000 });
+
+			var rows = (JArray)await result.ToJsonAsync();
+			Assert.Equal(3000, rows.Count);
+			Assert.Equal("row 2999", (string)rows.Last["Name"]);
+			Assert.Contains(remote.ClientBus.Received, o => o is ProviderActionResultNextPartAcceptedDto);
+		}
+
+		[Fact]
+		public async Task Uploaded_stream_reaches_the_provider()
+		{
+			var data = Enumerable.Range(0, 50000).Select(i => (byte)i).ToArray();
+
+			var result = await NewProvider().SetStream(new MemoryStream(data), "Load", new Dictionary<string, object>(), CancellationToken.None, false);
+
+			var json = await result.ToJsonAsync();
+			Assert.Equal("Load", (string)json["name"]);
+			Assert.Equal(50000, (int)json["length"]);
+			Assert.Equal(data.Last(), (byte)json["last"]);
+		}
+
+		[Fact]
+		public async Task Provider_error_comes_back_as_provider_exception()
+		{
+			var e = await Assert.ThrowsAsync<ProviderException>(() => NewProvider().Run("Nope", new Dictionary<string, object>()));
+
+			Assert.Equal("unknown action Nope", e.Message);
+			Assert.Equal(42, e.ErrorCode);
+		}
+
+		[Fact]
+		public void Unknown_provider_type_fails_creation()
+		{
+			Assert.Throws<ProviderException>(() => remote.Client.Create("missing", new Dictionary<string, object>()));
+		}
+
+		[Fact]
+		public async Task Cancel_stops_the_running_action()
+		{
+			var cancel = new CancellationTokenSource(300);
+
+			var run = NewProvider().Run("Wait", new Dictionary<string, object>(), cancel: cancel.Token);
+
+			Assert.Same(run, await Task.WhenAny(run, Task.Delay(10000)));
+			await Assert.ThrowsAsync<ProviderException>(() => run);
+		}
+
+		[Fact]
+		public void Dispose_disposes_the_remote_provider()
+		{
+			TestProvider.Disposed.Reset();
+			var provider = NewProvider();
+
+			((IDisposable)provider).Dispose();
+
+			Assert.True(TestProvider.Disposed.Wait(10000));
+		}
+
+		[Fact]
+		public void Idle_client_pings_and_server_answers()
+		{
+			var deadline = DateTime.UtcNow.AddSeconds(10);
+			while (!remote.ClientBus.Received.Any(o => o is PingAcceptedDto) && DateTime.UtcNow < deadline)
+				Thread.Sleep(100);
+
+			Assert.Contains(remote.ClientBus.Received, o => o is PingAcceptedDto);
+		}
+
+		[Fact]
+		public async Task Server_works_over_a_message_bus()
+		{
+			LoopbackMessageBus serverBus, clientBus;
+			LoopbackMessageBus.Pair(out serverBus, out clientBus);
+			new RemoteServer(serverBus, Providers.Create(), 1024, false, null);
+			var client = new RemoteClient(clientBus, defferedCreation: true);
+
+			var result = await client.Create("test", new Dictionary<string, object>()).Run("Rows", new Dictionary<string, object> { ["count"] = 500 });
+
+			Assert.Equal(500, ((JArray)await result.ToJsonAsync()).Count);
+		}
+	}
+}
