@@ -18,6 +18,11 @@ namespace Devart.Connectivity
       position = -1;
     }
 
+    public StaticJsonResultSet(JObject[] records, FieldInfoCollection fields, int recordsAffected)
+      : this(new JArray(records), fields, recordsAffected)
+    {
+    }
+
     protected override bool Retrieve()
     {
       return false;

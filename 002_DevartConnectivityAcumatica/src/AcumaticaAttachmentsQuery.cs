@@ -1,7 +1,6 @@
 using System.IO;
 using Devart.Connectivity.Sql.Expressions;
 using Devart.RestClient;
-using Devart.RestClient.Html;
 using Newtonsoft.Json.Linq;
 
 namespace Devart.Connectivity.Acumatica

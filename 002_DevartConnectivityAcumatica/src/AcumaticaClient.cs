@@ -102,7 +102,7 @@ namespace Devart.Connectivity.Acumatica
         !baseUrl.StartsWith("http://", StringComparison.InvariantCultureIgnoreCase))
         baseUrl = "https://" + baseUrl;
 
-      RestClient = new JsonRestClient(GetWebProxy(), followLocation: false, strictFollow: false, acceptStoredCookies: true)
+      RestClient = new JsonRestClient(GetWebProxy(), useCookies: true)
         { UserAgent = Options.UserAgent };
 
       if (string.IsNullOrEmpty(currentRefreshToken))
@@ -462,7 +462,7 @@ namespace Devart.Connectivity.Acumatica
         !baseUrl.StartsWith("http://", StringComparison.InvariantCultureIgnoreCase))
         baseUrl = "https://" + baseUrl;
 
-      RestClient = new JsonRestClient(GetWebProxy(), followLocation: false, strictFollow: false, acceptStoredCookies: true)
+      RestClient = new JsonRestClient(GetWebProxy(), useCookies: true)
       { UserAgent = Options.UserAgent };
 
       if (string.IsNullOrEmpty(currentRefreshToken))

@@ -21,12 +21,12 @@ namespace Devart.Connectivity.Acumatica
     {
       switch (expr.Operation)
       {
-        case BinaryOperation.Equal:
-        case BinaryOperation.NotEqual:
-        case BinaryOperation.Greater:
-        case BinaryOperation.GreaterOrEqual:
-        case BinaryOperation.Less:
-        case BinaryOperation.LessOrEqual:
+        case BinaryOperation.Equals:
+        case BinaryOperation.NotEquals:
+        case BinaryOperation.GreaterThan:
+        case BinaryOperation.GreaterThanOrEquals:
+        case BinaryOperation.LessThan:
+        case BinaryOperation.LessThanOrEquals:
           VisitComparison(expr);
           break;
         case BinaryOperation.And:
@@ -71,12 +71,12 @@ namespace Devart.Connectivity.Acumatica
       {
         case UnaryOperation.IsNull:
           Visit(expr.Argument);
-          query.UrisAppend(BinaryOperationToString(BinaryOperation.Equal));
+          query.UrisAppend(BinaryOperationToString(BinaryOperation.Equals));
           query.UrisAppend("null");
           break;
         case UnaryOperation.IsNotNull:
           Visit(expr.Argument);
-          query.UrisAppend(BinaryOperationToString(BinaryOperation.NotEqual));
+          query.UrisAppend(BinaryOperationToString(BinaryOperation.NotEquals));
           query.UrisAppend("null");
           break;
         default:
@@ -134,17 +134,17 @@ namespace Devart.Connectivity.Acumatica
           return " and ";
         case BinaryOperation.Or:
           return " or ";
-        case BinaryOperation.Equal:
+        case BinaryOperation.Equals:
           return " eq ";
-        case BinaryOperation.NotEqual:
+        case BinaryOperation.NotEquals:
           return " ne ";
-        case BinaryOperation.Greater:
+        case BinaryOperation.GreaterThan:
           return " gt ";
-        case BinaryOperation.GreaterOrEqual:
+        case BinaryOperation.GreaterThanOrEquals:
           return " ge ";
-        case BinaryOperation.Less:
+        case BinaryOperation.LessThan:
           return " lt ";
-        case BinaryOperation.LessOrEqual:
+        case BinaryOperation.LessThanOrEquals:
           return " le ";
         default:
           throw new NotSupportedException(string.Format("Unsupported binary operation '{0}'.", op));

@@ -42,7 +42,7 @@ namespace Devart.Connectivity.Acumatica {
           rowExistenceSelect = new SqlSelect() {
             From = statement.Table,
             Columns = keyColumns,
-            Where = keyColumns.Select((x, i) => new SqlBinary(BinaryOperation.Equal, x, statement.Values[i])).Aggregate((x, y) => y == null ? x : new SqlBinary(BinaryOperation.And, x, y)),
+            Where = keyColumns.Select((x, i) => new SqlBinary(BinaryOperation.Equals, x, statement.Values[i])).Aggregate((x, y) => y == null ? x : new SqlBinary(BinaryOperation.And, x, y)),
           };
           rowExistenceParamNames = keyColumns.Select((x, i) => ((SqlParameter) statement.Values[i]).Name).ToList();
         }
@@ -62,17 +62,17 @@ namespace Devart.Connectivity.Acumatica {
           this.attachmentsParentKeysSelect = new SqlSelect() {
             From = new SqlTable(parentMdObject.Name),
             Columns = parentMdObject.Fields.Cast<AcumaticaMetadataField>().Where(x => x.IsKey).Select(x => new SqlColumn() { Name = x.Name }).ToList(),
-            Where = new SqlBinary(BinaryOperation.Equal, new SqlColumn() { Name = "Id" }, parentIdValue)
+            Where = new SqlBinary(BinaryOperation.Equals, new SqlColumn() { Name = "Id" }, parentIdValue)
           };
 
           if (statement.HasReturning) {
             this.attachmentsReturningSelect = (SqlSelect) statement.Returning.Clone();
             this.attachmentsReturningSelect.Where = new SqlBinary(BinaryOperation.And) {
-              Left = new SqlBinary(BinaryOperation.Equal) {
+              Left = new SqlBinary(BinaryOperation.Equals) {
                 Left = new SqlColumn() { Name = "ParentId" },
                 Right = parentIdValue
               },
-              Right = new SqlBinary(BinaryOperation.Equal) {
+              Right = new SqlBinary(BinaryOperation.Equals) {
                 Left = new SqlColumn() { Name = "Name" },
                 Right = name
               }

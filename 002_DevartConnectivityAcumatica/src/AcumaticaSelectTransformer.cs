@@ -213,7 +213,7 @@ namespace Devart.Connectivity.Acumatica
             break;
 
           case SqlNodeType.Column:
-            if (rightType != SqlNodeType.Constant && rightType != SqlNodeType.UnknownParameter && rightType != SqlNodeType.Null)
+            if (rightType != SqlNodeType.Constant && rightType != SqlNodeType.Parameter && rightType != SqlNodeType.Null)
               return null;
 
             AcumaticaMetadataField mdField = (AcumaticaMetadataField)mdObject.GetField(((SqlColumn)expr.Left).Name);
@@ -246,7 +246,7 @@ namespace Devart.Connectivity.Acumatica
 
           case SqlNodeType.Constant:
           case SqlNodeType.Null:
-          case SqlNodeType.UnknownParameter:
+          case SqlNodeType.Parameter:
             if (rightType != SqlNodeType.Column)
               return null;
 
@@ -276,12 +276,12 @@ namespace Devart.Connectivity.Acumatica
       {
         switch (oper)
         {
-          case BinaryOperation.Equal:                  return (int)(mdField.SupportedFilterOperation & SupportedFilterOperation.Equals) == (int) SupportedFilterOperation.Equals;                 
-          case BinaryOperation.NotEqual:               return (int)(mdField.SupportedFilterOperation & SupportedFilterOperation.NotEquals) == (int) SupportedFilterOperation.NotEquals;
-          case BinaryOperation.Less:                   return (int)(mdField.SupportedFilterOperation & SupportedFilterOperation.LessThan) == (int) SupportedFilterOperation.LessThan;
-          case BinaryOperation.LessOrEqual:            return (int)(mdField.SupportedFilterOperation & SupportedFilterOperation.LessThanOrEquals) == (int) SupportedFilterOperation.LessThanOrEquals;
-          case BinaryOperation.Greater:                return (int)(mdField.SupportedFilterOperation & SupportedFilterOperation.GreaterThan) == (int) SupportedFilterOperation.GreaterThan;
-          case BinaryOperation.GreaterOrEqual:         return (int)(mdField.SupportedFilterOperation & SupportedFilterOperation.GreaterThanOrEquals) == (int) SupportedFilterOperation.GreaterThanOrEquals;
+          case BinaryOperation.Equals:                  return (int)(mdField.SupportedFilterOperation & SupportedFilterOperation.Equals) == (int) SupportedFilterOperation.Equals;                 
+          case BinaryOperation.NotEquals:               return (int)(mdField.SupportedFilterOperation & SupportedFilterOperation.NotEquals) == (int) SupportedFilterOperation.NotEquals;
+          case BinaryOperation.LessThan:                   return (int)(mdField.SupportedFilterOperation & SupportedFilterOperation.LessThan) == (int) SupportedFilterOperation.LessThan;
+          case BinaryOperation.LessThanOrEquals:            return (int)(mdField.SupportedFilterOperation & SupportedFilterOperation.LessThanOrEquals) == (int) SupportedFilterOperation.LessThanOrEquals;
+          case BinaryOperation.GreaterThan:                return (int)(mdField.SupportedFilterOperation & SupportedFilterOperation.GreaterThan) == (int) SupportedFilterOperation.GreaterThan;
+          case BinaryOperation.GreaterThanOrEquals:         return (int)(mdField.SupportedFilterOperation & SupportedFilterOperation.GreaterThanOrEquals) == (int) SupportedFilterOperation.GreaterThanOrEquals;
           default: return false;
         }
       }
@@ -363,11 +363,11 @@ namespace Devart.Connectivity.Acumatica
         {
           AcumaticaMetadataField field = (AcumaticaMetadataField)mdObject.GetField(((SqlColumn)(binary.Left)).Name);
 
-          if ((binary.Operation == BinaryOperation.Equal && (field.SupportedFilterOperation & SupportedFilterOperation.Equals) == SupportedFilterOperation.Equals) ||
-            (binary.Operation == BinaryOperation.Greater && (field.SupportedFilterOperation & SupportedFilterOperation.GreaterThan) == SupportedFilterOperation.GreaterThan) ||
-              (binary.Operation == BinaryOperation.GreaterOrEqual && (field.SupportedFilterOperation & SupportedFilterOperation.GreaterThanOrEquals) == SupportedFilterOperation.GreaterThanOrEquals) ||
-                (binary.Operation == BinaryOperation.Less && (field.SupportedFilterOperation & SupportedFilterOperation.LessThan) == SupportedFilterOperation.LessThan) ||
-                  (binary.Operation == BinaryOperation.LessOrEqual && (field.SupportedFilterOperation & SupportedFilterOperation.LessThanOrEquals) == SupportedFilterOperation.LessThanOrEquals))
+          if ((binary.Operation == BinaryOperation.Equals && (field.SupportedFilterOperation & SupportedFilterOperation.Equals) == SupportedFilterOperation.Equals) ||
+            (binary.Operation == BinaryOperation.GreaterThan && (field.SupportedFilterOperation & SupportedFilterOperation.GreaterThan) == SupportedFilterOperation.GreaterThan) ||
+              (binary.Operation == BinaryOperation.GreaterThanOrEquals && (field.SupportedFilterOperation & SupportedFilterOperation.GreaterThanOrEquals) == SupportedFilterOperation.GreaterThanOrEquals) ||
+                (binary.Operation == BinaryOperation.LessThan && (field.SupportedFilterOperation & SupportedFilterOperation.LessThan) == SupportedFilterOperation.LessThan) ||
+                  (binary.Operation == BinaryOperation.LessThanOrEquals && (field.SupportedFilterOperation & SupportedFilterOperation.LessThanOrEquals) == SupportedFilterOperation.LessThanOrEquals))
           {
             if (field.Primary)
               list2.Add(binary);

@@ -42,7 +42,7 @@ namespace Devart.Connectivity.Acumatica {
       return new AcumaticaMetadata(this, store);
     }
 
-    internal JToken Execute(AcumaticaQuery query, IParameters parameters)
+    internal JToken Execute(AcumaticaQuery query, IParameters parameters = null)
     {
       string url = (string)query.FullUri.Format(parameters);
       if (url.Length > UrlParamsMaxLength)

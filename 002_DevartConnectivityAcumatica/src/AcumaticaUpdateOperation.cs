@@ -7,7 +7,6 @@ using System.Threading;
 using System.Data;
 using Devart.Connectivity.Sql;
 using Devart.Connectivity.Sql.Expressions;
-using Devart.Connectivity.Sql.Schema;
 using Newtonsoft.Json.Linq;
 
 namespace Devart.Connectivity.Acumatica
@@ -205,7 +204,7 @@ namespace Devart.Connectivity.Acumatica
             .Where(x => x.IsKey)
             .Select(x => new SqlColumn() { Name = x.Name })
             .ToList(),
-          Where = new SqlBinary(Devart.Connectivity.Sql.Expressions.BinaryOperation.Equal,
+          Where = new SqlBinary(Devart.Connectivity.Sql.Expressions.BinaryOperation.Equals,
             new SqlColumn() { Name = "Id" },
             findParentByIdExpr)
         };
@@ -217,7 +216,7 @@ namespace Devart.Connectivity.Acumatica
       {
         if (this.rowExistenceSelect != null)
         {
-          var selectOperation = Service.CreateSqlOperation(this.rowExistenceSelect, commandTimeoutConfigured: false);
+          var selectOperation = Service.CreateSqlOperation(this.rowExistenceSelect);
           using (var reader = selectOperation.Execute(parameters, SqlOperationBehavior.Default))
           {
             if(!reader.Read())
@@ -254,7 +253,7 @@ namespace Devart.Connectivity.Acumatica
       {
         if (this.attachmentsParentKeysSelect != null)
         {
-          var selectOperation = Service.CreateSqlOperation(this.attachmentsParentKeysSelect, commandTimeoutConfigured: false);
+          var selectOperation = Service.CreateSqlOperation(this.attachmentsParentKeysSelect);
           using (var reader = selectOperation.Execute(parameters, SqlOperationBehavior.Default))
           {
             if(reader.Read())
@@ -286,7 +285,7 @@ namespace Devart.Connectivity.Acumatica
       {
         if (this.rowExistenceSelect != null)
         {
-          var selectOperation = Service.CreateSqlOperation(this.rowExistenceSelect, commandTimeoutConfigured: false);
+          var selectOperation = Service.CreateSqlOperation(this.rowExistenceSelect);
           using (var reader = await ((IOperation)selectOperation).ExecuteAsync(parameters, cancellationToken).ConfigureAwait(false))
           {
             if(!reader.Read())
@@ -323,7 +322,7 @@ namespace Devart.Connectivity.Acumatica
       {
         if (this.attachmentsParentKeysSelect != null)
         {
-          var selectOperation = Service.CreateSqlOperation(this.attachmentsParentKeysSelect, commandTimeoutConfigured: false);
+          var selectOperation = Service.CreateSqlOperation(this.attachmentsParentKeysSelect);
           using (var reader = selectOperation.Execute(parameters, SqlOperationBehavior.Default))
           {
             if (reader.Read())

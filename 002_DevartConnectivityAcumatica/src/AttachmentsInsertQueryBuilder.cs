@@ -7,7 +7,6 @@ using System.Linq;
 using System.Collections.Generic;
 using Devart.RestClient;
 using Newtonsoft.Json.Linq;
-using Devart.RestClient.Html;
 
 namespace Devart.Connectivity.Acumatica
 {

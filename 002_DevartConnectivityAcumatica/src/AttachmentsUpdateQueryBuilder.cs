@@ -5,7 +5,6 @@ using Devart.RestClient.Metadata;
 using System.Data;
 using System.Linq;
 using Devart.RestClient;
-using Devart.RestClient.Html;
 using Newtonsoft.Json.Linq;
 
 namespace Devart.Connectivity.Acumatica

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Devart.Connectivity.Sql;
 using Devart.Connectivity.Sql.Expressions;
-using Devart.RestClient.Html;
 using Devart.RestClient.Metadata;
 
 namespace Devart.Connectivity.Acumatica

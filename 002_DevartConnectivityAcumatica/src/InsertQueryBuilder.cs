@@ -4,7 +4,6 @@ using Devart.Connectivity.Sql;
 using Devart.Connectivity.Sql.Expressions;
 using Devart.RestClient;
 using Devart.RestClient.Metadata;
-using Devart.RestClient.Html;
 using Newtonsoft.Json.Linq;
 
 namespace Devart.Connectivity.Acumatica

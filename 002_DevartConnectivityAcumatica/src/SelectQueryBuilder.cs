@@ -37,7 +37,7 @@ namespace Devart.Connectivity.Acumatica
       else
       {
         var bin = select.Where as SqlBinary;
-        if (bin != null && bin.Operation == BinaryOperation.Equal)
+        if (bin != null && bin.Operation == BinaryOperation.Equals)
           mdField = mdObject.GetNativeField(((SqlColumn) bin.Left).Name);
         if (mdField?.Primary ?? false)
           FormatQueryForSingleResult(query, bin.Right, mdField);
@@ -52,7 +52,7 @@ namespace Devart.Connectivity.Acumatica
     {
       if (where != null)
       {
-        if (where is SqlBinary bin && bin.Operation == BinaryOperation.Equal
+        if (where is SqlBinary bin && bin.Operation == BinaryOperation.Equals
                                      && bin.Left is SqlColumn col && col.Name == "ParentId")
         {
           query.UrisAppend("/");

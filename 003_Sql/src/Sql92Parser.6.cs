@@ -12,7 +12,6 @@
  */
 using System;
 using Devart.Connectivity.Sql.Internal.Parser;
-using Devart.Connectivity.Sql.Utility;
 using Antlr.Runtime;
 using Devart.Connectivity.Sql.Expressions;
 

@@ -44,7 +44,7 @@ namespace Devart.RestClient
       IAuthorizer authorizer = null, int? timeout = null, int? rangeFrom = null, int? rangeTo = null, string acceptHeader = null, CancellationToken cancellationToken = default(CancellationToken));
 
     /// <summary>
-    /// The timeout is in milliseconds; null keeps the framework default.
+    /// The timeout is in seconds, as the connector options give it; null keeps the framework default.
     /// </summary>
     protected HttpWebRequest CreateApiRequest(string uri, string method, string contentType, string acceptHeader, Dictionary<string, string> headers, int? timeout)
     {
@@ -60,8 +60,8 @@ namespace Devart.RestClient
         request.CookieContainer = cookies;
       if (timeout.HasValue)
       {
-        request.Timeout = timeout.Value;
-        request.ReadWriteTimeout = timeout.Value;
+        request.Timeout = timeout.Value * 1000;
+        request.ReadWriteTimeout = timeout.Value * 1000;
       }
       if (ignoreCertificateNameMismatch || ignoreCertificateUntrustedRoot)
         request.ServerCertificateValidationCallback = ValidateCertificate;

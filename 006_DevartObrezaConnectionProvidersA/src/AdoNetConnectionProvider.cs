@@ -268,5 +268,107 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet
         {
             return str.Replace("'", "''");
         }
+
+        #region Members the ADO.NET provider calls
+
+        // Keys of the parameters GetObject reads: the object's kind and whether its columns are included.
+        public string ObjectIdentifier => "ObjectIdentifier";
+        public string ObjectIdentifierName => "Name";
+        public string GetColumnsMetadata => "IncludeFields";
+        public string GetOnlyTopLevelColumns => "OnlyTopLevelColumns";
+
+        /// <summary>
+        /// A new, closed connection of this provider's kind.
+        /// </summary>
+        public virtual DbConnection CreateConnection()
+        {
+            throw new NotSupportedException();
+        }
+
+        public string MakeConnectionString(PropertiesDto connection)
+        {
+            return GetConnectionString(connection);
+        }
+
+        public void OpenConnection(DbConnection connection)
+        {
+            try
+            {
+                connection.Open();
+            }
+            catch (Exception e)
+            {
+                throw new ProviderException(e.Message, e);
+            }
+        }
+
+        /// <summary>
+        /// The first row of an input reader as command parameter values, by column name.
+        /// </summary>
+        public Dictionary<string, object> CreateCommandParameters(Devart.Obreza.Providers.IObjectReader parameters)
+        {
+            var result = new Dictionary<string, object>();
+            if (parameters == null)
+                return result;
+            foreach (var pair in Devart.Obreza.Providers.ObjectReaderExtensions.ToDictionary(parameters))
+                result[Convert.ToString(pair.Key)] = pair.Value;
+            return result;
+        }
+
+        private DbCommand CreateCommand(DbConnection connection, string commandText, Dictionary<string, object> parameters)
+        {
+            var command = CreateCommand(connection);
+            command.CommandText = commandText;
+            var prefix = GetSqlGenerator(connection).ParameterPrefix;
+            foreach (var pair in parameters)
+            {
+                var parameter = command.CreateParameter();
+                parameter.ParameterName = pair.Key.StartsWith(prefix) ? pair.Key : prefix + pair.Key;
+                parameter.Value = pair.Value ?? DBNull.Value;
+                command.Parameters.Add(parameter);
+            }
+            return command;
+        }
+
+        private async System.Threading.Tasks.Task<Devart.Obreza.Providers.AdoNet.AdoNetProvider.DbDataReaderWrapper> ExecuteReader(DbCommand command, string state, System.Threading.CancellationToken cancellationToken)
+        {
+            var behavior = state == "prepared" ? CommandBehavior.SchemaOnly | CommandBehavior.KeyInfo : CommandBehavior.Default;
+            var reader = await command.ExecuteReaderAsync(behavior, cancellationToken).ConfigureAwait(false);
+            return new Devart.Obreza.Providers.AdoNet.AdoNetProvider.DbDataReaderWrapper(reader, this);
+        }
+
+        /// <summary>
+        /// Runs the SELECT the query model gives (state "prepared" reads only the result's schema).
+        /// </summary>
+        public System.Threading.Tasks.Task<Devart.Obreza.Providers.AdoNet.AdoNetProvider.DbDataReaderWrapper> ExecuteModelQuery(DbConnection connection, Dictionary<string, object> parameters, QueryModelDto queryModel, string state, System.Threading.CancellationToken cancellationToken)
+        {
+            return ExecuteReader(CreateCommand(connection, GetSqlGenerator(connection).GenerateSelectStatement(queryModel), parameters), state, cancellationToken);
+        }
+
+        /// <summary>
+        /// Runs the INSERT, UPDATE or DELETE the modification model gives.
+        /// </summary>
+        public System.Threading.Tasks.Task<Devart.Obreza.Providers.AdoNet.AdoNetProvider.DbDataReaderWrapper> ExecuteModificationModelQuery(DbConnection connection, Dictionary<string, object> parameters, ModificationModelDto modificationModel, System.Threading.CancellationToken cancellationToken)
+        {
+            return ExecuteReader(CreateCommand(connection, GetSqlGenerator(connection).GenerateModificationStatement(modificationModel), parameters), "executed", cancellationToken);
+        }
+
+        /// <summary>
+        /// Runs a command text with the given parameter values.
+        /// </summary>
+        public System.Threading.Tasks.Task<Devart.Obreza.Providers.AdoNet.AdoNetProvider.DbDataReaderWrapper> ExecuteCommandAction(DbConnection connection, string commandText, Dictionary<string, object> parameters, System.Threading.CancellationToken cancellationToken)
+        {
+            return ExecuteReader(CreateCommand(connection, commandText, parameters), "executed", cancellationToken);
+        }
+
+        /// <summary>
+        /// The table's description with its columns.
+        /// </summary>
+        public System.Threading.Tasks.Task<ObjectDto> GetTableSchema(DbConnection connection, string table, bool includeFields)
+        {
+            return System.Threading.Tasks.Task.FromResult(GetObject(connection, table, new Dictionary<string, string> { { GetColumnsMetadata, includeFields.ToString() } }));
+        }
+
+        #endregion
     }
 }

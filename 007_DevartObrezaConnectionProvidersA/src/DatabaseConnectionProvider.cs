@@ -40,6 +40,11 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
 
         public abstract DbProviderFactory ProviderFactory { get; }
 
+        public override DbConnection CreateConnection()
+        {
+            return ProviderFactory.CreateConnection();
+        }
+
         public override IEnumerable<ObjectDto> GetObjects(PropertiesDto connection, Dictionary<string, string> parameters)
         {
             IEnumerable<ObjectDto> schema = null;

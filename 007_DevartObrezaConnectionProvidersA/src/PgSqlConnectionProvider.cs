@@ -439,6 +439,14 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
             return (string)row["column_name"];
         }
 
+        /// <summary>
+        /// Relations are read by GetObject from the ReferencingKeys and Indexes collections, so no foreign-key query is run.
+        /// </summary>
+        protected override string CreateForeignKeysSql(DbConnection connection, string table, bool child)
+        {
+            return null;
+        }
+
         protected override string GetSchemaName(DataRow row)
         {
             return (string)row["schema_name"];

@@ -9,7 +9,7 @@ namespace Devart.Obreza.Providers
 	{
 		private ActionParametersType[] _value;
 
-		public ActionParametersTypeAttribute(ActionParametersType[] value)
+		public ActionParametersTypeAttribute(params ActionParametersType[] value)
 		{
 			Value = value;
 		}

@@ -9,7 +9,7 @@ namespace Devart.Obreza.Providers
 	{
 		private ActionType[] _value; 
 
-		public ActionTypeAttribute(ActionType[] value)
+		public ActionTypeAttribute(params ActionType[] value)
 		{
 			Value = value;
 		}

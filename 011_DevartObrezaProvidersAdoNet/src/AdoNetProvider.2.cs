@@ -74,10 +74,10 @@ namespace Devart.Obreza.Providers.AdoNet
 		/// <returns>IObjectReader.</returns>
 		protected async Task<IObjectReader> ExecuteDelete(InternalConnection connection, string table, IObjectReader parameters, ProviderActionBehaviour actionBehaviour, ActionResultType actionResultType = ActionResultType.None)
 		{
-			var result = await ExecuteSingleRowDelete(connection, table, parameters);
-			return result;
+			return await ExecuteInternalDelete(parameters, connection, table).ConfigureAwait(false);
 		}
 
+#if ADONET_SECOND_COPY // left out: AdoNetProvider.7.cs holds the copy of ExecuteSingleRowDelete that is built
 		/// <summary>
 		/// Executes the single row delete.
 		/// </summary>
@@ -101,6 +101,7 @@ namespace Devart.Obreza.Providers.AdoNet
 
 			return result;
 		}
+#endif
 
 		/// <summary>
 		/// Generates the delete command.
@@ -434,6 +435,7 @@ namespace Devart.Obreza.Providers.AdoNet
 			return parameters.RootType == ObjectReaderType.List;
 		}
 
+#if ADONET_SECOND_COPY // left out: AdoNetProvider.4.cs holds the copy of GetCurrentRowParameterValues that is built
 		/// <summary>
 		/// Gets the parameter values of the current row.
 		/// </summary>
@@ -464,6 +466,7 @@ namespace Devart.Obreza.Providers.AdoNet
 
 			return result;
 		}
+#endif
 		#endregion
 
 		/// <summary>

@@ -125,7 +125,7 @@ namespace Devart.Obreza.Providers.AdoNet
     protected async Task<IObjectReader> ExecuteCommandText(InternalConnection co, string commandText, IObjectReader properties, CancellationToken token, ObjectReaderProperties readerProperties, ProviderActionBehaviour readerBehavior, bool nativeParameters)
       => await ExecuteCommandText(co, commandText, properties, token, readerProperties, readerBehavior, nativeParameters, false).ConfigureAwait(false);
 
-    protected async Task<IObjectReader> ExecuteCommandText(InternalConnection co, string commandText, IObjectReader properties, CancellationToken token, ObjectReaderProperties readerProperties, ProviderActionBehaviour readerBehavior, bool nativeParameters, bool buildDictionary)
+    protected virtual async Task<IObjectReader> ExecuteCommandText(InternalConnection co, string commandText, IObjectReader properties, CancellationToken token, ObjectReaderProperties readerProperties, ProviderActionBehaviour readerBehavior, bool nativeParameters, bool buildDictionary)
     {
       // A null or empty command text is rejected before anything is recorded or run.
       if (string.IsNullOrEmpty(commandText))

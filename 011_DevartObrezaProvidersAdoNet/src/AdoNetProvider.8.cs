@@ -17,7 +17,7 @@ namespace Devart.Obreza.Providers.AdoNet
     {
         #region Protected classes
 
-        protected partial class DbDataReaderWrapper : DbDataReader
+        public partial class DbDataReaderWrapper : DbDataReader
         {
             private DbDataReader innerReader;
             private List<string> fieldNames;

@@ -113,6 +113,7 @@ namespace Devart.Obreza.Providers.AdoNet
 			get { return false; }
 		}
 
+#if ADONET_SECOND_COPY // left out: AdoNetProvider.6.cs holds the copy of Execute(name, ...) that is built
 		public override async Task<IObjectReader> Execute(string name, Dictionary<string, object> options, IObjectReader parameters, CancellationToken cancellationToken = default(CancellationToken), ProviderActionBehaviour actionBehaviour = ProviderActionBehaviour.None, bool disposeProvider = true)
 		{
 			if (actionBehaviour.HasFlag(ProviderActionBehaviour.Queue))
@@ -126,6 +127,7 @@ namespace Devart.Obreza.Providers.AdoNet
 				actionBehaviour,
 				disposeProvider);
 		}
+#endif
 
 		public virtual async Task<IObjectReader> Execute(IActionBase action, IObjectReader parameters, CancellationToken cancellationToken, ProviderActionBehaviour actionBehaviour = ProviderActionBehaviour.None, bool disposeProvider = true)
 		{
@@ -327,6 +329,7 @@ namespace Devart.Obreza.Providers.AdoNet
 			}
 		}
 
+#if ADONET_SECOND_COPY // left out: AdoNetProvider.6.cs holds the copy of ExecuteCommandText that is built
 		protected virtual async Task<IObjectReader> ExecuteCommandText(InternalConnection connection, string commandText, IObjectReader parameters, CancellationToken cancellationToken, ObjectReaderProperties properties, ProviderActionBehaviour actionBehaviour, bool disposeProvider, bool bulkQuery = false)
 		{
 			DbDataReaderWrapper result = null;
@@ -366,6 +369,7 @@ namespace Devart.Obreza.Providers.AdoNet
 					result.Dispose();
 			}
 		}
+#endif
 
 		protected virtual IEnumerable<QueryParameterDto> DeriveSqlParameters(DbConnection connection, string commandText)
 		{
@@ -653,31 +657,7 @@ namespace Devart.Obreza.Providers.AdoNet
 		protected async Task<IObjectReader> ExecuteInsert(InternalConnection connection, string table, string[] returning, string jobId, string batchId, IObjectReader parameters, 
 														  ProviderActionBehaviour actionBehaviour, ActionResultType actionResultType = ActionResultType.Complete)
 		{
-			try
-			{
-				var outputTable = new ObjectReaderWrapper(new List<Dictionary<object, object>>(), new ObjectReaderProperties());
-
-				var dict = new Dictionary<object, object>();
-				dict.Add("$$BatchMode$$", true);
-				dict.Add("State", "executed");
-				if (jobId != null)
-				{
-					dict.Add("BatchInfo", jobId);
-				}
-
-                if (!outputTable.Read())
-                {
-                    outputTable.AddCurrentRecord(dict);
-                }
-				return outputTable;
-			}
-			finally
-			{
-				lock (connection)
-				{
-					connection.IsBusy = false;
-				}
-			}
+			return await ExecuteSingleRowInsertAsync(connection, table, returning, parameters).ConfigureAwait(false);
 		}
 
 		protected virtual async Task<IObjectReader> ExecuteSingleRowInsert(InternalConnection connection, string table, string[] returning, IObjectReader parameters)
@@ -688,21 +668,13 @@ namespace Devart.Obreza.Providers.AdoNet
 
 			var parameterValues = new List<ParameterValue>();
 
-			for (var i = 0; i < parameters.FieldCount; i++)
+			foreach (var pValue in await GetCurrentRowParameterValues(parameters))
 			{
-				if (parameters.IsNull(i))
+				if (pValue.Value == null || pValue.Value is DBNull)
 					continue;
 
-				var columnName = parameters.GetFieldSchema(i).Name;
-				var isReturning = primaryKeyColumns.Contains(columnName) || returning.Contains(columnName);
-				
-				var pValue = new ParameterValue
-				{
-					Index = i,
-					Name = GetParameterName(parameters.GetFieldSchema(i).Name),
-					Value = InternalGetValue(parameters, i),
-					Type = parameters.GetFieldType(i)
-				};
+				var columnName = pValue.Column;
+				var isReturning = primaryKeyColumns.Contains(columnName) || returning?.Contains(columnName) == true;
 
 				parameterValues.Add(pValue);
 			}
@@ -748,27 +720,7 @@ namespace Devart.Obreza.Providers.AdoNet
 		protected async Task<IObjectReader> ExecuteUpdate(InternalConnection connection, string table, string[] keys, IObjectReader parameters, 
 														  ProviderActionBehaviour actionBehaviour, ActionResultType actionResultType = ActionResultType.Complete)
 		{
-			try
-			{
-				var outputTable = new ObjectReaderWrapper(new List<Dictionary<object, object>>(), new ObjectReaderProperties());
-
-				var dict = new Dictionary<object, object>();
-				dict.Add("$$BatchMode$$", true);
-				dict.Add("State", "executed");
-
-                if (!outputTable.Read())
-                {
-                    outputTable.AddCurrentRecord(dict);
-                }
-				return outputTable; 
-			}
-			finally
-			{
-				lock (connection)
-				{
-					connection.IsBusy = false;
-				}
-			}
+			return await ExecuteCommandActionAsync(connection, table, parameters, keys).ConfigureAwait(false);
 		}
 
 		protected virtual async Task<IObjectReader> ExecuteSingleRowUpdate(InternalConnection connection, string table, string[] keys, IObjectReader parameters)
@@ -778,23 +730,17 @@ namespace Devart.Obreza.Providers.AdoNet
 			var reader = await ConnectionProvider.GetTableSchema(connection.Connection, table, true);
 			string[] primaryKeyColumns = reader.GetPrimaryKeyNames();
 
-			for (var i = 0; i < parameters.FieldCount; i++)
+			foreach (var pValue in await GetCurrentRowParameterValues(parameters))
 			{
-				if (parameters.IsNull(i))
+				if (pValue.Value == null || pValue.Value is DBNull)
 					continue;
 
-				var pValue = new ParameterValue
-				{
-					Index = i,
-					Name = primaryKeyColumns.Contains(parameters.GetFieldSchema(i).Name) ? "_key_" + parameters.GetFieldSchema(i).Name : parameters.GetFieldSchema(i).Name,
-					Value = InternalGetValue(parameters, i),
-					Type = parameters.GetFieldType(i),
-					IsKey = keys != null && keys.Contains(parameters.GetFieldSchema(i).Name)
-				};
+				pValue.Name = primaryKeyColumns.Contains(pValue.Column) ? "_key_" + pValue.Column : pValue.Column;
+				pValue.IsKey = keys != null && keys.Contains(pValue.Column);
 				parameterValues.Add(pValue);
 			}
 
-			var command = GenerateUpdateCommand(connection, table, parameterValues, null);
+			var command = GenerateUpdateCommand(connection, table, parameterValues.Where(p => !p.IsKey), parameterValues.Where(p => p.IsKey));
 			int rows = await command.ExecuteNonQueryAsync();
 			return new ObjectReaderWrapper(new List<Dictionary<object, object>>() { new Dictionary<object, object>() { { "$$AffectedRows$$", rows } } }, new ObjectReaderProperties());
 		}

@@ -17,6 +17,12 @@ namespace Devart.Connectivity.Sql
                 return insertOperation.BulkExecute(new BulkParameters(resultSet));
         }
 
+        public override async System.Threading.Tasks.Task<IResultSet> ExecuteAsync(IParameters parameters = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        {
+            using (IResultSet resultSet = await selectOperation.ExecuteAsync(parameters, cancellationToken).ConfigureAwait(false))
+                return await insertOperation.BulkExecuteAsync(new BulkParameters(resultSet), cancellationToken).ConfigureAwait(false);
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && selectOperation != null)

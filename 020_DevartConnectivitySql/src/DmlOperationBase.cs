@@ -29,6 +29,16 @@ namespace Devart.Connectivity.Sql
             return Execute(parameters, SqlOperationBehavior.Default);
         }
 
+        public override System.Threading.Tasks.Task<IResultSet> ExecuteAsync(IParameters parameters = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken)) {
+            return ExecuteAsync(parameters, SqlOperationBehavior.Default, cancellationToken);
+        }
+
+        // The statement's steps (key select, remote call, refresh) run as in Execute.
+        public virtual System.Threading.Tasks.Task<IResultSet> ExecuteAsync(IParameters parameters = null, SqlOperationBehavior behavior = SqlOperationBehavior.Default, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken)) {
+            cancellationToken.ThrowIfCancellationRequested();
+            return System.Threading.Tasks.Task.FromResult(Execute(parameters, behavior));
+        }
+
         protected override void Dispose(bool disposing) {
             if (disposing) {
                 mdObject = null;
@@ -191,8 +201,8 @@ namespace Devart.Connectivity.Sql
 
             string stmtType = forInsert ? "INSERT" : "UPDATE";
             var processedFields = forInsert ? new HashSet<IMetadataObjectField>() : null;
-            ObjectFlags fieldsFlag = forInsert ? ObjectFlags.Insert : ObjectFlags.Update;
-            FieldFlags fieldFlag = forInsert ? FieldFlags.CanInsert : FieldFlags.CanUpdate;
+            ObjectFlags fieldsFlag = forInsert ? ObjectFlags.Createable : ObjectFlags.Updateable;
+            FieldFlags fieldFlag = forInsert ? FieldFlags.Createable : FieldFlags.Updateable;
             for (int i = 0; i < columns.Count; i++) {
                 SqlColumn col = columns[i];
                 SqlNodeType nodeType = values[i].Type;

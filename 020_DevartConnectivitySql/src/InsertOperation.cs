@@ -66,7 +66,7 @@ namespace Devart.Connectivity.Sql
     
     private void Prepare(SqlInsert statement)
     {
-      if (!MdObject.Flags.HasFlag(TableFlags.InsertAllowed))
+      if (!MdObject.Flags.HasFlag(ObjectFlags.Createable))
         throw new InvalidOperationException(String.Format("Table '{0}' does not support INSERT statement.", MdObject.Name));
 
       List<IMetadataObjectField> requiredFields = GetRequiredFields(MdObject, statement);

@@ -40,6 +40,21 @@ namespace Devart.Connectivity.Sql
             return Execute(parameters, SqlOperationBehavior.Default);
         }
 
+        public virtual System.Threading.Tasks.Task<IResultSet> ExecuteAsync(IParameters parameters = null,
+            SqlOperationBehavior behavior = SqlOperationBehavior.Default, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        {
+            this.behavior = behavior;
+
+            if (mergedParameters != null && parameters != null)
+                mergedParameters.Merge(parameters);
+            return remoteOperation.ExecuteAsync(mergedParameters ?? parameters, cancellationToken);
+        }
+
+        public override sealed System.Threading.Tasks.Task<IResultSet> ExecuteAsync(IParameters parameters = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        {
+            return ExecuteAsync(parameters, SqlOperationBehavior.Default, cancellationToken);
+        }
+
         protected override void Dispose(bool disposing)
         {
             try

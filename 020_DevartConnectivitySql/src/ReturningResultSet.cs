@@ -64,6 +64,25 @@ namespace Devart.Connectivity.Sql
       return true;
     }
 
+    public override async System.Threading.Tasks.Task<bool> ReadAsync(System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+    {
+      do
+      {
+        if (currentResultSet != null)
+          currentResultSet.Dispose();
+
+        if (!await primaryKeys.NextAsync(cancellationToken).ConfigureAwait(false))
+        {
+          eof = true;
+          return false;
+        }
+        else
+          currentResultSet = await selectOperation.ExecuteAsync(primaryKeys, cancellationToken).ConfigureAwait(false);
+      } while (!await currentResultSet.ReadAsync(cancellationToken).ConfigureAwait(false));
+
+      return true;
+    }
+
     public override bool GetBoolean(int i)
     {
       return currentResultSet.GetBoolean(i);

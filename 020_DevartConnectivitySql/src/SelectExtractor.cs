@@ -159,10 +159,10 @@ namespace Devart.Connectivity.Sql
         switch (expr.Operation)
         {
           case BinaryOperation.Equals:
-          case BinaryOperation.Greater:
-          case BinaryOperation.GreaterEquals:
-          case BinaryOperation.Less:
-          case BinaryOperation.LessEquals:
+          case BinaryOperation.GreaterThan:
+          case BinaryOperation.GreaterThanOrEquals:
+          case BinaryOperation.LessThan:
+          case BinaryOperation.LessThanOrEquals:
           case BinaryOperation.NotEquals:
             isFilter = true;
             break;

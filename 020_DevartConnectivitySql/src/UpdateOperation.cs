@@ -206,7 +206,7 @@ namespace Devart.Connectivity.Sql
 		
 		private void ValidateStatement(SqlUpdate statement)
 		{
-            if ((this.MdObject.Flags & MetadataObjectFlags.AllowUpdate) != MetadataObjectFlags.AllowUpdate)
+            if ((this.MdObject.Flags & ObjectFlags.Updateable) != ObjectFlags.Updateable)
                 throw new InvalidOperationException(String.Format("Table '{0}' does not support UPDATE statement.", this.MdObject.Name));
 
 			if (statement.HasReturning)
@@ -218,11 +218,11 @@ namespace Devart.Connectivity.Sql
                 SqlNode expression = statement.Values[i];
 
 				IMetadataObjectField field = this.MdObject.GetField(column.Name);
-                if ((field.Flags & MetadataObjectFlags.Updatable) != MetadataObjectFlags.Updatable &&
-                    (field.Flags & MetadataObjectFlags.AutoIncrement) != MetadataObjectFlags.AutoIncrement)
+                if ((field.Flags & FieldFlags.Updateable) != FieldFlags.Updateable &&
+                    (field.Flags & FieldFlags.Computed) != FieldFlags.Computed)
 					throw new InvalidOperationException(String.Format("Column '{0}' is read-only and cannot be used in the 'UPDATE' statement.", column.Name));
 
-                if ((field.Flags & MetadataObjectFlags.Updatable) != MetadataObjectFlags.Updatable)
+                if ((field.Flags & FieldFlags.Updateable) != FieldFlags.Updateable)
                     throw new InvalidOperationException(String.Format("Column '{0}' is not updatable and cannot be used in the 'UPDATE' statement.", column.Name));
 
 				if (!field.Nullable)

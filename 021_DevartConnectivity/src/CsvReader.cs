@@ -194,6 +194,7 @@ namespace Devart.Connectivity
       // type or size checks.
       columnsReaded = false;
       ReadRow();
+      lines.Clear();
 
       columns.Clear();
 
@@ -373,7 +374,7 @@ namespace Devart.Connectivity
 
       endOfStream = true;
       
-      if (lineBuilder.Length >= RowDelimiter.Length)
+      if (lineBuilder.Length >= RowDelimiter.Length && lineBuilder.ToString().EndsWith(RowDelimiter))
         lineBuilder.Remove(lineBuilder.Length - RowDelimiter.Length, RowDelimiter.Length);
 
       FileRowDesc desc = new FileRowDesc(lineBuilder.ToString(), quotesCount);

@@ -545,7 +545,8 @@ namespace AcumaticaStandIn
     private void AttachFile(EntityDef entity, JObject record, string fileName, byte[] content)
     {
       var filesArray = (JArray)record["files"];
-      string fullName = entity.Name + "/" + string.Join("/", entity.Keys.Select(k => (string)record[k]["value"])) + "/" + fileName;
+      // The full name is the record's path with backslashes, as the client cuts the file name after the last one.
+      string fullName = entity.Name + "\\" + string.Join("\\", entity.Keys.Select(k => (string)record[k]["value"])) + "\\" + fileName;
       JToken existing = filesArray.FirstOrDefault(f => (string)f["filename"] == fullName);
       if (existing != null)
       {

@@ -178,5 +178,56 @@ namespace Acumatica.Tests
       Assert.IsType<AcumaticaException>(error);
       Assert.Contains("Filtering by the field 'Balance'", error.Message);
     }
+
+    [Fact]
+    public void UpdateOfMissingRecordAffectsNoRows()
+    {
+      var parameters = new Parameters();
+      parameters.Add("id", System.Data.DbType.String, Guid.NewGuid().ToString());
+      parameters.Add("name", System.Data.DbType.String, "Nobody");
+
+      Assert.Equal(0, Execute("UPDATE Customer SET CustomerName = :name WHERE Id = :id", parameters));
+    }
+
+    [Fact]
+    public void SelectReadsEveryPage()
+    {
+      for (int i = 0; i < 501; i++)
+        server.Save("Customer", Customer("P" + i.ToString("D3"), "Paged", 1000m + i));
+
+      List<object[]> rows = Query("SELECT CustomerID FROM Customer WHERE CreditLimit >= 1000");
+
+      Assert.Equal(501, rows.Select(r => (string)r[0]).Distinct().Count());
+      Assert.Contains(server.RequestLog, r => r.Contains("$skip=500"));
+    }
+
+    [Fact]
+    public void AttachmentIsUploadedAndReadBack()
+    {
+      var parameters = new Parameters();
+      parameters.Add("parent", System.Data.DbType.String, ServerId("C001"));
+      parameters.Add("content", System.Data.DbType.Binary, new byte[] { 1, 2, 3 });
+
+      Execute("INSERT INTO CustomerAttachments (ParentId, Name, Content) VALUES (:parent, 'terms.txt', :content)", parameters);
+      List<object[]> rows = Query("SELECT Name, Content FROM CustomerAttachments WHERE ParentId = :parent", parameters);
+
+      object[] row = Assert.Single(rows);
+      Assert.Equal("terms.txt", row[0]);
+      Assert.Equal(new byte[] { 1, 2, 3 }, (byte[])row[1]);
+    }
+
+    [Fact]
+    public void RefusedSignInComesBackAsAcumaticaException()
+    {
+      var options = new AcumaticaConnectorOptions
+      {
+        BaseUrl = server.BaseUrl,
+        EndpointName = server.EndpointName,
+        EndpointVersion = server.EndpointVersion,
+        AuthenticationOptions = new AcumaticaAuthenticationOptions { ClientId = "client", ClientSecret = "wrong", RefreshToken = "refresh" }
+      };
+      using (var other = new AcumaticaService(options))
+        Assert.Throws<AcumaticaException>(() => other.Login());
+    }
   }
 }

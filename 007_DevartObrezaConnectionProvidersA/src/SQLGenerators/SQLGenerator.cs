@@ -10,6 +10,11 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
 	/// </summary>
 	public abstract class SQLGenerator : Devart.Obreza.Providers.Connectivity.SQLGenerator, ISQLGenerator
 	{
+		protected SQLGenerator(char nameStartQuote, char nameEndQuote, string stmtDelimiter = ";")
+			: base(nameStartQuote, nameEndQuote, stmtDelimiter)
+		{
+		}
+
 		public virtual string GetRenameTableText(string sourceName, string targetName)
 		{
 			return "ALTER TABLE " + GetValidTableName(sourceName) + " RENAME TO " + GetValidTableName(targetName);

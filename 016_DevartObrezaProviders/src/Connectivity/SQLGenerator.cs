@@ -36,7 +36,10 @@ namespace Devart.Obreza.Providers.Connectivity
 
         public abstract string Unquote(string name);
 
-        public abstract string GetUK_AddText(ObjectDto table, FieldDto[] columns);
+        public virtual string GetUK_AddText(ObjectDto table, FieldDto[] columns)
+        {
+            return string.Format("CONSTRAINT {0} UNIQUE ({1})", Quote("UK_" + table.Name), string.Join(", ", columns.Select(c => GetValidName(c.Name))));
+        }
 
         protected abstract void GeneratePagingSql(StringBuilder str, IEnumerable<ResultColumnDto> columns, int limit, int offset, bool distinct,
             IEnumerable<OrderByColumn> orderBy, Dictionary<string, ObjectDto> sourceTableAliases);

@@ -16,6 +16,20 @@ namespace Devart.Data.SQLite
 
 		protected override ProxyParameter CreateProxyParameter() => new SQLiteParameter();
 
+		public new SQLiteConnection Connection
+		{
+			get { return (SQLiteConnection)base.Connection; }
+			set { base.Connection = value; }
+		}
+
+		public new SQLiteParameterCollection Parameters => new SQLiteParameterCollection(base.Parameters);
+
+		public new SQLiteParameter CreateParameter() => (SQLiteParameter)CreateDbParameter();
+
+		public new SQLiteDataReader ExecuteReader() => (SQLiteDataReader)ExecuteDbDataReader(System.Data.CommandBehavior.Default);
+
+		public new SQLiteDataReader ExecuteReader(System.Data.CommandBehavior behavior) => (SQLiteDataReader)ExecuteDbDataReader(behavior);
+
 		protected override ProxyDataReader CreateProxyReader(DbDataReader reader) => new SQLiteDataReader(reader);
 
 		// Mono.Data.Sqlite matches a parameter by its full name, prefix included.

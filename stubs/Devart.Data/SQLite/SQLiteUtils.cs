@@ -20,6 +20,11 @@ namespace Devart.Data.SQLite
 			return "\"" + (name ?? string.Empty).Replace("\"", "\"\"") + "\"";
 		}
 
+		public static string QuoteIfNeed(string name)
+		{
+			return NeedQuote(name) ? QuoteName(name) : name;
+		}
+
 		public static string UnQuoteName(string name)
 		{
 			if (name != null && name.Length > 1 && (name[0] == '"' && name[name.Length - 1] == '"' || name[0] == '[' && name[name.Length - 1] == ']' || name[0] == '`' && name[name.Length - 1] == '`'))

@@ -6,14 +6,14 @@ public partial class Sql92Parser : SqlParser
 {
 	protected class DFA36 : DFA
 	{
-		public DFA36( BaseRecognizer recognizer )  
+		public DFA36( BaseRecognizer recognizer ) : base(DFA36_SpecialStateTransition)
 		{
 			this.recognizer = recognizer;
 			this.decisionNumber = 36;
 			this.eot = DFA36_eot;
 			this.eof = DFA36_eof;
-			this.min = DFA36_min;
-			this.max = DFA36_max;
+			this.min = System.Array.ConvertAll(DFA36_min, v => (char)v);
+			this.max = System.Array.ConvertAll(DFA36_max, v => (char)v);
 			this.accept = DFA36_accept;
 			this.special = DFA36_special;
 			this.transition = DFA36_transition;

@@ -8,7 +8,7 @@ using Antlr.Runtime;
 
 namespace Devart.Connectivity.Sql.Internal.Parser
 {
-  public abstract class SqlLexer : SyntaxLexer, ITokenStream, ICloneable
+  public abstract partial class SqlLexer : SyntaxLexer, ITokenStream, ICloneable
   {
 
     protected const int CharIsDecimal = 1;

@@ -44,7 +44,7 @@ namespace Devart.Connectivity.Sql
                         SqlColumn column = (SqlColumn)visitedLeft;
                         SqlParameter parameter = (SqlParameter)visitedRight;
 
-                        if ((column.ColumnType != SqlDataType.None) && (column.ColumnType != parameter.DataType))
+                        if ((column.ColumnType != SqlDataType.Unknown) && (column.ColumnType != parameter.DataType))
                             parameter.DataType = column.ColumnType;
                     }
                 }
@@ -62,7 +62,7 @@ namespace Devart.Connectivity.Sql
                         SqlColumn column = (SqlColumn)((SqlUnary)visitedLeft).Argument;
                         SqlParameter parameter = (SqlParameter)visitedRight;
 
-                        if ((column.ColumnType != SqlDataType.None) && (column.ColumnType != parameter.DataType))
+                        if ((column.ColumnType != SqlDataType.Unknown) && (column.ColumnType != parameter.DataType))
                             parameter.DataType = column.ColumnType;
                     }
                 }
@@ -83,7 +83,7 @@ namespace Devart.Connectivity.Sql
                             ResolveTypeOfConstant((SqlConstant)sqlNode, (SqlColumn)result.Argument);
                         else if (sqlNode is SqlParameter parameter)
                         {
-                            if ((column.ColumnType != SqlDataType.None) && (column.ColumnType != parameter.DataType))
+                            if ((column.ColumnType != SqlDataType.Unknown) && (column.ColumnType != parameter.DataType))
                                 parameter.DataType = column.ColumnType;
                         }
                     }
@@ -103,7 +103,7 @@ namespace Devart.Connectivity.Sql
                     else if (result.Begin.Type == SqlNodeType.Parameter)
                     {
                         var parameter = (SqlParameter)result.Begin;
-                        if ((column.ColumnType != SqlDataType.None) && (column.ColumnType != parameter.DataType))
+                        if ((column.ColumnType != SqlDataType.Unknown) && (column.ColumnType != parameter.DataType))
                             parameter.DataType = column.ColumnType;
                     }
 
@@ -112,7 +112,7 @@ namespace Devart.Connectivity.Sql
                     else if (result.End.Type == SqlNodeType.Parameter)
                     {
                         var parameter = (SqlParameter)result.End;
-                        if ((column.ColumnType != SqlDataType.None) && (column.ColumnType != parameter.DataType))
+                        if ((column.ColumnType != SqlDataType.Unknown) && (column.ColumnType != parameter.DataType))
                             parameter.DataType = column.ColumnType;
                     }
                 }
@@ -131,7 +131,7 @@ namespace Devart.Connectivity.Sql
                     else if (result.Pattern.Type == SqlNodeType.Parameter)
                     {
                         var parameter = (SqlParameter)result.Pattern;
-                        if ((column.ColumnType != SqlDataType.None) && (column.ColumnType != parameter.DataType))
+                        if ((column.ColumnType != SqlDataType.Unknown) && (column.ColumnType != parameter.DataType))
                             parameter.DataType = column.ColumnType;
                     }
                 }
@@ -140,7 +140,7 @@ namespace Devart.Connectivity.Sql
 
             private void ResolveTypeOfConstant(SqlConstant constant, SqlColumn col)
             {
-                if (constant.ValueType != col.ColumnType && col.ColumnType != SqlDataType.None)
+                if (constant.ValueType != col.ColumnType && col.ColumnType != SqlDataType.Unknown)
                 {
                     switch (col.ColumnType)
                     {

@@ -12,7 +12,6 @@ using System.Data;
 using System.Threading;
 using System.Threading.Tasks;
 using Devart.Common;
-using Devart.Connectivity.Metadata;
 using Devart.Connectivity.Sql.Expressions;
 
 namespace Devart.Connectivity.Sql

@@ -15,7 +15,6 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using Devart.Connectivity.Sql;
-using Devart.Connectivity.Core;
 
 namespace Devart.Connectivity.Sql.Cache
 {

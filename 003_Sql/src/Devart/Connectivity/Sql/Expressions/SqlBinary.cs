@@ -50,7 +50,7 @@ namespace Devart.Connectivity.Sql.Expressions
         return ((Operation == BinaryOperation.Equals) ||
           (Operation == BinaryOperation.GreaterThan) ||
           (Operation == BinaryOperation.GreaterThanOrEquals) ||
-          (Operation == BinaryOperation.Is) ||
+          (Operation == BinaryOperation.LessThan) ||
           (Operation == BinaryOperation.LessThanOrEquals) ||
           (Operation == BinaryOperation.NotEquals));
       }

@@ -161,7 +161,7 @@ namespace Devart.Connectivity.Sql.Internal.Parser
 			if (Utils.Compare(str, "null"))
 				return new SqlNull();
 
-			SqlDataType varCharType = ParserUtils.IsQuoted(str) || str == "''" ? SqlDataType.VarChar : SqlDataType.Unknown;
+			SqlDataType varCharType = ParserUtils.IsQuoted(str) || str == "''" ? SqlDataType.String : SqlDataType.Unknown;
 			return new SqlConstant(ParserUtils.UnQuoteName(str), varCharType);
 		}
 

@@ -1,4 +1,3 @@
-using Devart.Connectivity.Parser.Internal;
 using System;
 using System.Collections.Generic;
 

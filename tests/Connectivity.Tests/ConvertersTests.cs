@@ -1,0 +1,44 @@
+using System;
+using System.Data;
+using Devart.Connectivity;
+using Xunit;
+
+namespace Connectivity.Tests
+{
+  public class ConvertersTests
+  {
+    [Fact]
+    public void ServiceStringsConvertByColumnType()
+    {
+      Assert.Equal(-12345.6m, ConverterFactory.GetConverter(DbType.Decimal).GetDecimal(" -1,234.56e1 "));
+      Assert.Equal(1, ConverterFactory.GetConverter(DbType.Int32).GetInt32("TRUE"));
+      Assert.Equal(0, ConverterFactory.GetConverter(DbType.Int16).GetInt32("false"));
+      Assert.False(ConverterFactory.GetConverter(DbType.Boolean).GetBoolean("0"));
+      Assert.Equal(new Guid("0f8fad5b-d9cb-469f-a165-70867728950e"), ConverterFactory.GetConverter(DbType.Guid).GetValue("0f8fad5b-d9cb-469f-a165-70867728950e"));
+      Assert.Null(ConverterFactory.GetConverter(DbType.String).GetValue(null));
+    }
+
+    [Fact]
+    public void DatesAreReadAsUtcAndCutToTheColumnType()
+    {
+      DateTime date = ConverterFactory.GetConverter(DbType.Date).GetDateTime("2024-03-05T23:30:00+02:00");
+      Assert.Equal(new DateTime(2024, 3, 5), date);
+      Assert.Equal(DateTimeKind.Utc, date.Kind);
+
+      DateTime time = ConverterFactory.GetConverter(DbType.Time).GetDateTime("2024-03-05T10:15:00Z");
+      Assert.Equal(new TimeSpan(10, 15, 0), time.TimeOfDay);
+      Assert.Equal(DateTime.MinValue.Date, time.Date);
+
+      DateTime local = new DateTime(2024, 3, 5, 12, 0, 0, DateTimeKind.Local);
+      Assert.Equal(local.ToUniversalTime(), ConverterFactory.GetConverter(DbType.DateTime).GetDateTime(local));
+    }
+
+    [Fact]
+    public void UnsupportedConversionsFail()
+    {
+      var error = Assert.Throws<InvalidOperationException>(() => ConverterFactory.GetConverter(DbType.Guid).GetInt32("1"));
+      Assert.Contains("Guid", error.Message);
+      Assert.Throws<InvalidOperationException>(() => ConverterFactory.GetConverter(DbType.Xml));
+    }
+  }
+}
