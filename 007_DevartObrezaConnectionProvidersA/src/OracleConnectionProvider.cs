@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators;
-using Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators.Filters;
-using Devart.Obreza.ConnectionProviders.Common;
 using System.Data;
 using System.Linq;
 using System.Linq.Expressions;

@@ -18,13 +18,9 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Xml;
 using Devart.Data.PostgreSql;
-using Devart.Data.PostgreSql.Schema;
 using Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators;
 using Devart.Obreza.ConnectionProviders.AdoNet.PgSqlAdoNet;
-using Devart.Obreza.ConnectionProviders.CodeGeneration;
 using Devart.Obreza.ConnectionProviders.Models;
-using Devart.Obreza.Loader;
-using Devart.Obreza.Utils;
 
 namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
 {

@@ -20,7 +20,7 @@ namespace Devart.Obreza.Providers
       this.Values = new object[] { value };
     }
 
-    public DependOnAttribute(string name, object[] values)
+    public DependOnAttribute(string name, params object[] values)
     {
       this.Name = name;
       this.Values = values;

@@ -21,7 +21,7 @@ namespace Devart.Obreza.Providers
 	}
 
 	/// <summary>The value may not be null.</summary>
-	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
+	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Parameter)]
 	public class NotNullAttribute : Attribute
 	{
 	}

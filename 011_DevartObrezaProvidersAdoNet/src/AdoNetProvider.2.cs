@@ -277,7 +277,7 @@ namespace Devart.Obreza.Providers.AdoNet
 				var offsetParameters = 0;
 				foreach (var keyParameters in listKeys)
 				{
-					var condition = string.Format("({0})", string.Join(" AND ", keyParameters.Select(keyValue => GetFilterCondition(keyValue.Column, SqlGenerator.ParameterPrefix + "p" + (offsetParameters + keyValue.Index).ToString(), keyValue.Value, caseInsensitive, keyValue.Type))));
+					var condition = string.Format("({0})", string.Join(" AND ", keyParameters.Select(keyValue => GetFilterCondition(keyValue.Column, SqlGenerator.ParameterPrefix + "p" + (offsetParameters + keyValue.Index).ToString(), keyValue.Value, caseInsensitive, ProviderDataTypeUtils.ProviderDataTypeToDbType(keyValue.Type.ToConnectionProviderType())))));
 					if (isFirst)
 					{
 						isFirst = false;

@@ -69,6 +69,7 @@ namespace Devart.Obreza.Providers.AdoNet
             }
         }
 
+#if ADONET_UNUSED // left out: cannot compile (calls ExecuteLookup with arguments of another form) and nothing calls it
         private async Task<IObjectReader> GetObjectAsync(InternalConnection connection, string objName, IEnumerable<KeyValuePair<string, string>> fields, string[] unknownFields, ProviderActionBehaviour behaviour, IObjectReader criteria, bool returnObjectInfoInsteadOfEntities, ObjectReaderProperties readerProperties, CancellationToken cancellationToken, bool changeTracking)
         {
             switch (behaviour)
@@ -137,6 +138,7 @@ namespace Devart.Obreza.Providers.AdoNet
                     throw new NotSupportedException(behaviour.ToString());
             }
         }
+#endif
 
         private async Task<IObjectReader> ExecuteUpdateAsync(InternalConnection connection, string objName, string[] mapping, ProviderActionBehaviour behaviour, ActionResultType resultType, IObjectReader rows)
         {

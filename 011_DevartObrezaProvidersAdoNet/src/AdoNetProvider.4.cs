@@ -11,19 +11,7 @@ using Devart.Common;
 using Devart.Obreza.ConnectionProviders;
 using Devart.Obreza.ConnectionProviders.AdoNet;
 using Devart.Obreza.ConnectionProviders.Models;
-using Devart.Obreza.Providers.AdoNet.Batching;
-using Devart.Obreza.Providers.AdoNet.Models;
-using Devart.Obreza.Providers.AdoNet.ObjectCreation;
-using Devart.Obreza.Providers.AdoNet.Query;
-using Devart.Obreza.Providers.AdoNet.ReservedWords;
-using Devart.Obreza.Providers.AdoNet.Sql;
-using Devart.Obreza.Providers.AdoNet.TypeHandlers;
-using Devart.Obreza.Providers.AdoNet.TypeMapping;
-using Devart.Obreza.Providers.Common.Models;
 using Devart.Obreza.Providers.Json;
-using Devart.Obreza.Providers.Test;
-using DmlFilters = Devart.Obreza.Providers.Common.Models.DmlFilters;
-using DmlReference = Devart.Obreza.Providers.Common.DmlReference;
 
 namespace Devart.Obreza.Providers.AdoNet
 {

@@ -63,7 +63,7 @@ namespace Devart.Obreza.Providers.AdoNet
 						// When explicit columns are given, each column name is paired with its
 						// parameter name. Otherwise each result column is paired with itself, so
 						// ResultColumns ["Id"] becomes ("Id", "Id").
-						return await this.lp.jm.ExecuteLookup(connection, lookup.Table, lookup.Columns != null ? lookup.Columns.Select(c => new KeyValuePair<string, string>(c.ColumnName, c.ParameterName)) : lookup.ResultColumns.Select(c => new KeyValuePair<string, string>(c, c)),
+						return await this.lp.jm.ExecuteLookup(connection, lookup.Table, lookup.Columns != null ? lookup.Columns.Select(c => new KeyValuePair<string, string>(c.ColumnName, c.Alias)) : lookup.ResultColumns.Select(c => new KeyValuePair<string, string>(c, c)),
 												   lookup.Keys, lp.jp, lookup.CaseInsensitive, this.lo, lp.jn, lp.jq, lp.jr).ConfigureAwait(false);
 				}
 				// Reached only when no case matched the action's type.

@@ -144,7 +144,7 @@ namespace Devart.Obreza.Providers.AdoNet
         };
         foreach (var param in DeriveSqlParameters(co.Connection, commandText))
         {
-          reader.Schema.Add(param.Name.TrimStart('@').TrimStart(':'), param.Type.ToObjectReaderFieldType());
+          reader.Schema.Add(param.Name.TrimStart('@').TrimStart(':'), ((ProviderDataType)param.Type).ToObjectReaderFieldType());
         }
         return reader;
       }

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Devart.Obreza.ConnectionProviders;
-using Devart.Obreza.ConnectionProviders.Json;
 using Devart.Obreza.ConnectionProviders.AdoNet;
 using Newtonsoft.Json;
 

@@ -6,7 +6,8 @@ namespace Devart.Obreza.Providers.AdoNet
 	public abstract partial class AdoNetProvider
 	{
 		/// <summary>
-		/// Runs an action on a pooled connection: ar.kr picks the call by the action's type.
+		/// Runs an action on a pooled connection: ar.kr picks the call by the action's type. A connection an open result
+		/// still reads from stays in the pool; the others are closed afterwards when disposeProvider is set.
 		/// </summary>
 		protected override Task<IObjectReader> ExecuteAction(IActionBase action, IObjectReader parameters, CancellationToken cancellationToken, ProviderActionBehaviour actionBehaviour, bool disposeProvider)
 		{
@@ -15,7 +16,7 @@ namespace Devart.Obreza.Providers.AdoNet
 				lp = new aq { jm = this, jn = cancellationToken, jo = action, jp = parameters, jq = actionBehaviour, jr = disposeProvider },
 				lo = new ObjectReaderProperties()
 			};
-			return InternalExecute(call.kr, null, cancellationToken, call.lo, disposeProvider);
+			return InternalExecute(call.lo, call.kr, disposeProvider);
 		}
 
 		// The action call: the provider (jm), cancellation (jn), action (jo), input rows (jp), behaviour (jq) and whether

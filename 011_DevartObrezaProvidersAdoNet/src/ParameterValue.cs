@@ -41,5 +41,9 @@ namespace Devart.Obreza.Providers.AdoNet
 		/// Whether the column identifies the row (it goes into the WHERE clause of an update).
 		/// </summary>
 		public bool IsKey { get; set; }
+
+		public bool IsInKeyClause => IsKey;
+
+		public bool IsInSetClause => !IsKey;
 	}
 }

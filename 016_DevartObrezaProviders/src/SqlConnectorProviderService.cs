@@ -2,12 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
+using Devart.Connectivity;
 
 namespace Devart.Obreza.Providers
 {
   public abstract class SqlConnectorProviderService : IProviderService
   {
     public static string CacheFolder;
+
+    public abstract string Type { get; }
+
+    public abstract IProvider Create(Dictionary<string, object> parameters);
 
     public abstract Type GetProviderType(Dictionary<string, object> parameters);
 

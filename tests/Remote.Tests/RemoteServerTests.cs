@@ -27,6 +27,7 @@ namespace Remote.Tests
 		readonly TcpChannel channel;
 		internal readonly ChannelMessageBus ClientBus;
 		internal readonly RemoteClient Client;
+		internal RemoteServer Server;
 
 		public TcpRemote()
 		{
@@ -39,7 +40,7 @@ namespace Remote.Tests
 			listener = new TcpChannelListener(Host, port);
 			listener.ChannelConnected += (s, ch) =>
 			{
-				new RemoteServer(new ChannelMessageBus(ch), Providers.Create(), 1024, false, null);
+				Server = new RemoteServer(new ChannelMessageBus(ch), Providers.Create(), 1024, false, null);
 				serverReady.Set();
 			};
 			listener.Start();
@@ -82,6 +83,14 @@ namespace Remote.Tests
 			this.remote = remote;
 		}
 
+		static bool Eventually(Func<bool> condition)
+		{
+			var deadline = DateTime.UtcNow.AddSeconds(10);
+			while (!condition() && DateTime.UtcNow < deadline)
+				Thread.Sleep(50);
+			return condition();
+		}
+
 		IProvider NewProvider()
 		{
 			return remote.Client.Create("test", new Dictionary<string, object>());
@@ -90,15 +99,15 @@ namespace Remote.Tests
 		[Fact]
 		public async Task Action_with_parameters_runs_on_the_provider_created_by_type()
 		{
-			var items = new JArray(Enumerable.Range(0, 2000).Select(i => new JObject { ["v"] = i }));
-			var input = new RichJsonStreamReader(new JObject { ["items"] = items }.ToString(), null);
+			var items = Enumerable.Range(0, 2000).Select(i => (object)new Dictionary<object, object> { ["v"] = i }).ToList();
+			var input = new DictionaryObjectReader(new Dictionary<object, object> { ["items"] = items });
 
 			var result = await NewProvider().Run("Echo", new Dictionary<string, object> { ["x"] = 5 }, input);
 
 			var json = await result.ToJsonAsync();
 			Assert.Equal(5, (int)json["x"]);
-			Assert.Equal(2000, json["input"]["items"].Count());
-			Assert.Equal(1999, (int)json["input"]["items"].Last["v"]);
+			Assert.Equal(2000, (int)json["count"]);
+			Assert.Equal(1999, (int)json["last"]);
 			Assert.Contains(remote.ClientBus.Received, o => o is ProviderActionParametersMoreDto);
 		}
 
@@ -124,6 +133,29 @@ namespace Remote.Tests
 			Assert.Equal("Load", (string)json["name"]);
 			Assert.Equal(50000, (int)json["length"]);
 			Assert.Equal(data.Last(), (byte)json["last"]);
+		}
+
+		[Fact]
+		public async Task Result_closed_before_its_end_is_released_on_the_server()
+		{
+			var result = await NewProvider().Run("Rows", new Dictionary<string, object> { ["count"] = 3000 });
+			Assert.True(await result.ReadAsync());
+			Assert.True(Eventually(() => remote.Server.GetState().Results == 1));
+
+			((IDisposable)result).Dispose();
+
+			Assert.True(Eventually(() => remote.Server.GetState().Results == 0));
+		}
+
+		[Fact]
+		public async Task Stream_result_is_read_in_parts()
+		{
+			var stream = await NewProvider().GetStream("File", new Dictionary<string, object>(), CancellationToken.None, false);
+
+			var data = new MemoryStream();
+			await stream.CopyToAsync(data);
+			stream.Dispose();
+			Assert.Equal(TestProvider.File, data.ToArray());
 		}
 
 		[Fact]
@@ -166,11 +198,7 @@ namespace Remote.Tests
 		[Fact]
 		public void Idle_client_pings_and_server_answers()
 		{
-			var deadline = DateTime.UtcNow.AddSeconds(10);
-			while (!remote.ClientBus.Received.Any(o => o is PingAcceptedDto) && DateTime.UtcNow < deadline)
-				Thread.Sleep(100);
-
-			Assert.Contains(remote.ClientBus.Received, o => o is PingAcceptedDto);
+			Assert.True(Eventually(() => remote.ClientBus.Received.Any(o => o is PingAcceptedDto)));
 		}
 
 		[Fact]

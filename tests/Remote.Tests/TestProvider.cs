@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Devart.Obreza;
@@ -20,13 +21,14 @@ namespace Remote.Tests
 			switch (name)
 			{
 				case "Echo":
-					var result = new JObject { ["x"] = JToken.FromObject(properties["x"]), ["input"] = reader == null ? null : await reader.ToJsonAsync(cancelToken) };
-					return Json(result.ToString());
+					var input = (JObject)await reader.ToJsonAsync(cancelToken);
+					var items = (JArray)input["items"];
+					return Row(new Dictionary<object, object> { ["x"] = properties["x"], ["count"] = items.Count, ["last"] = (int)items.Last["v"] });
 				case "Rows":
-					var rows = new JArray();
+					var rows = new List<Dictionary<object, object>>();
 					for (int i = 0; i < Convert.ToInt32(properties["count"]); i++)
-						rows.Add(new JObject { ["Id"] = i, ["Name"] = "row " + i });
-					return Json(rows.ToString());
+						rows.Add(new Dictionary<object, object> { ["Id"] = i, ["Name"] = "row " + i });
+					return new DictionaryObjectReader(rows);
 				case "Wait":
 					await Task.Delay(Timeout.Infinite, cancelToken);
 					return null;
@@ -35,16 +37,18 @@ namespace Remote.Tests
 			}
 		}
 
+		public static readonly byte[] File = Enumerable.Range(0, 5000).Select(i => (byte)(i * 7)).ToArray();
+
 		public Task<Stream> GetStream(string name, Dictionary<string, object> properties, CancellationToken cancelToken, bool disposeProvider)
 		{
-			throw new NotSupportedException();
+			return Task.FromResult<Stream>(new MemoryStream(File));
 		}
 
 		public async Task<IObjectReader> SetStream(Stream stream, string name, Dictionary<string, object> properties, CancellationToken cancelToken = default(CancellationToken), bool disposeProvider = true)
 		{
 			var data = new MemoryStream();
 			await stream.CopyToAsync(data);
-			return Json(new JObject { ["name"] = name, ["length"] = data.Length, ["last"] = data.Length == 0 ? -1 : data.ToArray()[data.Length - 1] }.ToString());
+			return Row(new Dictionary<object, object> { ["name"] = name, ["length"] = data.Length, ["last"] = data.Length == 0 ? -1 : data.ToArray()[data.Length - 1] });
 		}
 
 		public void Dispose()
@@ -52,9 +56,9 @@ namespace Remote.Tests
 			Disposed.Set();
 		}
 
-		static IObjectReader Json(string json)
+		static IObjectReader Row(Dictionary<object, object> row)
 		{
-			return new RichJsonStreamReader(json, null);
+			return new DictionaryObjectReader(row);
 		}
 	}
 }

@@ -186,6 +186,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
 
         public override string GenerateMergeTablesSql_Update(ObjectDto toTable, ObjectDto fromTable, Dictionary<string, string> keyColumns = null)
         {
+            string unionOarand1 = toTable.Name, unionOarand2 = fromTable.Name;
             StringBuilder builder = new StringBuilder("REPLACE INTO ");
             builder.Append(GetValidTableName(toTable.Name));
             builder.Append(" SELECT ");

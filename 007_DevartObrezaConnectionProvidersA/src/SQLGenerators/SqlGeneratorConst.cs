@@ -15,6 +15,8 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
 		public const string HourName = "Hour";
 		public const string IndexOfName = "IndexOf";
 		public const string Log = "Log";
+		public const string Log1pName = "Log1p";
+		public const string Log1pSquareName = "Log1pSquare";
 		public const string MaxName = "Max";
 		public const string MillisecondName = "Millisecond";
 		public const string MinName = "Min";

@@ -10,7 +10,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Text.RegularExpressions;
 using Devart.Connectivity;
-using Devart.Connectivity.SqlGeneration;
 using Devart.Obreza.Providers;
 using Devart.Obreza.Providers.Json;
 using Devart.Obreza.ConnectionProviders;

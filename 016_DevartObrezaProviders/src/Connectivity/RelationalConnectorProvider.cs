@@ -763,7 +763,7 @@ namespace Devart.Obreza.Providers.Connectivity
 					Limit = 1,
 				};
 
-				Dictionary<object, object> object1 = await (await ExecuteQuery(connection, sourceModel, null, new ObjectReaderProperties(), cancellationToken).ConfigureAwait(false)).ToDictionaryAsync().ConfigureAwait(false);
+				Dictionary<object, object> object1 = await (await ExecuteQuery(connection, sourceModel, null, new ObjectReaderProperties(), cancellationToken, ProviderActionBehaviour.None, BypassCache, false).ConfigureAwait(false)).ToDictionaryAsync().ConfigureAwait(false);
 				if (object1 != null && object1.First().Value is List<object> values && values.Any())
 				{
 					if ((values.First() is Dictionary<object, object> row))

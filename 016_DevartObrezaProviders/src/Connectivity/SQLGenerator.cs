@@ -2041,7 +2041,7 @@ WHERE
             return true;
         }
 
-        private int ScanIdentifier(string name, int startIndex)
+        protected int ScanIdentifier(string name, int startIndex)
         {
             if (name[startIndex] == nameStartQuote)
             {
@@ -2079,7 +2079,7 @@ WHERE
             }
         }
 
-        private static Exception InvalidIdentifierError(string name)
+        protected static Exception InvalidIdentifierError(string name)
         {
             return new ProviderException(string.Format("Invalid identifier '{0}'.", name));
         }

@@ -207,7 +207,7 @@ namespace Devart.Obreza.Providers.Connectivity
 				ObjectReaderWrapper reader = null;
 				await properties.MeasureExecution(async () =>
 				   {
-					   IResultSet setDataReader = await operation.ExecuteAsync(parameters, actionBehaviour == ProviderActionBehaviour.FetchSchema ? SqlOperationBehavior.SchemaOnly : SqlOperationBehavior.None, cancellationToken).ConfigureAwait(false);
+					   IResultSet setDataReader = await operation.ExecuteAsync(parameters, actionBehaviour == ProviderActionBehaviour.FetchSchema ? SqlOperationBehavior.SchemaOnly : SqlOperationBehavior.Default, cancellationToken).ConfigureAwait(false);
 					   reader = new ObjectReaderWrapper(this, connection, setDataReader, connectionOptions.UtcDates, SupportNestedObjects, disposeProvider);
 				   }).ConfigureAwait(false);
 
@@ -1137,7 +1137,7 @@ namespace Devart.Obreza.Providers.Connectivity
 
 					using (ISqlOperation operation = connection.ConnectorService.CreateSqlOperation(commandText, operationParameters, false))
 					{
-						IResultSet dataReader = await operation.ExecuteAsync(operationParameters, SqlOperationBehavior.None, cancellationToken).ConfigureAwait(false);
+						IResultSet dataReader = await operation.ExecuteAsync(operationParameters, SqlOperationBehavior.Default, cancellationToken).ConfigureAwait(false);
 						using (ObjectReaderWrapper reader = new ObjectReaderWrapper(this, connection, dataReader, this.connectionOptions.UtcDates, SupportNestedObjects, false))
 						{
 							if (hasReturning)
@@ -1202,7 +1202,7 @@ namespace Devart.Obreza.Providers.Connectivity
 					commandText += $" WHERE {string.Join(" AND ", keyColumns.Select(c => GetFilterCondition(c.Key, SqlGenerator.ParameterPrefix + c.Value.Name, c.Value.Value)))}";
 
 					using (ISqlOperation operation = connection.ConnectorService.CreateSqlOperation(commandText, operationParameters, false))
-					using (ObjectReaderWrapper wrapper = new ObjectReaderWrapper(this, connection, await operation.ExecuteAsync(operationParameters, SqlOperationBehavior.None, cancellationToken).ConfigureAwait(false), this.connectionOptions.UtcDates, SupportNestedObjects, false))
+					using (ObjectReaderWrapper wrapper = new ObjectReaderWrapper(this, connection, await operation.ExecuteAsync(operationParameters, SqlOperationBehavior.Default, cancellationToken).ConfigureAwait(false), this.connectionOptions.UtcDates, SupportNestedObjects, false))
 						recordsAffected += wrapper.RecordsAffected;
 
 					keyColumns.Clear();
@@ -1251,7 +1251,7 @@ namespace Devart.Obreza.Providers.Connectivity
 					commandText += $" WHERE {string.Join(" AND ", keyColumns.Select(c => GetFilterCondition(c.Key, SqlGenerator.ParameterPrefix + c.Value.Name, c.Value.Value)))}";
 
 					using (ISqlOperation operation = connection.ConnectorService.CreateSqlOperation(commandText, operationParameters, false))
-					using (ObjectReaderWrapper wrapper = new ObjectReaderWrapper(this, connection, await operation.ExecuteAsync(operationParameters, SqlOperationBehavior.None, cancellationToken).ConfigureAwait(false), this.connectionOptions.UtcDates, SupportNestedObjects, false))
+					using (ObjectReaderWrapper wrapper = new ObjectReaderWrapper(this, connection, await operation.ExecuteAsync(operationParameters, SqlOperationBehavior.Default, cancellationToken).ConfigureAwait(false), this.connectionOptions.UtcDates, SupportNestedObjects, false))
 						recordsAffected += wrapper.RecordsAffected;
 
 					keyColumns.Clear();
@@ -1653,7 +1653,7 @@ namespace Devart.Obreza.Providers.Connectivity
 				properties.SetNativeCommand(commandBuilder.ToString());
 				await properties.MeasureExecution(async () =>
 				   {
-					   IResultSet setDataReader = await operation.ExecuteAsync(operationParameters, keys.Count > 0 ? SqlOperationBehavior.None : SqlOperationBehavior.SchemaOnly, cancellationToken).ConfigureAwait(false);
+					   IResultSet setDataReader = await operation.ExecuteAsync(operationParameters, keys.Count > 0 ? SqlOperationBehavior.Default : SqlOperationBehavior.SchemaOnly, cancellationToken).ConfigureAwait(false);
 					   reader = new ObjectReaderWrapper(this, connection, setDataReader, connectionOptions.UtcDates, SupportNestedObjects, disposeProvider);
 				   }).ConfigureAwait(false);
 

@@ -5,7 +5,6 @@ namespace Devart.Common
 	public enum SshAuthenticationType
 	{
 		Password,
-		PublicKey,
-		Authenticate = PublicKey
+		PublicKey
 	}
 }

@@ -59,6 +59,50 @@ namespace Devart.Data.PostgreSql
 			}
 		}
 
+		// The foreign-key collections the PostgreSQL connection provider reads: ReferencingKeys (restrictions: schema,
+		// table, -, -, referenced schema, referenced table) and, per key, Indexes (schema, table, key name) with the
+		// key's columns and the columns they reference. Other collections are Npgsql's.
+		public override System.Data.DataTable GetSchema(string collectionName, string[] restrictionValues)
+		{
+			string At(int i) => restrictionValues != null && restrictionValues.Length > i ? restrictionValues[i] : null;
+			if (string.Equals(collectionName, "ReferencingKeys", StringComparison.OrdinalIgnoreCase))
+				return Query(@"SELECT tc.constraint_name AS column_name, tc.table_schema AS schema_name, tc.table_name AS object_name,
+  ctu.table_schema AS foreign_table_schema, ctu.table_name AS foreign_table_name
+FROM information_schema.table_constraints tc
+JOIN information_schema.constraint_table_usage ctu ON ctu.constraint_schema = tc.constraint_schema AND ctu.constraint_name = tc.constraint_name
+WHERE tc.constraint_type = 'FOREIGN KEY'
+  AND (@s::text IS NULL OR tc.table_schema = @s) AND (@t::text IS NULL OR tc.table_name = @t)
+  AND (@rs::text IS NULL OR ctu.table_schema = @rs) AND (@rt::text IS NULL OR ctu.table_name = @rt)
+ORDER BY tc.constraint_name", ("s", At(0)), ("t", At(1)), ("rs", At(4)), ("rt", At(5)));
+			if (string.Equals(collectionName, "Indexes", StringComparison.OrdinalIgnoreCase))
+				return Query(@"SELECT kcu.column_name, ccu.column_name AS expression
+FROM information_schema.key_column_usage kcu
+JOIN information_schema.constraint_column_usage ccu ON ccu.constraint_schema = kcu.constraint_schema AND ccu.constraint_name = kcu.constraint_name
+WHERE kcu.table_schema = @s AND kcu.table_name = @t AND kcu.constraint_name = @k
+ORDER BY kcu.ordinal_position", ("s", At(0)), ("t", At(1)), ("k", At(2)));
+			return base.GetSchema(collectionName, restrictionValues);
+		}
+
+		private System.Data.DataTable Query(string sql, params (string Name, string Value)[] parameters)
+		{
+			using (var cmd = Inner.CreateCommand())
+			{
+				cmd.CommandText = sql;
+				foreach (var p in parameters)
+				{
+					var parameter = cmd.CreateParameter();
+					parameter.ParameterName = p.Name;
+					parameter.DbType = System.Data.DbType.String;
+					parameter.Value = (object)p.Value ?? DBNull.Value;
+					cmd.Parameters.Add(parameter);
+				}
+				var table = new System.Data.DataTable();
+				using (var reader = cmd.ExecuteReader())
+					table.Load(reader);
+				return table;
+			}
+		}
+
 		protected override void OnOpened()
 		{
 			string protocol;

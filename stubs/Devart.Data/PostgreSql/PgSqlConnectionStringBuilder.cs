@@ -2,7 +2,6 @@
 // few the stand-in connection reads itself (Schema, Unicode, SSH settings, Initialization Command).
 using System;
 using System.Data.Common;
-using Devart.Common;
 
 namespace Devart.Data.PostgreSql
 {

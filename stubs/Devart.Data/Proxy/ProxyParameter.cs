@@ -41,9 +41,9 @@ namespace Devart.Data.Proxy
 
 		public override object Value { get; set; }
 
-		public new byte Precision { get; set; }
+		public new int Precision { get; set; }
 
-		public new byte Scale { get; set; }
+		public new int Scale { get; set; }
 
 		public override void ResetDbType()
 		{

@@ -21,6 +21,8 @@ namespace Devart.Data.SqlServer
 
 		protected override ProxyCommand CreateProxyCommand() => new SqlCommand();
 
+		public new SqlCommand CreateCommand() => (SqlCommand)base.CreateCommand();
+
 		protected internal override Exception TranslateException(Exception ex)
 		{
 			var source = ex as System.Data.SqlClient.SqlException;

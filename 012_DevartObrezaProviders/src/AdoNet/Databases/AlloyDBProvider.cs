@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Devart.Obreza.ConnectionProviders.PostgreSqlAdoNet;
 using Devart.Obreza.Providers;
 using Devart.Obreza.Providers.AdoNet;
 

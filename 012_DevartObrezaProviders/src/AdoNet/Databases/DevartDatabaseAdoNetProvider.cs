@@ -101,7 +101,7 @@ namespace Devart.Obreza.Providers.AdoNet.Databases
 			if (parameters == null)
 				return rows;
 			var json = await parameters.ToJsonAsync().ConfigureAwait(false);
-			var items = json is JArray array ? array.Children() : new[] { json };
+			IEnumerable<JToken> items = json is JArray array ? array.Children() : (IEnumerable<JToken>)new[] { json };
 			foreach (var item in items.OfType<JObject>())
 				rows.Add(item.Properties().ToDictionary(p => p.Name, p => p.Value is JValue v ? v.Value : (object)p.Value.ToString()));
 			return rows;

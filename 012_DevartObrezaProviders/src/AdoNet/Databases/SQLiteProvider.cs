@@ -11,10 +11,8 @@ using Devart.Obreza.ConnectionProviders;
 using Devart.Obreza.ConnectionProviders.AdoNet;
 using Devart.Obreza.ConnectionProviders.AdoNet.Database;
 using Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators;
-using Devart.Obreza.ConnectionProviders.SqlT;
 using Devart.Obreza.Providers;
 using Devart.Obreza.Providers.Json;
-using Devart.Obreza.Providers.SqlT;
 using AdoNetConnectionProvider = Devart.Obreza.ConnectionProviders.AdoNet.AdoNetConnectionProvider;
 
 // ReSharper disable once CheckNamespace

@@ -2,8 +2,6 @@ using Devart.Data;
 using Devart.Obreza.ConnectionProviders;
 using Devart.Obreza.ConnectionProviders.AdoNet;
 using Devart.Obreza.ConnectionProviders.AdoNet.SqlShim.SQLGenerators;
-using Devart.Obreza.ConnectionProviders.Base;
-using Devart.Obreza.Providers.Common.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Configuration;

@@ -5,8 +5,6 @@ using System.Text;
 using Devart.Data;
 using System.Data.Common;
 using System.Data;
-using Devart.Obreza.ConnectionProviders.Exceptions;
-using Devart.Obreza.ConnectionProviders.Metadata;
 using System.Linq.Expressions;
 using System.Globalization;
 using System.Collections;

@@ -24,10 +24,5 @@ namespace Devart.Connectivity.Sql.Internal.Parser
     {
       get { return parts[parts.Count - 1 - index]; }
     }
-
-    public override string ToString()
-    {
-      return string.Join(".", parts);
-    }
   }
 }

@@ -108,14 +108,6 @@ namespace Devart.Connectivity.Sql.Internal.Parser
       return commandTree;
     }
 
-    /// <summary>
-    /// The syntax errors of the last Parse, one message each.
-    /// </summary>
-    public IList<string> Errors
-    {
-      get { return actionHelper.Errors; }
-    }
-
     #region Actions
 
     protected object Do(ParserAction action, params object[] args)
@@ -499,11 +491,6 @@ namespace Devart.Connectivity.Sql.Internal.Parser
   internal sealed class ParserActionHelper
   {
     private readonly List<string> errors = new List<string>();
-
-    public IList<string> Errors
-    {
-      get { return errors; }
-    }
 
     public bool HasErrors { get; private set; }
 

@@ -92,10 +92,5 @@ namespace Devart.Connectivity.Sql.Internal.Parser
       }
       return builder.ToString();
     }
-
-    public override string ToString()
-    {
-      return "[" + Type + " '" + Text + "' " + Line + ":" + StartIndex + "]";
-    }
   }
 }

@@ -15,10 +15,5 @@ namespace Devart.Connectivity.Sql.Internal.Parser
       X = x;
       Y = y;
     }
-
-    public override string ToString()
-    {
-      return "(" + X + ", " + Y + ")";
-    }
   }
 }

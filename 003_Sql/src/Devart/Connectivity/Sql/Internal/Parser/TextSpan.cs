@@ -14,10 +14,5 @@ namespace Devart.Connectivity.Sql.Internal.Parser
     public TextPoint Start { get; set; }
 
     public TextPoint End { get; set; }
-
-    public override string ToString()
-    {
-      return Start + " - " + End;
-    }
   }
 }

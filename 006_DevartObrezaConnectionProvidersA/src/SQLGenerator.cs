@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
+namespace Devart.Obreza.ConnectionProviders.AdoNet
 {
 	/// <summary>
 	/// The base of the database SQL generators: the shared generator of Devart.Obreza.Providers.Connectivity, seen as this
@@ -10,6 +10,9 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
 	/// </summary>
 	public abstract class SQLGenerator : Devart.Obreza.Providers.Connectivity.SQLGenerator, ISQLGenerator
 	{
+		// The operation column of a change tracking table (see GetTrackingTable).
+		protected const string trackingAction = "tr_operation";
+
 		protected SQLGenerator(char nameStartQuote, char nameEndQuote, string stmtDelimiter = ";")
 			: base(nameStartQuote, nameEndQuote, stmtDelimiter)
 		{

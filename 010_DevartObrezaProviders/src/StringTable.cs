@@ -1,0 +1,15 @@
+namespace Devart.Obreza.Providers.Json
+{
+	/// <summary>
+	/// Stand-in: the first commit hides some strings of the JSON reader behind ids, and its string
+	/// table is not part of it. The ids stay hidden: nothing is decoded, and no text is put in their
+	/// place (an empty string stands for each).
+	/// </summary>
+	internal static class StringTable
+	{
+		internal static string br(int id)
+		{
+			return string.Empty;
+		}
+	}
+}

@@ -1,0 +1,209 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.Linq;
+using System.Threading.Tasks;
+using Devart.Obreza.ConnectionProviders;
+using Devart.Obreza.Providers;
+using Devart.Obreza.Providers.AdoNet.Databases;
+using Devart.Obreza.Providers.Json;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace AdoNet.Tests
+{
+	/// <summary>
+	/// The jobs of the database providers, each run from a provider created by its type name against the MariaDB and
+	/// PostgreSQL servers MYSQL_TEST_CS and PG_TEST_CS point at (a database left unset is skipped).
+	/// </summary>
+	public class AdoNetProviderTests
+	{
+		// (provider type, connection properties) of each configured server.
+		public static IEnumerable<(string Type, Dictionary<string, object> Properties)> Servers()
+		{
+			var mysql = Environment.GetEnvironmentVariable("MYSQL_TEST_CS");
+			if (!string.IsNullOrEmpty(mysql))
+			{
+				var cs = new DbConnectionStringBuilder { ConnectionString = mysql };
+				yield return (MySqlProvider.TypeName, new Dictionary<string, object>
+				{
+					{ "Server", cs["Server"] }, { "Port", cs["Port"] }, { "Username", cs["User Id"] },
+					{ "Password", cs["Password"] }, { "Database", cs["Database"] }
+				});
+			}
+			var pg = Environment.GetEnvironmentVariable("PG_TEST_CS");
+			if (!string.IsNullOrEmpty(pg))
+			{
+				var cs = new DbConnectionStringBuilder { ConnectionString = pg };
+				yield return (PgSqlProvider.TypeName, new Dictionary<string, object>
+				{
+					{ "Host", cs["Host"] }, { "Port", cs["Port"] }, { "User", cs["User Id"] },
+					{ "Password", cs["Password"] }, { "Database", cs["Database"] }
+				});
+			}
+		}
+
+		private static IProvider Create(string type, Dictionary<string, object> properties)
+		{
+			var manager = new ProvidersManager();
+			foreach (var service in typeof(MySqlProvider).Assembly.GetTypes()
+				.Where(t => typeof(IProviderService).IsAssignableFrom(t) && !t.IsAbstract))
+				manager.Register((IProviderService)Activator.CreateInstance(service));
+			return manager.Create(type, properties);
+		}
+
+		private static IObjectReader Json(object value) => new RichJsonStreamReader(JsonConvert.SerializeObject(value), null);
+
+		private static IObjectReader Rows(params object[] rows) => Json(rows);
+
+		private static async Task<JArray> Run(IProvider provider, string action, Dictionary<string, object> options, IObjectReader parameters = null)
+		{
+			using (var result = await provider.Execute(action, options, parameters))
+			{
+				var json = await result.ToJsonAsync();
+				return json as JArray ?? new JArray(json);
+			}
+		}
+
+		private static ObjectDto Table(string name, params FieldDto[] columns) => new ObjectDto { Name = name, Columns = columns };
+
+		private static FieldDto Column(string name, ProviderDataType type, bool key = false, int length = 0) =>
+			new FieldDto { Name = name, DataType = type, PrimaryKey = key, Nullable = !key, Length = length, Createable = true, Updateable = true, Properties = new PropertiesDto() };
+
+		private static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+		// The parameter mark of the server's SQL.
+		private static string Mark(IProvider provider) => provider is MySqlProvider ? "?" : ":";
+
+		// Creates a customers table, runs the job on it and drops it again.
+		private static async Task WithCustomers(Func<IProvider, string, Task> job)
+		{
+			foreach (var (type, properties) in Servers())
+			{
+				var provider = Create(type, properties);
+				var table = Unique("h6c");
+				await Run(provider, "CreateObjects", null, Json(new[] { Table(table,
+					Column("id", ProviderDataType.Int32, key: true), Column("name", ProviderDataType.String, length: 50), Column("amount", ProviderDataType.Int32)) }));
+				try
+				{
+					await Run(provider, "Insert", new Dictionary<string, object> { { "Table", table } },
+						Rows(new { id = 1, name = "Ann", amount = 10 }, new { id = 2, name = "Bob", amount = 20 }, new { id = 3, name = "Cid", amount = 30 }));
+					await job(provider, table);
+				}
+				finally
+				{
+					await Run(provider, "DropObjects", null, Json(new[] { Table(table) }));
+				}
+			}
+		}
+
+		private static QueryModelDto Query(string table, FilterGroupDto filter = null, params string[] columns) => new QueryModelDto
+		{
+			Columns = columns.Select(c => new ResultColumnDto { Expression = new ColumnRefDto { Source = table, Column = c } }).ToArray(),
+			Filter = filter,
+			OrderBy = new[] { new OrderByColumn(new ColumnRefDto { Source = table, Column = "id" }) }
+		};
+
+		private static async Task<JArray> Select(IProvider provider, QueryModelDto query) =>
+			await Run(provider, "ExecuteQueryModel", new Dictionary<string, object> { { "QueryModel", query } });
+
+		[Fact]
+		public async Task CreateObjectsMakesATableThatGetObjectDescribesAndDropObjectsRemoves()
+		{
+			foreach (var (type, properties) in Servers())
+			{
+				var provider = Create(type, properties);
+				var table = Unique("h6t");
+				await Run(provider, "CreateObjects", null, Json(new[] { Table(table, Column("id", ProviderDataType.Int32, key: true), Column("note", ProviderDataType.String, length: 20)) }));
+				var described = await Run(provider, "GetObject", new Dictionary<string, object> { { "Name", table }, { "ParentRelations", false }, { "ChildRelations", false } });
+				var columns = described[0]["columns"].Select(c => (string)c["name"]).ToArray();
+				Assert.Equal(new[] { "id", "note" }, columns);
+				Assert.True((bool)described[0]["columns"][0]["primaryKey"]);
+
+				var dropped = await Run(provider, "DropObjects", null, Json(new[] { Table(table) }));
+				Assert.True((bool)dropped[0]["Dropped"]);
+				var again = await Run(provider, "DropObjects", null, Json(new[] { Table(table) }));
+				Assert.False((bool)again[0]["Dropped"]);
+			}
+		}
+
+		[Fact]
+		public async Task QueryModelReadsRowsWithFilterAndOrder()
+		{
+			await WithCustomers(async (provider, table) =>
+			{
+				var filter = new FilterBuilder().Binary(table, "amount", ConditionOperator.Greater, 15).ToGroup();
+				var rows = await Select(provider, Query(table, filter, "id", "name"));
+				Assert.Equal(new[] { "Bob", "Cid" }, rows.Select(r => (string)r["name"]).ToArray());
+			});
+		}
+
+		[Fact]
+		public async Task QueryModelJoinsTwoTables()
+		{
+			await WithCustomers(async (provider, table) =>
+			{
+				var orders = Unique("h6o");
+				await Run(provider, "CreateObjects", null, Json(new[] { Table(orders, Column("oid", ProviderDataType.Int32, key: true), Column("customer", ProviderDataType.Int32), Column("total", ProviderDataType.Int32)) }));
+				try
+				{
+					await Run(provider, "Insert", new Dictionary<string, object> { { "Table", orders } }, Rows(new { oid = 7, customer = 2, total = 99 }));
+					var query = new QueryModelDto
+					{
+						Columns = new[]
+						{
+							new ResultColumnDto { Expression = new ColumnRefDto { Source = table, Column = "name" } },
+							new ResultColumnDto { Expression = new ColumnRefDto { Source = "o", Column = "total" } }
+						},
+						Sources = new[] { new TableRefDto { Table = table, Column = "id", RelatedTable = orders, RelatedColumn = "customer", Relation = "o", Label = "o" } }
+					};
+					var rows = await Select(provider, query);
+					Assert.Single(rows);
+					Assert.Equal("Bob", (string)rows[0]["name"]);
+					Assert.Equal(99, (int)rows[0]["total"]);
+				}
+				finally
+				{
+					await Run(provider, "DropObjects", null, Json(new[] { Table(orders) }));
+				}
+			});
+		}
+
+		[Fact]
+		public async Task InsertUpdateAndDeleteChangeTheRows()
+		{
+			await WithCustomers(async (provider, table) =>
+			{
+				await Run(provider, "Update", new Dictionary<string, object> { { "Table", table }, { "Keys", new[] { "id" } } }, Rows(new { id = 2, name = "Bea", amount = 21 }));
+				await Run(provider, "Delete", new Dictionary<string, object> { { "Table", table } }, Rows(new { id = 1 }));
+				var rows = await Select(provider, Query(table, null, "id", "name", "amount"));
+				Assert.Equal(new[] { 2, 3 }, rows.Select(r => (int)r["id"]).ToArray());
+				Assert.Equal("Bea", (string)rows[0]["name"]);
+				Assert.Equal(21, (int)rows[0]["amount"]);
+			});
+		}
+
+		[Fact]
+		public async Task ExecuteCommandBindsItsParameters()
+		{
+			await WithCustomers(async (provider, table) =>
+			{
+				var rows = await Run(provider, "ExecuteCommand", new Dictionary<string, object> { { "CommandText", "SELECT name FROM " + table + " WHERE id = " + Mark(provider) + "id" } },
+					Json(new { id = 3 }));
+				Assert.Equal("Cid", (string)Assert.Single(rows)["name"]);
+			});
+		}
+
+		[Fact]
+		public async Task GetNewSimpleReturnsTheRowsAfterTheLastKey()
+		{
+			await WithCustomers(async (provider, table) =>
+			{
+				var rows = await Run(provider, "GetNewSimple", new Dictionary<string, object> { { "Table", table }, { "UniqueKey", "id" }, { "Columns", new[] { "id", "name" } } },
+					Json(new { id = 1 }));
+				Assert.Equal(new[] { 2, 3 }, rows.Select(r => (int)r["id"]).ToArray());
+			});
+		}
+	}
+}

@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using System.IO;
+using Devart.Data.SQLite;
+using Devart.Obreza.ConnectionProviders;
+using Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators;
+using Xunit;
+
+namespace AdoNet.Tests
+{
+	/// <summary>
+	/// The SQLite generator's statements run on a SQLite file. (The SQLite provider itself reads its connection
+	/// properties under hidden names, so it opens no file; see the README.)
+	/// </summary>
+	public class SQLiteGeneratorTests
+	{
+		[Fact]
+		public void CreatedTableAnswersTheQueryModelsSelect()
+		{
+			var file = Path.GetTempFileName();
+			try
+			{
+				var generator = SQLiteSQLGenerator.Instance;
+				var table = new ObjectDto
+				{
+					Name = "items",
+					Columns = new[]
+					{
+						new FieldDto { Name = "id", DataType = ProviderDataType.Int32, PrimaryKey = true, Properties = new PropertiesDto() },
+						new FieldDto { Name = "label", DataType = ProviderDataType.String, Length = 20, Nullable = true, Properties = new PropertiesDto() }
+					}
+				};
+				using (var connection = new SQLiteConnection("Data Source=" + file))
+				{
+					connection.Open();
+					Execute(connection, generator.GetCreateTableText(table, true));
+					Execute(connection, "INSERT INTO items VALUES (1, 'a'), (2, 'b'), (3, 'c')");
+
+					var query = new QueryModelDto
+					{
+						Columns = new[] { new ResultColumnDto { Expression = new ColumnRefDto { Source = "items", Column = "label" } } },
+						Filter = new FilterBuilder().Binary("items", "id", ConditionOperator.Greater, 1).ToGroup(),
+						OrderBy = new[] { new OrderByColumn(new ColumnRefDto { Source = "items", Column = "id" }) { Descending = true } }
+					};
+					var labels = new List<string>();
+					using (var cmd = connection.CreateCommand())
+					{
+						cmd.CommandText = generator.GenerateSelectStatement(query);
+						using (var reader = cmd.ExecuteReader())
+							while (reader.Read())
+								labels.Add(reader.GetString(0));
+					}
+					Assert.Equal(new[] { "c", "b" }, labels);
+
+					Execute(connection, generator.GetDropTableText(table));
+				}
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+
+		private static void Execute(SQLiteConnection connection, string sql)
+		{
+			using (var cmd = connection.CreateCommand())
+			{
+				cmd.CommandText = sql;
+				cmd.ExecuteNonQuery();
+			}
+		}
+	}
+}
