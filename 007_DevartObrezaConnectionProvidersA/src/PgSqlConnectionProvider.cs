@@ -490,19 +490,19 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
         }
 
         /// <summary>
-        /// The caller must supply a reader positioned on a row whose ordinals match the layout read
-        /// here. The flag at ordinal 11 gates the default-value checks, while ordinal 4 sets the
-        /// PrimaryKey property.
+        /// The caller must supply a reader positioned on a row of GetColumnsDescribeSql: name 3,
+        /// nullable 4, auto-increment 5, type 6, length 7, type modifier 8, dimensions 9, primary key 10
+        /// (which gates the default-value checks) and default expression 11.
         /// </summary>
         protected virtual FieldDto ReadField(IDataReader reader)
         {
             FieldDto column = new FieldDto();
-            column.Name = reader.GetString(1);
-            column.Nullable = reader.GetBoolean(3);
+            column.Name = reader.GetString(3);
+            column.Nullable = reader.GetBoolean(4);
             string providerType;
             bool isAutoIncrement;
             bool hasIdentityFunction = false;
-            bool primaryKey = reader.GetBoolean(11);
+            bool primaryKey = reader.GetBoolean(10);
             providerType = reader.GetString(6);
             isAutoIncrement = reader.GetBoolean(5);
             // For a flagged key with a default value, "identity" marks an identity column.
@@ -511,7 +511,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
             // nextval('t_id_seq'::regclass) makes isAutoIncrement true.
             if (primaryKey)
             {
-                string defaultValue = reader.GetString(12);
+                string defaultValue = reader.IsDBNull(11) ? null : reader.GetString(11);
                 if (!string.IsNullOrEmpty(defaultValue))
                 {
                     if (string.Equals(defaultValue, "identity"))
@@ -527,7 +527,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
                     }
                 }
             }
-            column.PrimaryKey = reader.GetBoolean(4);
+            column.PrimaryKey = reader.GetBoolean(10);
             // Because && binds tighter than ||, this reads as (PrimaryKey && identity) ||
             // autoIncrement. Either case makes the column not createable. An auto-increment column
             // is also never Required.

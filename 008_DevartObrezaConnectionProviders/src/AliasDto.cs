@@ -15,9 +15,11 @@ namespace Devart.Obreza.ConnectionProviders
 
 		public string Column { get; set; }
 
+		public string Label { get; set; }
+
 		public object Clone()
 		{
-			return new AliasDto { Source = Source, Column = Column };
+			return new AliasDto { Source = Source, Column = Column, Label = Label };
 		}
 	}
 }

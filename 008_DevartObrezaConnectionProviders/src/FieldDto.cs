@@ -59,6 +59,19 @@ namespace Devart.Obreza.ConnectionProviders
     /// </summary>
     public bool PrimaryKey { get; set; }
 
+    // The generators ask for the primary key under these names.
+    [Newtonsoft.Json.JsonIgnore]
+    public bool IsPrimaryKey => PrimaryKey;
+
+    [Newtonsoft.Json.JsonIgnore]
+    public bool IsKeyMember => PrimaryKey;
+
+    // A key column the data source fills itself (identity, sequence).
+    public bool IsAutoGeneratePK { get; set; }
+
+    // A column the data source computes from the row (checksum, row version).
+    public bool IsChecksum { get; set; }
+
     /// <summary>
     /// Indicates if the field can be Null.
     /// </summary>

@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using Newtonsoft.Json;
 
 namespace Devart.Obreza.ConnectionProviders
 {
@@ -17,6 +18,20 @@ namespace Devart.Obreza.ConnectionProviders
 		}
 
 		public string DisplayName { get; set; }
+
+		// The name a query gives the object, and the name it had at the data source before a rename.
+		public string Alias { get; set; }
+
+		public string OriginalName { get; set; }
+
+		[JsonIgnore]
+		public bool HasColumns => Columns != null && Columns.Length > 0;
+
+		[JsonIgnore]
+		public bool HasParentRelations => ParentRelations != null && ParentRelations.Length > 0;
+
+		[JsonIgnore]
+		public bool HasChildRelations => ChildRelations != null && ChildRelations.Length > 0;
 
 		public FieldDto[] Columns { get; set; }
 

@@ -20,9 +20,11 @@ namespace Devart.Obreza.ConnectionProviders
 
 		public bool Descending { get; set; }
 
+		public bool Disabled { get; set; }
+
 		public object Clone()
 		{
-			return new OrderByColumn((ExpressionDto)Expression?.Clone()) { Descending = Descending };
+			return new OrderByColumn((ExpressionDto)Expression?.Clone()) { Descending = Descending, Disabled = Disabled };
 		}
 	}
 }

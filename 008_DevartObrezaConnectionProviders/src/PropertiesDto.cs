@@ -29,20 +29,32 @@ namespace Devart.Obreza.ConnectionProviders
 		/// </summary>
 		public T GetOrDefault<T>(string key, T defaultValue = default(T))
 		{
-			if (key == null || !TryGetValue(key, out var value) || value == null)
-				return defaultValue;
-			if (value is T typed)
-				return typed;
+			return TryGet(key, out T value) ? value : defaultValue;
+		}
+
+		/// <summary>
+		/// Whether a value (not null) stands under <paramref name="key"/> and converts
+		/// to <typeparamref name="T"/>; the converted value in <paramref name="value"/>.
+		/// </summary>
+		public bool TryGet<T>(string key, out T value)
+		{
+			value = default(T);
+			if (key == null || !TryGetValue(key, out var raw) || raw == null)
+				return false;
+			if (raw is T typed)
+			{
+				value = typed;
+				return true;
+			}
 			try
 			{
 				var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
-				if (type.IsEnum)
-					return (T)Enum.Parse(type, value.ToString(), true);
-				return (T)Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+				value = type.IsEnum ? (T)Enum.Parse(type, raw.ToString(), true) : (T)Convert.ChangeType(raw, type, System.Globalization.CultureInfo.InvariantCulture);
+				return true;
 			}
 			catch (Exception ex) when (ex is InvalidCastException || ex is FormatException || ex is OverflowException || ex is ArgumentException)
 			{
-				return defaultValue;
+				return false;
 			}
 		}
 	}

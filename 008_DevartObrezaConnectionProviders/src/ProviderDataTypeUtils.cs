@@ -261,7 +261,7 @@ namespace Devart.Obreza.ConnectionProviders
             }
         }
 
-        public static ProviderDataType DbTypeToProviderDataType(DbType dbType)
+        public static ProviderDataType DbTypeToProviderDataType(this DbType dbType)
         {
             switch (dbType)
             {

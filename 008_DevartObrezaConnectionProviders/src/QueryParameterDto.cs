@@ -27,5 +27,13 @@ namespace Devart.Obreza.ConnectionProviders
             get { return this._type; }
             set { this._type = value; }
         }
+
+        /// <summary>
+        /// The directions a parameter may have, as the values its Type takes.
+        /// </summary>
+        public static class ParameterType
+        {
+            public const int Input = 1;
+        }
     }
 }

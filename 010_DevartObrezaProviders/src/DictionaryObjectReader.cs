@@ -8,7 +8,8 @@ namespace Devart.Obreza.Providers
 {
 	/// <summary>
 	/// An <see cref="IObjectReader"/> over rows held in memory: one row (a root object) or a list of
-	/// rows (a root array). A value that is a dictionary reads as a nested object, a list as a nested array.
+	/// rows (a root array). A value that is a dictionary reads as a nested object, a list as a nested
+	/// array. With a schema, each row gives the schema's fields in order.
 	/// </summary>
 	public class DictionaryObjectReader : IObjectReader
 	{
@@ -96,16 +97,38 @@ namespace Devart.Obreza.Providers
 			return WalkObject(null, (IDictionary)data, 0);
 		}
 
-		private static IEnumerable<Step> WalkObject(string name, IDictionary row, int depth)
+		// The rows (the root object, or the objects of the root array) give the schema's fields in
+		// its order, null for a field a row lacks, since readers of a schema take values by position.
+		private IEnumerable<Step> WalkObject(string name, IDictionary row, int depth)
 		{
 			yield return new Step { Token = ObjectReaderToken.ObjectStart, Name = name, Depth = depth + 1 };
-			foreach (DictionaryEntry entry in row)
-				foreach (var step in WalkValue(Convert.ToString(entry.Key), entry.Value, depth + 1))
-					yield return step;
+			var isRow = depth == (rootType == ObjectReaderType.Array ? 1 : 0);
+			if (isRow && Schema != null && !Schema.IsEmpty)
+			{
+				foreach (var field in Schema.Fields)
+					foreach (var step in WalkValue(field.Name, FindValue(row, field.Name), depth + 1))
+						yield return step;
+			}
+			else
+			{
+				foreach (DictionaryEntry entry in row)
+					foreach (var step in WalkValue(Convert.ToString(entry.Key), entry.Value, depth + 1))
+						yield return step;
+			}
 			yield return new Step { Token = ObjectReaderToken.ObjectEnd, Name = name, Depth = depth };
 		}
 
-		private static IEnumerable<Step> WalkArray(string name, IEnumerable items, int depth)
+		private static object FindValue(IDictionary row, string name)
+		{
+			if (row.Contains(name))
+				return row[name];
+			foreach (DictionaryEntry entry in row)
+				if (string.Equals(Convert.ToString(entry.Key), name, StringComparison.OrdinalIgnoreCase))
+					return entry.Value;
+			return null;
+		}
+
+		private IEnumerable<Step> WalkArray(string name, IEnumerable items, int depth)
 		{
 			yield return new Step { Token = ObjectReaderToken.ArrayStart, Name = name, Depth = depth + 1 };
 			foreach (var item in items)
@@ -114,7 +137,7 @@ namespace Devart.Obreza.Providers
 			yield return new Step { Token = ObjectReaderToken.ArrayEnd, Name = name, Depth = depth };
 		}
 
-		private static IEnumerable<Step> WalkValue(string name, object value, int depth)
+		private IEnumerable<Step> WalkValue(string name, object value, int depth)
 		{
 			if (value == null || value is DBNull)
 				return new[] { new Step { Token = ObjectReaderToken.Null, Name = name, Depth = depth } };

@@ -51,14 +51,22 @@ namespace Devart.Obreza.Providers
 		public ObjectBinaryReader(Stream data, Action disposeAction, bool disposeStream = true)
 		{
 			Stream data1 = data;
+			bool loaded = false;
 			mShouldLoadData = true;
 			mDisposeAction = disposeAction;
 			mDisposeStream = disposeStream;
+			// The one stream is the only batch: read from its start, then handed on while it has data;
+			// once read through (or closed) there is no next batch.
 			mLoadBatchData = () =>
 				{
-					if (data1 != null)
-						data1.Position = 0;
-					return Task.FromResult(data1);
+					if (!loaded)
+					{
+						loaded = true;
+						if (data1 != null)
+							data1.Position = 0;
+						return Task.FromResult(data1);
+					}
+					return Task.FromResult(data1 != null && data1.CanRead && data1.Position < data1.Length ? data1 : null);
 				};
 		}
 

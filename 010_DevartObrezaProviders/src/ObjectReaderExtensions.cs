@@ -61,8 +61,8 @@ namespace Devart.Obreza.Providers
 
 		/// <summary>
 		/// Reads the object the reader stands on (or the first one it reaches) into a dictionary: nested
-		/// objects as dictionaries, arrays as lists. An array at the root gives one entry holding the
-		/// list of its items. Like the JSON conversion, it reads one token past the closing one; it
+		/// objects as dictionaries, arrays as lists. An array the reader stands on gives one entry, under
+		/// the empty name, holding the list of its items. Like the JSON conversion, it reads one token past the closing one; it
 		/// returns null if the reader ends first.
 		/// </summary>
 		public static async Task<Dictionary<object, object>> ToDictionaryAsync(this IObjectReader reader, CancellationToken cancellationToken = default(CancellationToken))
@@ -73,9 +73,10 @@ namespace Devart.Obreza.Providers
 					return null;
 			}
 
+			// A root array has no name to ask its reader for: its one entry goes under the empty name.
 			Dictionary<object, object> result;
 			if (reader.Token == ObjectReaderToken.ArrayStart)
-				result = new Dictionary<object, object> { { reader.GetName() ?? string.Empty, await ReadArray(reader, cancellationToken).ConfigureAwait(false) } };
+				result = new Dictionary<object, object> { { string.Empty, await ReadArray(reader, cancellationToken).ConfigureAwait(false) } };
 			else
 				result = await ReadObject(reader, cancellationToken).ConfigureAwait(false);
 			await reader.ReadAsync(cancellationToken).ConfigureAwait(false);

@@ -38,6 +38,20 @@ namespace Devart.Obreza.Providers
 
 		public bool IsRequired { get; set; }
 
+		public bool IsUnique { get; set; }
+
+		public bool IsReadOnly { get; set; }
+
+		public bool IsLong { get; set; }
+
+		public bool IsExpression { get; set; }
+
+		public bool IsAutoIncrement { get; set; }
+
+		public string SchemaName { get; set; }
+
+		public string TableName { get; set; }
+
 		public ObjectReaderSchema Nested { get; set; }
 
 		public ObjectReaderField Copy()

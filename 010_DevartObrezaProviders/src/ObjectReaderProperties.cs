@@ -18,5 +18,24 @@ namespace Devart.Obreza.Providers
 			: base(values, StringComparer.OrdinalIgnoreCase)
 		{
 		}
+
+		/// <summary>The number of fields of the rows read.</summary>
+		public int FieldCount
+		{
+			get { return GetValueOrDefault(nameof(FieldCount), 0); }
+			set { this[nameof(FieldCount)] = value; }
+		}
+
+		/// <summary>
+		/// The value under <paramref name="key"/> converted to <typeparamref name="T"/>, or <paramref name="defaultValue"/> when it is missing.
+		/// </summary>
+		public T GetValueOrDefault<T>(string key, T defaultValue = default(T))
+		{
+			if (!TryGetValue(key, out var value) || value == null)
+				return defaultValue;
+			if (value is T typed)
+				return typed;
+			return (T)Convert.ChangeType(value, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+		}
 	}
 }

@@ -70,8 +70,38 @@ namespace Devart.Obreza.Providers.AdoNet
 					if (Token != ObjectReaderToken.Value && Token != ObjectReaderToken.Null)
 						return Token == ObjectReaderToken.ArrayStart || Token == ObjectReaderToken.ArrayEnd ? ObjectReaderFieldType.Array : ObjectReaderFieldType.Object;
 					var field = GetField();
-					return field != null ? field.Type : ProviderDataTypeUtils.TypeToProviderDataType(dataReader.GetFieldType(column)).ToObjectReaderFieldType();
+					return field != null ? field.Type : FieldType(dataReader.GetFieldType(column));
 				}
+			}
+
+			// The stream type of a column's CLR type.
+			private static ObjectReaderFieldType FieldType(System.Type type)
+			{
+				switch (System.Type.GetTypeCode(type))
+				{
+					case TypeCode.Boolean: return ObjectReaderFieldType.Boolean;
+					case TypeCode.Byte: return ObjectReaderFieldType.Byte;
+					case TypeCode.SByte:
+					case TypeCode.Int16: return ObjectReaderFieldType.Int16;
+					case TypeCode.UInt16:
+					case TypeCode.Int32: return ObjectReaderFieldType.Int32;
+					case TypeCode.UInt32:
+					case TypeCode.Int64: return ObjectReaderFieldType.Int64;
+					case TypeCode.UInt64:
+					case TypeCode.Decimal: return ObjectReaderFieldType.Decimal;
+					case TypeCode.Single: return ObjectReaderFieldType.Float;
+					case TypeCode.Double: return ObjectReaderFieldType.Double;
+					case TypeCode.DateTime: return ObjectReaderFieldType.DateTime;
+				}
+				if (type == typeof(DateTimeOffset))
+					return ObjectReaderFieldType.DateTimeOffset;
+				if (type == typeof(TimeSpan))
+					return ObjectReaderFieldType.Time;
+				if (type == typeof(Guid))
+					return ObjectReaderFieldType.Guid;
+				if (type == typeof(byte[]))
+					return ObjectReaderFieldType.Bytes;
+				return ObjectReaderFieldType.String;
 			}
 
 			private void EnsureSchema()
@@ -79,7 +109,7 @@ namespace Devart.Obreza.Providers.AdoNet
 				if (!Schema.IsEmpty)
 					return;
 				for (int i = 0; i < dataReader.FieldCount; i++)
-					Schema.Add(dataReader.GetName(i), ProviderDataTypeUtils.TypeToProviderDataType(dataReader.GetFieldType(i)).ToObjectReaderFieldType());
+					Schema.Add(dataReader.GetName(i), FieldType(dataReader.GetFieldType(i)));
 			}
 
 			public bool Read()
@@ -111,6 +141,7 @@ namespace Devart.Obreza.Providers.AdoNet
 						return false;
 					default:
 						column++;
+						blobOffset = textOffset = 0;
 						if (rowOpen && column < dataReader.FieldCount)
 						{
 							Token = dataReader.IsDBNull(column) ? ObjectReaderToken.Null : ObjectReaderToken.Value;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Threading;
 using NLog;
+using IConsoleSink = IColorWriter;
 
 internal sealed class AsyncLogger {
     private sealed class LogEntry {

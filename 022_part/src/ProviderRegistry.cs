@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Devart.Obreza.Providers;
 using Devart.Obreza.Providers.SDK;
+using ProviderMap = ProviderFactory2;
 
 internal static partial class ProviderRegistry {
     private static SDKProviderService sdkProviderService = new SDKProviderService();

@@ -8,6 +8,7 @@ using System.Diagnostics;
 using System.Net;
 using System.Threading.Tasks;
 using System.Timers;
+using ProxySettings = SettingsEntry;
 
 sealed class RemoteHubClient: IDisposable {
 	private const Int32 IntervalUnauthenticated = 10;

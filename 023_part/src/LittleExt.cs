@@ -10,6 +10,7 @@ using Devart.Obreza.Providers;
 using Devart.Obreza.Providers.Remote;
 
 using Newtonsoft.Json;
+using HubConnectionClient = RemoteHubClient;
 
 sealed class DelayedReplyProvider : Provider
 {
@@ -47,7 +48,7 @@ sealed class DelayedReplyProvider : Provider
 
 	void RaiseRefresh(System.Threading.Tasks.Task task)
 	{
-		client.Shutdown();
+		client.Stop2();
 	}
 }
 

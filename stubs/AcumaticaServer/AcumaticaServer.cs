@@ -1,7 +1,7 @@
 /*
  * STAND-IN, not the real product: a small replacement for the Acumatica ERP contract-based REST server, which is
- * outside code that can't be had here. Written from the calls of the project's Acumatica client
- * (002_DevartConnectivityAcumatica): OAuth token exchange (identity/connect/token, with the ASP.NET_SessionId
+ * outside code that can't be had here. Written from the calls of the project's Acumatica client (AcumaticaClient and
+ * its queries): OAuth token exchange (identity/connect/token, with the ASP.NET_SessionId
  * cookie), logout, the endpoint list (entity), and under entity/{name}/{version}/: swagger.json built from the
  * entities defined here, {Entity}/$adHocSchema, entity lists with $filter/$select/$expand/$top/$skip, get and
  * delete by id, create or update by PUT, file upload (PUT {Entity}/{keys}/files/{name}) and download (files/{id}).

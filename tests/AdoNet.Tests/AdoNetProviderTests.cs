@@ -53,13 +53,30 @@ namespace AdoNet.Tests
 			return manager.Create(type, properties);
 		}
 
-		private static IObjectReader Json(object value) => new RichJsonStreamReader(JsonConvert.SerializeObject(value), null);
+		// The value as an object stream: its JSON form as nested dictionaries and lists.
+		private static IObjectReader Json(object value)
+		{
+			var plain = Plain(JToken.FromObject(value));
+			return plain is List<object> list
+				? new DictionaryObjectReader(list.Cast<Dictionary<object, object>>())
+				: new DictionaryObjectReader((Dictionary<object, object>)plain);
+		}
+
+		private static object Plain(JToken token)
+		{
+			switch (token)
+			{
+				case JObject o: return o.Properties().ToDictionary(p => (object)p.Name, p => Plain(p.Value));
+				case JArray a: return a.Select(Plain).ToList();
+				default: return ((JValue)token).Value;
+			}
+		}
 
 		private static IObjectReader Rows(params object[] rows) => Json(rows);
 
 		private static async Task<JArray> Run(IProvider provider, string action, Dictionary<string, object> options, IObjectReader parameters = null)
 		{
-			using (var result = await provider.Execute(action, options, parameters))
+			using (var result = await provider.Execute(action, options, parameters, System.Threading.CancellationToken.None, ProviderActionBehaviour.None, true))
 			{
 				var json = await result.ToJsonAsync();
 				return json as JArray ?? new JArray(json);
@@ -133,7 +150,7 @@ namespace AdoNet.Tests
 		{
 			await WithCustomers(async (provider, table) =>
 			{
-				var filter = new FilterBuilder().Binary(table, "amount", ConditionOperator.Greater, 15).ToGroup();
+				var filter = new FilterBuilder().StartGroup(GroupOperator.And).Binary(table, "amount", ConditionOperator.Greater, 15).EndGroup().ToGroup();
 				var rows = await Select(provider, Query(table, filter, "id", "name"));
 				Assert.Equal(new[] { "Bob", "Cid" }, rows.Select(r => (string)r["name"]).ToArray());
 			});
@@ -189,9 +206,11 @@ namespace AdoNet.Tests
 		{
 			await WithCustomers(async (provider, table) =>
 			{
-				var rows = await Run(provider, "ExecuteCommand", new Dictionary<string, object> { { "CommandText", "SELECT name FROM " + table + " WHERE id = " + Mark(provider) + "id" } },
-					Json(new { id = 3 }));
-				Assert.Equal("Cid", (string)Assert.Single(rows)["name"]);
+				var mark = Mark(provider);
+				await Run(provider, "ExecuteCommand", new Dictionary<string, object> { { "CommandText", "UPDATE " + table + " SET name = " + mark + "name WHERE id = " + mark + "id" } },
+					Json(new { name = "Cy", id = 3 }));
+				var rows = await Select(provider, Query(table, null, "id", "name"));
+				Assert.Equal(new[] { "Ann", "Bob", "Cy" }, rows.Select(r => (string)r["name"]).ToArray());
 			});
 		}
 

@@ -38,7 +38,7 @@ namespace AdoNet.Tests
 					var query = new QueryModelDto
 					{
 						Columns = new[] { new ResultColumnDto { Expression = new ColumnRefDto { Source = "items", Column = "label" } } },
-						Filter = new FilterBuilder().Binary("items", "id", ConditionOperator.Greater, 1).ToGroup(),
+						Filter = new FilterBuilder().StartGroup(GroupOperator.And).Binary("items", "id", ConditionOperator.Greater, 1).EndGroup().ToGroup(),
 						OrderBy = new[] { new OrderByColumn(new ColumnRefDto { Source = "items", Column = "id" }) { Descending = true } }
 					};
 					var labels = new List<string>();

@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using Devart.Connectivity.Acumatica;
 using Devart.Connectivity.Sql;
 using Devart.Obreza.ConnectionProviders;
-using Devart.Obreza.ConnectionProviders.Sql;
-using Devart.Obreza.Providers.Connectivity.Sql;
 
 namespace Devart.Obreza.Providers.Connectivity
 {

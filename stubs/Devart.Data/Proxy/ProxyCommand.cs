@@ -140,7 +140,7 @@ namespace Devart.Data.Proxy
 			return Run(c => (DbDataReader)CreateProxyReader(c.ExecuteReader(behavior)));
 		}
 
-		// Reads the parameter names of a SQL text (":name", "@name"), skipping quoted text and comments.
+		// Reads the parameter names of a SQL text (":name", "@name", "?name"), skipping quoted text and comments.
 		internal static void DeriveTextParameters(ProxyCommand command)
 		{
 			command.Parameters.Clear();
@@ -161,7 +161,7 @@ namespace Devart.Data.Proxy
 					if (i < 0)
 						break;
 				}
-				else if ((c == ':' || c == '@') && i + 1 < sql.Length && (char.IsLetter(sql[i + 1]) || sql[i + 1] == '_')
+				else if ((c == ':' || c == '@' || c == '?') && i + 1 < sql.Length && (char.IsLetter(sql[i + 1]) || sql[i + 1] == '_')
 					&& (i == 0 || (sql[i - 1] != ':' && !char.IsLetterOrDigit(sql[i - 1]))))
 				{
 					var name = new StringBuilder();

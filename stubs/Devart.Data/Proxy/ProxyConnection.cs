@@ -37,7 +37,7 @@ namespace Devart.Data.Proxy
 		{
 			var builder = new DbConnectionStringBuilder();
 			foreach (var pair in options)
-				if (Array.IndexOf(OwnKeys, pair.Key) < 0)
+				if (!Array.Exists(OwnKeys, k => string.Equals(k, pair.Key, StringComparison.OrdinalIgnoreCase)))
 					builder[pair.Key] = pair.Value;
 			return builder.ConnectionString;
 		}

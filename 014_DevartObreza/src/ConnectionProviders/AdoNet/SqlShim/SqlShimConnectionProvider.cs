@@ -2,6 +2,7 @@ using Devart.Data;
 using Devart.Obreza.ConnectionProviders;
 using Devart.Obreza.ConnectionProviders.AdoNet;
 using Devart.Obreza.ConnectionProviders.AdoNet.SqlShim.SQLGenerators;
+using Devart.Obreza.ConnectionProviders.Models;
 using System;
 using System.Collections.Generic;
 using System.Configuration;

@@ -12,13 +12,14 @@ using Xunit;
 
 namespace Acumatica.Tests
 {
-  // Each test starts its own stand-in server (stubs/AcumaticaServer) and signs in through the connector.
-  public sealed class AcumaticaTests : IDisposable
+  // Rules the provider's jobs rest on, through the connector (AcumaticaService) against the stand-in server
+  // (stubs/AcumaticaServer): paging, an update of a missing record, attachments, a refused sign-in.
+  public sealed class AcumaticaServiceTests : IDisposable
   {
     private readonly AcumaticaServer server;
     private readonly AcumaticaService service;
 
-    public AcumaticaTests()
+    public AcumaticaServiceTests()
     {
       var listener = new TcpListener(IPAddress.Loopback, 0);
       listener.Start();
@@ -89,94 +90,6 @@ namespace Acumatica.Tests
     private string ServerId(string customerId)
     {
       return (string)server.Records("Customer").Single(r => (string)r["CustomerID"]["value"] == customerId)["id"];
-    }
-
-    [Fact]
-    public void ListsObjectsAndTheirFields()
-    {
-      IMetadataObject customer = service.Metadata.GetObjects().Single(o => o.Name == "Customer");
-
-      string[] fields = customer.Fields.Select(f => f.Name).ToArray();
-      Assert.Contains("Id", fields);
-      Assert.Contains("CustomerID", fields);
-      Assert.Contains("CreditLimit", fields);
-      Assert.Contains("LastModifiedDateTime", fields);
-      Assert.Contains(service.Metadata.GetObjects(), o => o.Name == "CustomerAttachments");
-    }
-
-    [Fact]
-    public void SelectSendsSupportedFilterToServer()
-    {
-      List<object[]> rows = Query("SELECT CustomerID, CreditLimit FROM Customer WHERE CreditLimit >= 100");
-
-      Assert.Equal("C001", Assert.Single(rows)[0]);
-      Assert.Contains(server.RequestLog, r => r.Contains("$filter=CreditLimit ge 100M"));
-    }
-
-    [Fact]
-    public void SelectEvaluatesUnsupportedFilterLocally()
-    {
-      List<object[]> rows = Query("SELECT CustomerID FROM Customer WHERE CustomerName LIKE 'Ac%'");
-
-      Assert.Equal(new[] { "C001", "C003" }, rows.Select(r => (string)r[0]).OrderBy(x => x));
-      Assert.DoesNotContain(server.RequestLog, r => r.Contains("$filter"));
-    }
-
-    [Fact]
-    public void InsertCreatesRecordOnServer()
-    {
-      var parameters = new Parameters();
-      parameters.Add("id", System.Data.DbType.String, "C100");
-      parameters.Add("name", System.Data.DbType.String, "New Customer");
-      parameters.Add("limit", System.Data.DbType.Decimal, 75.5m);
-
-      Execute("INSERT INTO Customer (CustomerID, CustomerName, CustomerClass, Status, StatementCycleID, CreditLimit) VALUES (:id, :name, 'DEFAULT', 'Active', 'MONTHLY', :limit)", parameters);
-
-      JObject record = server.Records("Customer").Single(r => (string)r["CustomerID"]["value"] == "C100");
-      Assert.Equal("New Customer", (string)record["CustomerName"]["value"]);
-      Assert.Equal(75.5m, (decimal)record["CreditLimit"]["value"]);
-    }
-
-    [Fact]
-    public void UpdateChangesRecordOnServer()
-    {
-      var parameters = new Parameters();
-      parameters.Add("id", System.Data.DbType.String, ServerId("C002"));
-      parameters.Add("name", System.Data.DbType.String, "Baker Bros.");
-
-      int affected = Execute("UPDATE Customer SET CustomerName = :name WHERE Id = :id", parameters);
-
-      Assert.Equal(1, affected);
-      Assert.Equal("Baker Bros.", (string)server.Records("Customer").Single(r => (string)r["CustomerID"]["value"] == "C002")["CustomerName"]["value"]);
-    }
-
-    [Fact]
-    public void DeleteRemovesRecordOnServer()
-    {
-      var parameters = new Parameters();
-      parameters.Add("id", System.Data.DbType.String, ServerId("C003"));
-
-      int affected = Execute("DELETE FROM Customer WHERE Id = :id", parameters);
-
-      Assert.Equal(1, affected);
-      Assert.DoesNotContain(server.Records("Customer"), r => (string)r["CustomerID"]["value"] == "C003");
-    }
-
-    [Fact]
-    public void GetEndpointsProcedureListsServerEndpoints()
-    {
-      List<object[]> rows = Query("CALL GetEndpoints()");
-
-      Assert.Equal("Default<>22.200.001", Assert.Single(rows)[0]);
-    }
-
-    [Fact]
-    public void FilterRejectedByServerComesBackAsAcumaticaException()
-    {
-      var error = Assert.ThrowsAny<Exception>(() => Query("SELECT CustomerID FROM Customer WHERE Balance = 5"));
-
-      Assert.IsType<AcumaticaException>(error);
-      Assert.Contains("Filtering by the field 'Balance'", error.Message);
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+// Stand-in for the hidden-string table of 010_ (not in the first commit): an empty string for each id, nothing decoded.
 namespace Devart.Obreza.Providers
 {
 	/// <summary>
