@@ -10,7 +10,5 @@ namespace Devart.Obreza.ConnectionProviders
 		}
 
 		public string Value { get; set; }
-
-		public string DisplayName { get; set; }
 	}
 }

@@ -17,8 +17,6 @@ namespace Devart.Obreza.ConnectionProviders
 			Queryable = true;
 		}
 
-		public string DisplayName { get; set; }
-
 		// The name a query gives the object, and the name it had at the data source before a rename.
 		public string Alias { get; set; }
 

@@ -13,11 +13,6 @@ namespace Devart.Obreza.ConnectionProviders
 		{
 		}
 
-		public PropertiesDto(IEqualityComparer<string> comparer)
-			: base(comparer)
-		{
-		}
-
 		public PropertiesDto(IDictionary<string, object> values, IEqualityComparer<string> comparer)
 			: base(values ?? new Dictionary<string, object>(), comparer)
 		{

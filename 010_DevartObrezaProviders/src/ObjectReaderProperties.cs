@@ -14,11 +14,6 @@ namespace Devart.Obreza.Providers
 		{
 		}
 
-		public ObjectReaderProperties(IDictionary<string, object> values)
-			: base(values, StringComparer.OrdinalIgnoreCase)
-		{
-		}
-
 		/// <summary>The number of fields of the rows read.</summary>
 		public int FieldCount
 		{

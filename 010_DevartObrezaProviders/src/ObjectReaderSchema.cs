@@ -31,11 +31,6 @@ namespace Devart.Obreza.Providers
 			return field;
 		}
 
-		public ObjectReaderField this[string name]
-		{
-			get { return fields.Find(f => f.Name == name); }
-		}
-
 		/// <summary>
 		/// Changes the type of every field (nested ones too) typed <paramref name="from"/> to <paramref name="to"/>.
 		/// </summary>
