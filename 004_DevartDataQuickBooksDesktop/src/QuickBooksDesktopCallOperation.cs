@@ -57,6 +57,8 @@ namespace Devart.Data.QuickBooksDesktop
                 }
             }
 
+            public override System.Threading.Tasks.Task<IResultSet> ExecuteAsync(IParameters parameters, System.Threading.CancellationToken cancellationToken = default) => System.Threading.Tasks.Task.FromResult(Execute(parameters));
+
             public override IResultSet Execute(IParameters parameters)
             {
                 FieldInfoCollection fieldInfos;

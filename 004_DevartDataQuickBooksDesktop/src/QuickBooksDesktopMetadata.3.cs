@@ -1,9 +1,6 @@
 using System;
 using System.Linq;
 using Devart.Connectivity;
-using Devart.Connectivity.Utilits;
-using Devart.Connectivity.Json;
-using Devart.Data.QuickBooksDesktop.Engine;
 
 namespace Devart.Data.QuickBooksDesktop
 {

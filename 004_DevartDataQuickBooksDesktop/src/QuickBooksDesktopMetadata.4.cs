@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using Devart.Connectivity;
-using Devart.Data.QuickBooksDesktop.Service;
-using Devart.Data.QuickBooksDesktop.QBXML;
 
 namespace Devart.Data.QuickBooksDesktop
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using Devart.Connectivity;
 using Devart.Connectivity.Sql.Expressions;
-using Devart.Connectivity.XmlMetadata;
 using System.Data;
 using System.Globalization;
 using System.Linq;
@@ -265,7 +264,7 @@ namespace Devart.Data.QuickBooksDesktop {
         if (condition.Left.Type != SqlNodeType.Column || ((SqlColumn)condition.Left).Name != "TRANSACTIONDATE") {
           throw new NotSupportedException(";ye2NiH;n;gagniH^p5rya1fj(`mibge`4ififv2`6jlldf7df`9okepfr3eo:gm3`1`keldmDi_bfeoms>r[e`4d~!");
         }
-        if (condition.Operation != BinaryOperation.GreaterThanOrEqual) {
+        if (condition.Operation != BinaryOperation.GreaterThanOrEquals) {
           throw new NotSupportedException(";ye2NiH;n;gagniH^p5rya1fj(`mibge`4ififv2`6jlldf7df`9okepfr3eo:gm3`1`keldmDi_bfeoms>r[e`4d~!");
         }
         if (condition.Right.Type != SqlNodeType.Constant && condition.Right.Type != SqlNodeType.Parameter) {
@@ -276,7 +275,7 @@ namespace Devart.Data.QuickBooksDesktop {
         if (condition.Left.Type != SqlNodeType.Column || ((SqlColumn)condition.Left).Name != "TRANSACTIONDATE") {
           throw new NotSupportedException(";ye2NiH;n;gagniH^p5rya1fj(`mibge`4ififv2`6jlldf7df`9okepfr3eo:gm3`1`keldmDi_bfeoms>r[e`4d~!");
         }
-        if (condition.Operation != BinaryOperation.LessThanOrEqual) {
+        if (condition.Operation != BinaryOperation.LessThanOrEquals) {
           throw new NotSupportedException(";ye2NiH;n;gagniH^p5rya1fj(`mibge`4ififv2`6jlldf7df`9okepfr3eo:gm3`1`keldmDi_bfeoms>r[e`4d~!");
         }
         if (condition.Right.Type != SqlNodeType.Constant && condition.Right.Type != SqlNodeType.Parameter) {
@@ -348,9 +347,9 @@ namespace Devart.Data.QuickBooksDesktop {
             case BinaryOperation.Equals:
             case BinaryOperation.NotEquals:
             case BinaryOperation.GreaterThan:
-            case BinaryOperation.GreaterThanOrEqual:
+            case BinaryOperation.GreaterThanOrEquals:
             case BinaryOperation.LessThan:
-            case BinaryOperation.LessThanOrEqual:
+            case BinaryOperation.LessThanOrEquals:
             case BinaryOperation.Like:
             case BinaryOperation.NotLike:
               xmlQuery.BeginTagValue(((QuickBooksDesktopMetadataField)this.metadataObject.GetColumn(column.Name)).ApiName, GetOperationString(((SqlBinary)where).Operation));
@@ -372,11 +371,11 @@ namespace Devart.Data.QuickBooksDesktop {
             return "StartsWith";
           case BinaryOperation.GreaterThan:
             return "GreaterThan";
-          case BinaryOperation.GreaterThanOrEqual:
+          case BinaryOperation.GreaterThanOrEquals:
             return "GreaterThanEqual";
           case BinaryOperation.LessThan:
             return "LessThan";
-          case BinaryOperation.LessThanOrEqual:
+          case BinaryOperation.LessThanOrEquals:
             return "LessThanEqual";
           default:
             return String.Empty;

@@ -24,13 +24,14 @@ namespace Devart.Data.QuickBooksDesktop
     using Newtonsoft.Json.Linq;
     using Devart.Connectivity;
     using Devart.Connectivity.Sql.Expressions;
-    using Devart.Connectivity.QuickBooksDesktop;
     using System.Linq.Expressions;
 
     using C = Connectivity;
 
     internal class QuickBooksDesktopResultSet : XmlResultSetBase
     {
+        public override System.Threading.Tasks.Task<bool> ReadAsync(System.Threading.CancellationToken cancellationToken = default) => System.Threading.Tasks.Task.FromResult(Read());
+
         private IQuickBooksDesktopService service;
         private SelectXmlQuery query;
         private C.IParameters parameters;

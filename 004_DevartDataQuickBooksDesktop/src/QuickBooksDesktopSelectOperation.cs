@@ -7,7 +7,6 @@
 namespace Devart.Data.QuickBooksDesktop
 {
     using Devart.Connectivity;
-    using Devart.Connectivity.QuickBooksDesktop;
     using Devart.Connectivity.Sql;
     using Devart.Connectivity.Sql.Expressions;
 
@@ -45,6 +44,8 @@ namespace Devart.Data.QuickBooksDesktop
                 // service's host info.
                 return QuickBooksDesktopQueryGenerator.Perform((QuickBooksDesktopMetadataObject)this.MdObject, sqlSelect, parameters, Service.HostInfo);
             }
+
+            protected override System.Threading.Tasks.Task<IResultSet> ExecuteRemoteAsync(IParameters parameters, System.Threading.CancellationToken cancellationToken = default) => System.Threading.Tasks.Task.FromResult(ExecuteRemote(parameters));
 
             protected override IResultSet ExecuteRemote(IParameters parameters)
             {

@@ -78,7 +78,7 @@ namespace Devart.Data.QuickBooksDesktop
 				case BinaryOperation.And:
 					supported = (SelectTransformer.FindParentKeyCondition(field, binary.Left, ref condition) && SelectTransformer.FindParentKeyCondition(field, binary.Right, ref condition));
 					break;
-				case BinaryOperation.Equal:
+				case BinaryOperation.Equals:
 					if (condition == null && binary.Left.Type == SqlNodeType.Column && (binary.Right.Type == SqlNodeType.Constant || binary.Right.Type == SqlNodeType.DefaultValue))
 					{
 						SqlColumn column = (SqlColumn)binary.Left;
@@ -90,9 +90,9 @@ namespace Devart.Data.QuickBooksDesktop
 					supported = true;
 					break;
 				case BinaryOperation.GreaterThan:
-				case BinaryOperation.GreaterThanEqual:
+				case BinaryOperation.GreaterThanOrEquals:
 				case BinaryOperation.LessThan:
-				case BinaryOperation.LessThanEqual:
+				case BinaryOperation.LessThanOrEquals:
 					supported = true;
 					break;
 				default:
@@ -305,11 +305,11 @@ namespace Devart.Data.QuickBooksDesktop
 				case BinaryOperation.Or:
 					this.orDepth--;
 					break;
-				case BinaryOperation.Equal:
+				case BinaryOperation.Equals:
 				case BinaryOperation.GreaterThan:
 				case BinaryOperation.LessThan:
-				case BinaryOperation.LessThanEqual:
-				case BinaryOperation.GreaterThanEqual:
+				case BinaryOperation.LessThanOrEquals:
+				case BinaryOperation.GreaterThanOrEquals:
 				{
 					if (sqlNode.Type != SqlNodeType.Column || (sqlNode2.Type != SqlNodeType.Constant && sqlNode2.Type != SqlNodeType.DefaultValue))
 					{
@@ -375,7 +375,7 @@ namespace Devart.Data.QuickBooksDesktop
 				string text = (string)((SqlConstant)sqlLike.Pattern).Value;
 				if (!text.StartsWith("%") && !text.EndsWith("%"))
 				{
-					sqlNode = new SqlBinary(BinaryOperation.Equal, sqlColumn, new SqlConstant(text));
+					sqlNode = new SqlBinary(BinaryOperation.Equals, sqlColumn, new SqlConstant(text));
 				}
 				ScopeFilter scopeFilter = null;
 				AggregateFilter aggregateFilter = quickBooksDesktopMetadataField.Filter as AggregateFilter;

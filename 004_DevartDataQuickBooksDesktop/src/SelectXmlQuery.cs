@@ -2,8 +2,8 @@ using System;
 using System.Data;
 
 using Devart.Connectivity;
-using Devart.Connectivity.Query;
-using Devart.Connectivity.XmlQuery;
+using static Devart.Connectivity.Query;
+using static Devart.Connectivity.XmlQuery;
 
 namespace Devart.Data.QuickBooksDesktop
 {
@@ -59,7 +59,7 @@ namespace Devart.Data.QuickBooksDesktop
 		public override void BeginRequest()
 		{
 			this.BeginEnvelope();
-			base.BeginTag(this.objectName + "Query", string.Empty);
+			base.BeginTag(this.objectName + QbXmlConstants.ReqQuerySuffix, string.Empty);
 			base.StartTagBody();
 		}
 
@@ -67,7 +67,7 @@ namespace Devart.Data.QuickBooksDesktop
 		{
 			this.SetHasIterator(true);
 			this.BeginEnvelope();
-			base.BeginTag(this.objectName + "Query", string.Empty);
+			base.BeginTag(this.objectName + QbXmlConstants.ReqQuerySuffix, string.Empty);
 			base.AppendAttributePlaceholder("iterator", iteratorParamIndex, null);
 			base.AppendAttributePlaceholder("iteratorID", iteratorIdParamIndex, null);
 			base.StartTagBody();
@@ -76,7 +76,7 @@ namespace Devart.Data.QuickBooksDesktop
 		public void BeginMetaDataOnlyRequest()
 		{
 			this.BeginEnvelope();
-			base.BeginTag(this.objectName + "Query", string.Empty);
+			base.BeginTag(this.objectName + QbXmlConstants.ReqQuerySuffix, string.Empty);
 			base.AppendAttributeValue("metaData", "metaDataOnly", DbType.String, null);
 			base.StartTagBody();
 		}

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using Devart.Connectivity;
-using Devart.Data.Linq.Data;
 
 namespace Devart.Data.QuickBooksDesktop
 {

@@ -23,6 +23,11 @@ namespace Devart.Obreza.Providers
 			factories[type] = factory ?? throw new ArgumentNullException(nameof(factory));
 		}
 
+		public void Register(IProviderService service)
+		{
+			Register(service.Type, service.Create);
+		}
+
 		public virtual IProvider Create(string type, Dictionary<string, object> parameters)
 		{
 			if (type == null || !factories.TryGetValue(type, out var factory))

@@ -220,13 +220,13 @@ namespace Devart.Obreza.Providers.Remote
       if (reader != null)
       {
         bool isCompress = false;
-        if (parameters == null || parameters.TryGet(AccessProperties.CompressParameters, out isCompress) == false)
+        if (parameters == null || parameters.TryGet(AccessProperties.CompressParameters, ref isCompress) == false)
         {
           isCompress = this.compress;
         }
 
         int bufferSize = 0;
-        if (parameters == null || parameters.TryGet(AccessProperties.ParameterBufferSize, out bufferSize) == false || bufferSize <= 0)
+        if (parameters == null || parameters.TryGet(AccessProperties.ParameterBufferSize, ref bufferSize) == false || bufferSize <= 0)
         {
           bufferSize = this.bufferSize;
         }
@@ -293,13 +293,13 @@ namespace Devart.Obreza.Providers.Remote
       monitor.TrackExecute(id, name);
 
       bool isCompress = false;
-      if (parameters == null || parameters.TryGet(AccessProperties.CompressParameters, out isCompress) == false)
+      if (parameters == null || parameters.TryGet(AccessProperties.CompressParameters, ref isCompress) == false)
       {
         isCompress = this.compress;
       }
 
       int bufferSize = 0;
-      if (parameters == null || parameters.TryGet(AccessProperties.ParameterBufferSize, out bufferSize) == false || bufferSize <= 0)
+      if (parameters == null || parameters.TryGet(AccessProperties.ParameterBufferSize, ref bufferSize) == false || bufferSize <= 0)
       {
         bufferSize = this.bufferSize;
       }

@@ -38,4 +38,17 @@ namespace Devart.Obreza.Providers.Remote
 			return false;
 		}
 	}
+
+	// RemoteClient reads the same settings with ref arguments: the value stays as it was when the key is absent.
+	internal static class RemoteDictionaryRefExtensions
+	{
+		public static bool TryGet<T>(this Dictionary<string, object> parameters, string key, ref T value)
+		{
+			T found;
+			if (!parameters.TryGet(key, out found))
+				return false;
+			value = found;
+			return true;
+		}
+	}
 }

@@ -15,15 +15,16 @@ namespace AdoNet.Tests
 {
 	/// <summary>
 	/// The jobs of the database providers, each run from a provider created by its type name against the MariaDB and
-	/// PostgreSQL servers MYSQL_TEST_CS and PG_TEST_CS point at (a database left unset is skipped).
+	/// PostgreSQL servers MYSQL_TEST_CS and PG_TEST_CS point at (both must be set: bash .ci/databases prints them).
 	/// </summary>
 	public class AdoNetProviderTests
 	{
-		// (provider type, connection properties) of each configured server.
+		// (provider type, connection properties) of the two test servers.
 		public static IEnumerable<(string Type, Dictionary<string, object> Properties)> Servers()
 		{
 			var mysql = Environment.GetEnvironmentVariable("MYSQL_TEST_CS");
-			if (!string.IsNullOrEmpty(mysql))
+			var pg = Environment.GetEnvironmentVariable("PG_TEST_CS");
+			Assert.False(string.IsNullOrEmpty(mysql) || string.IsNullOrEmpty(pg), "MYSQL_TEST_CS and PG_TEST_CS must point at the test servers (bash .ci/databases prints them)");
 			{
 				var cs = new DbConnectionStringBuilder { ConnectionString = mysql };
 				yield return (MySqlProvider.TypeName, new Dictionary<string, object>
@@ -32,8 +33,6 @@ namespace AdoNet.Tests
 					{ "Password", cs["Password"] }, { "Database", cs["Database"] }
 				});
 			}
-			var pg = Environment.GetEnvironmentVariable("PG_TEST_CS");
-			if (!string.IsNullOrEmpty(pg))
 			{
 				var cs = new DbConnectionStringBuilder { ConnectionString = pg };
 				yield return (PgSqlProvider.TypeName, new Dictionary<string, object>

@@ -31,7 +31,31 @@ namespace Framework.Tests
 		public string[] Columns { get; set; }
 	}
 
+	public enum EchoConnectionMode { [Value("direct")] Direct, [Value("agent")] Agent, [Browsable(false)] Retired }
+
+	public class EchoConnection : ConnectionPropertiesBase
+	{
+		[Display("Mode")]
+		[DefaultValue(EchoConnectionMode.Agent)]
+		[OrderNumber(1)]
+		public EchoConnectionMode ConnectionMode { get; set; }
+
+		[Display("Agent")]
+		[Required]
+		[DependOn("ConnectionMode", EchoConnectionMode.Agent)]
+		[ClearOn("ConnectionMode")]
+		[OrderNumber(2)]
+		public string AgentId { get; set; }
+
+		[Browsable(false)]
+		public string Secret { get; set; }
+
+		[OrderNumber(3)]
+		public int Port { get; set; }
+	}
+
 	// Test helper: a provider that runs EchoAction by giving back its bound options as one row.
+	[ConnectionProperties(typeof(EchoConnection))]
 	[ProviderAction(typeof(TestAction), ProviderActionType.Test)]
 	[ProviderAction(typeof(EchoAction), 5)]
 	public class EchoProvider : Provider
@@ -99,6 +123,23 @@ namespace Framework.Tests
 			Assert.Equal(new[] { "number" }, echo.Properties[1].Validators);
 			Assert.Equal(1, echo.Properties[1].DefaultValue);
 			Assert.Equal(new[] { "required" }, echo.Properties[3].Validators);
+		}
+
+		[Fact]
+		public void Provider_describes_its_connection_parameters()
+		{
+			var parameters = ProviderConfigurationFactory.GetProviderConfiguration("echo", typeof(EchoProvider)).ConnectionParameters.ToList();
+
+			Assert.Equal(new[] { "connectionMode", "agentId", "port" }, parameters.Select(p => p.Property).ToArray());
+			var mode = parameters[0];
+			Assert.Equal(("Mode", "enum", "agent"), (mode.Name, mode.Type, (string)mode.DefaultValue));
+			Assert.Equal(new object[] { "direct", "agent" }, mode.Values.Select(v => v.Value).ToArray());
+			var agent = parameters[1];
+			Assert.Equal(new[] { "required" }, agent.Validators);
+			Assert.Equal(new[] { "connectionMode" }, agent.ClearOn);
+			Assert.Equal("connectionMode", agent.DependOn.Single().Property);
+			Assert.Equal(new object[] { "agent" }, agent.DependOn.Single().Values);
+			Assert.Equal(new[] { "number" }, parameters[2].Validators);
 		}
 	}
 }

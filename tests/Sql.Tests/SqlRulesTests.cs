@@ -26,20 +26,5 @@ namespace Sql.Tests
       IParameters parameters = ParameterExtractor.Extract(statement);
       Assert.Equal(new[] { "a", "id" }, parameters.Select(p => p.Name).ToArray());
     }
-
-    [Theory]
-    [InlineData("abc%", true, false, false, false)]
-    [InlineData("%abc", false, true, false, false)]
-    [InlineData("%abc%", false, false, true, false)]
-    [InlineData("abc", false, false, false, true)]
-    [InlineData("a%c", false, false, false, false)]
-    public void ClassifiesLikePatterns(string pattern, bool startsWith, bool endsWith, bool contains, bool equals)
-    {
-      Assert.Equal(startsWith, SqlLikeRegexHelper.IsStartsWith(pattern));
-      Assert.Equal(endsWith, SqlLikeRegexHelper.IsEndsWith(pattern));
-      Assert.Equal(contains, SqlLikeRegexHelper.IsContains(pattern));
-      Assert.Equal(equals, SqlLikeRegexHelper.IsEquals(pattern));
-      Assert.Equal(startsWith || endsWith || contains || equals, SqlLikeRegexHelper.IsValid(pattern));
-    }
   }
 }

@@ -37,5 +37,27 @@ namespace Devart.Common
 					return false;
 			return true;
 		}
+
+		public static object GetWeakTarget(WeakReference reference)
+		{
+			return reference == null ? null : reference.Target;
+		}
+
+		public static void SetWeakTarget(ref WeakReference reference, object target)
+		{
+			reference = target == null ? null : new WeakReference(target);
+		}
+
+		// A comma-separated list of names; blanks dropped, names trimmed.
+		public static string[] SplitItems(string value)
+		{
+			if (string.IsNullOrEmpty(value))
+				return new string[0];
+			var items = new System.Collections.Generic.List<string>();
+			foreach (var item in value.Split(','))
+				if (item.Trim().Length > 0)
+					items.Add(item.Trim());
+			return items.ToArray();
+		}
 	}
 }

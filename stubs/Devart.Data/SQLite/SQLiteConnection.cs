@@ -62,7 +62,8 @@ namespace Devart.Data.SQLite
 					AppDomain.CurrentDomain.ProcessExit += remove;
 					AppDomain.CurrentDomain.DomainUnload += remove;
 				}
-				sharedMemoryFiles.Add(path);
+				if (sharedMemoryFiles.Add(path))
+					try { System.IO.File.Delete(path); } catch (System.IO.IOException) { } // left by a process that did not end cleanly
 			}
 			return path;
 		}

@@ -103,15 +103,22 @@ namespace Devart.Obreza.Providers.AdoNet.SqlShim
 		{
 			var query = (QueryModelDto)queryModel.Clone();
 			var since = DateOf(await FirstRow(parameters).ConfigureAwait(false), dateColumn);
+			IObjectReader sinceParameter = null;
 			if (since.HasValue && !string.IsNullOrEmpty(dateColumn))
 			{
 				var source = query.Columns.Select(c => c.Expression).OfType<ColumnRefDto>().Select(c => c.Source).FirstOrDefault();
-				var condition = new FilterBuilder().StartGroup(GroupOperator.And)
-					.Binary(source, dateColumn, ConditionOperator.GreaterThan, since.Value).EndGroup().ToGroup();
+				var condition = new FilterGroupDto { Operator = GroupOperator.And };
+				condition.Items.Add(new FieldConditionDto
+				{
+					Operator = ConditionOperator.GreaterThan,
+					Expression = new ColumnRefDto { Source = source, Column = dateColumn },
+					Arguments = new List<ExpressionDto> { new ParameterDto { Name = dateColumn } }
+				});
 				query.Filter = FilterBuilder.AppendFilter(query.Filter, GroupOperator.And, condition);
+				sinceParameter = new DictionaryObjectReader(new Dictionary<object, object> { { dateColumn, since.Value } });
 			}
 			var connection = AcquireConnection();
-			return await ExecuteCommandText(connection, SqlGenerator.GenerateSelectStatement(query), null, cancellationToken,
+			return await ExecuteCommandText(connection, SqlGenerator.GenerateSelectStatement(query), sinceParameter, cancellationToken,
 				new ObjectReaderProperties(), ProviderActionBehaviour.Execute, false, false).ConfigureAwait(false);
 		}
 
