@@ -32,6 +32,15 @@ namespace Devart.Data.QuickBooksDesktop
 			StartTagBody();
 		}
 
+		/// <summary>Asks for one element of the returned object (IncludeRetElement); QuickBooks then returns only the elements asked for.</summary>
+		public void AppendIncludeRetElement(string elementName)
+		{
+			BeginTagValue("IncludeRetElement", string.Empty);
+			StartTagBody();
+			AppendValue(elementName);
+			EndTag();
+		}
+
 		/// <summary>Closes QBXMLMsgsRq and QBXML.</summary>
 		public virtual void End()
 		{

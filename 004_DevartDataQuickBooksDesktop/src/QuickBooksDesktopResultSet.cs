@@ -230,7 +230,7 @@ namespace Devart.Data.QuickBooksDesktop
             }
             // The service returns the raw response XML for the query text built from the current
             // parameter values.
-            XDocument doc = XDocument.Parse(service.Retrieve(query.Format(parameters), ObjectName));
+            XDocument doc = XDocument.Parse(service.Retrieve((string)query.Format(parameters), ObjectName));
 
             XElement XmlResponse = null;
             int retCount = 0;

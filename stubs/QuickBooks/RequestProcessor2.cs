@@ -126,6 +126,12 @@ namespace Interop.QBXMLRP2
 					ret = new XElement(objectName + "Ret", new XElement(isList ? "ListID" : "TxnID", Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant()),
 						new XElement("TimeCreated", Now()), new XElement("TimeModified", Now()), new XElement("EditSequence", DateTime.UtcNow.Ticks));
 					ret.Add(body.Elements());
+					// A list object's full name is its parent's full name and its own, joined by ':'.
+					if (isList && ret.Element("Name") != null && ret.Element("FullName") == null)
+					{
+						string parent = (string)ret.Element("ParentRef")?.Element("FullName");
+						ret.Element("Name").AddAfterSelf(new XElement("FullName", string.IsNullOrEmpty(parent) ? (string)ret.Element("Name") : parent + ":" + (string)ret.Element("Name")));
+					}
 					company.Add(ret);
 				}
 				else

@@ -145,7 +145,7 @@ namespace Devart.Obreza.Providers.AdoNet.Databases
 				}
 				return true;
 			}
-			catch (DbException)
+			catch (DbException) when (connection.Connection.State == System.Data.ConnectionState.Open)
 			{
 				return false;
 			}

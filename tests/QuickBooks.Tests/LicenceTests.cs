@@ -1,0 +1,24 @@
+using System.IO;
+using Devart.Data.QuickBooksDesktop;
+using Xunit;
+
+namespace QuickBooks.Tests
+{
+  public class LicenceTests
+  {
+    // No licence is installed (and none can be made): opening a connection ends in the licence check's refusal,
+    // before any session with QuickBooks is started.
+    [Fact]
+    public void OpenWithoutLicenceIsRefused()
+    {
+      string companyFile = Path.Combine(Path.GetTempPath(), "qb-licence-test-company.xml");
+      using (var connection = new QuickBooksDesktopConnection("Company File=" + companyFile + ";App Name=Tests"))
+      {
+        var refusal = Assert.Throws<QuickBooksDesktopException>(() => connection.Open());
+        Assert.False(string.IsNullOrEmpty(refusal.Message));
+        Assert.Equal(System.Data.ConnectionState.Closed, connection.State);
+        Assert.False(File.Exists(companyFile));
+      }
+    }
+  }
+}
