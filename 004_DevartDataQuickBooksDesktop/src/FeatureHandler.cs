@@ -30,7 +30,7 @@ namespace Devart.Data.QuickBooksDesktop
             }
             
             // ListID
-            if (ListId(MdField, ColumnType == SqlNodeType.FilterByListId)) return false;
+            if (ListId(MdField, ColumnType == SqlNodeType.In)) return false;
 
             return true;
         }

@@ -50,7 +50,7 @@ namespace Devart.Data.QuickBooksDesktop
 
         #region Overrides
         protected override string ObjectName => parentObject.Name;
-        protected override string RootListName => (parentObject.Name + Root.LineItemRet);
+        protected override string RootListName => (parentObject.Name + QueryStaticData.QueryRetRetSuffix);
         protected override bool Retrieve()
         {
             var items = new List<XElement>();

@@ -45,7 +45,7 @@ namespace Devart.Data.QuickBooksDesktop
                 this.service = service;
 
                 this.procName = procedure.Name.ToLower();
-                this.argNames = procedure.Arguments.Select(a => (((SqlSysLiteral)a).Value as string).ToLower()).ToArray();
+                this.argNames = procedure.Arguments.Select(a => (((SqlConstant)a).Value as string).ToLower()).ToArray();
 
                 string procName = this.procName.ToLowerInvariant();
                 switch (procName)
@@ -53,7 +53,7 @@ namespace Devart.Data.QuickBooksDesktop
                     case "querycolumns":
                         break;
                     default:
-                        throw new NotSupportedException(string.Format(Resources.SPNotSupported, this.procName));
+                        throw new NotSupportedException(string.Format("Stored procedure '{0}' is not supported.", this.procName));
                 }
             }
 
@@ -69,7 +69,7 @@ namespace Devart.Data.QuickBooksDesktop
                         {
                             string table = (string)parameters[argNames[0]].Value;
                             fieldInfos = new FieldInfoCollection();
-                            foreach (IMetadataObjectField column in this.service.Metadata.GetObject(table).Fields.Where(f => !((QuickBooksDesktopMetadataField)f).IsHidden))
+                            foreach (IMetadataObjectField column in this.service.Metadata.GetObject(table).Fields.Where(f => !((QuickBooksDesktopMetadataField)f).Hidden))
                                 fieldInfos.Add(new FieldInfo(column));
                             fieldInfos.Lock();
                             int[] recordsAffected = new int[0];

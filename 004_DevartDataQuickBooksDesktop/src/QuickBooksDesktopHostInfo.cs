@@ -37,5 +37,11 @@ namespace Devart.Data.QuickBooksDesktop
 		public AssignClasses AssignClassesTo { get; set; }
 
 		public bool IsMultiCurrency { get; set; }
+
+		/// <summary>The edition of the host (HostRet Country).</summary>
+		public CountryEdition Country { get; set; }
+
+		/// <summary>Elements every query of this host carries, by tag; none unless set.</summary>
+		public System.Collections.Generic.Dictionary<string, string> TagFilterList { get; } = new System.Collections.Generic.Dictionary<string, string>();
 	}
 }

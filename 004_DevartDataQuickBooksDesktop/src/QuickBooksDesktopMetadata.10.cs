@@ -40,7 +40,7 @@ namespace Devart.Data.QuickBooksDesktop {
         }
 
         private void AddReferenceFields(QuickBooksDesktopMetadata metadata, MetadataObject table) {
-            foreach (IGrouping<string, IMetadataObjectField> refs in table.Fields.Where(f => f.IsReferenceEntityKey()).GroupBy(r => r.Name.Substring(0, r.Name.Length - 2))) {
+            foreach (IGrouping<string, IMetadataObjectField> refs in table.Fields.Where(f => ((QuickBooksDesktopMetadataField)f).IsReferenceEntityKey).GroupBy(r => r.Name.Substring(0, r.Name.Length - 2))) {
                 IMetadataObject parent = metadata.GetObject(refs.Key);
                 string suffix;
                 bool multiRef = refs.Count() > 1;
@@ -58,7 +58,7 @@ namespace Devart.Data.QuickBooksDesktop {
 
         private void AddChildReferenceFields(ServiceMetadataBase metadata, MetadataObject parent) {
             foreach (IMetadataObject table in metadata.GetObjects()) {
-                IEnumerable<IMetadataObjectField> refs = table.Fields.Where(r => r.IsReferenceEntityKey());
+                IEnumerable<IMetadataObjectField> refs = table.Fields.Where(r => ((QuickBooksDesktopMetadataField)r).IsReferenceEntityKey);
                 string suffix;
                 bool multiRef = refs.Count() > 1;
                 suffix = string.Empty;

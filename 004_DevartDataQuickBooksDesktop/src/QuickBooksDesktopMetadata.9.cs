@@ -171,7 +171,7 @@ namespace Devart.Data.QuickBooksDesktop
 			obj.Deletable = false;
 			obj.Hidden = true;
 			AddItemIdField(obj, "TxnLineID");
-			ll(obj, (string)null, false);
+			AddTransactionLineFields(obj, false);
 		}
 		private void CreateInvoiceLineRetObject()
 		{
@@ -181,7 +181,7 @@ namespace Devart.Data.QuickBooksDesktop
 			obj.Deletable = false;
 			obj.Hidden = true;
 			AddItemIdField(obj, "TxnLineID");
-			lm(obj, "InvoiceLineRet", false);
+			AddExpenseLineFields(obj, false);
 		}
 		private void CreateExpenseLineRetObject()
 		{
@@ -191,7 +191,7 @@ namespace Devart.Data.QuickBooksDesktop
 			obj.Deletable = false;
 			obj.Hidden = true;
 			AddItemIdField(obj, "TxnLineID");
-			lm(obj, "ExpenseLineRet", false);
+			AddExpenseLineFields(obj, false);
 		}
 		private void CreateGroupLineObject()
 		{
@@ -303,11 +303,11 @@ namespace Devart.Data.QuickBooksDesktop
 			obj.Hidden = true;
 			DefineField(obj, "TxnID", NativeType.String, 0, false, 100, true);
 			QuickBooksDesktopMetadataField f = DefineField(obj, "PaymentType", NativeType.Enum, 1, 100, true);
-			ll((MetadataField)f, "PaymentRetType");
+			DecodingFields((MetadataField)f, "PaymentRetType");
 			DefineField(obj, "DueDate", NativeType.Date, 2, 0, false);
 			DefineField(obj, "Terms", NativeType.String, 3, 20, true);
 			f = DefineField(obj, "RefundFromAccountTxnType", NativeType.Enum, 4, 100, true);
-			ll((MetadataField)f, "RefundFromAccountRetTxnType");
+			DecodingFields((MetadataField)f, "RefundFromAccountRetTxnType");
 			DefineField(obj, "Amount", NativeType.Amount, 5, 0, true);
 		}
 		private void CreateBillPaymentCheckCreditCardAddObject()
@@ -320,11 +320,11 @@ namespace Devart.Data.QuickBooksDesktop
 			obj.Hidden = true;
 			DefineField(obj, "TxnID", NativeType.String, 0, false, 100, true);
 			QuickBooksDesktopMetadataField f = DefineField(obj, "PaymentType", NativeType.Enum, 1, 100, true);
-			ll((MetadataField)f, "PaymentRetType");
+			DecodingFields((MetadataField)f, "PaymentRetType");
 			DefineField(obj, "DueDate", NativeType.Date, 2, 0, false);
 			DefineField(obj, "Terms", NativeType.String, 3, 20, true);
 			f = DefineField(obj, "RefundFromAccountTxnType", NativeType.Enum, 4, 100, true);
-			ll((MetadataField)f, "RefundFromAccountRetTxnType");
+			DecodingFields((MetadataField)f, "RefundFromAccountRetTxnType");
 			DefineField(obj, "Amount", NativeType.Amount, 5, false, 0, true);
 		}
 		private QuickBooksDesktopMetadataObject CreateListObject(string name, bool createable, bool updateable, bool deletable, int iteratorScope)
@@ -385,7 +385,7 @@ namespace Devart.Data.QuickBooksDesktop
 			DefineField(obj, "FileNumber", "FileNumber", aggregateField, NativeType.String, ++order, false, 31, true);
 			QuickBooksDesktopMetadataField f1 = DefineField(obj, "Name", "Name", aggregateField, NativeType.Enum, ++order, false, 21, true);
 			f1.NotNullOrEmptyOnUpdate = true;
-			ll((MetadataField)f1, "IDKeyableType");
+			DecodingFields((MetadataField)f1, "IDKeyableType");
 			DefineField(obj, "FirstName", "FirstName", aggregateField, NativeType.String, ++order, false, 13, true);
 		}
 		private void AddItemIdField(QuickBooksDesktopMetadataObject obj, string apiName)
@@ -393,7 +393,7 @@ namespace Devart.Data.QuickBooksDesktop
 			QuickBooksDesktopMetadataField f = (QuickBooksDesktopMetadataField)obj.AddField("__ItemID");
 			f.ApiName = apiName;
 			f.NativeType = 1;
-			f.DbType = ll(NativeType.String);
+			f.DbType = ToDbType(NativeType.String);
 			f.Order = 0;
 			f.Primary = true;
 			f.Unique = true;
@@ -416,7 +416,7 @@ namespace Devart.Data.QuickBooksDesktop
 			QuickBooksDesktopMetadataField f = (QuickBooksDesktopMetadataField)obj.AddField("CustomerID");
 			f.ApiName = "CustomerID";
 			f.NativeType = 1;
-			f.DbType = ll(NativeType.String);
+			f.DbType = ToDbType(NativeType.String);
 			f.Order = 3;
 			f.Required = false;
 			f.Sortable = false;
@@ -431,7 +431,7 @@ namespace Devart.Data.QuickBooksDesktop
 			QuickBooksDesktopMetadataField f = (QuickBooksDesktopMetadataField)obj.AddField("__TimeCreated");
 			f.ApiName = "__TimeCreated";
 			f.NativeType = 4;
-			f.DbType = ll(NativeType.Datetime);
+			f.DbType = ToDbType(NativeType.Datetime);
 			f.Order = 1;
 			f.Createable = false;
 			f.Updateable = false;
@@ -439,7 +439,7 @@ namespace Devart.Data.QuickBooksDesktop
 			QuickBooksDesktopMetadataField modified = (QuickBooksDesktopMetadataField)obj.AddField("__TimeModified");
 			modified.ApiName = "__TimeModified";
 			modified.NativeType = 4;
-			modified.DbType = ll(NativeType.Datetime);
+			modified.DbType = ToDbType(NativeType.Datetime);
 			modified.Order = 2;
 			modified.Createable = false;
 			modified.Updateable = false;
@@ -447,35 +447,35 @@ namespace Devart.Data.QuickBooksDesktop
 		}
 		private QuickBooksDesktopMetadataField DefineField(QuickBooksDesktopMetadataObject obj, string name, NativeType type, int order, bool option, int length, bool flag)
 		{
-			return ll(obj, name, name, string.Empty, string.Empty, type, order, option, false, false, false, length, flag);
+			return AddField(obj, name, name, string.Empty, string.Empty, type, order, option, false, false, false, length, flag);
 		}
 		private QuickBooksDesktopMetadataField DefineField(QuickBooksDesktopMetadataObject obj, string name, string apiName, NativeType type, int order, bool option, int length)
 		{
-			return ll(obj, name, apiName, string.Empty, string.Empty, type, order, option, false, false, false, length, true);
+			return AddField(obj, name, apiName, string.Empty, string.Empty, type, order, option, false, false, false, length, true);
 		}
 		private QuickBooksDesktopMetadataField DefineField(QuickBooksDesktopMetadataObject obj, string name, string apiName, string aggregateField, NativeType type, int order, bool option, int length, bool flag)
 		{
-			return ll(obj, name, apiName, aggregateField, string.Empty, type, order, option, false, false, false, length, flag);
+			return AddField(obj, name, apiName, aggregateField, string.Empty, type, order, option, false, false, false, length, flag);
 		}
 		private QuickBooksDesktopMetadataField DefineField(QuickBooksDesktopMetadataObject obj, string name, NativeType type, int order, int length)
 		{
-			return ll(obj, name, name, string.Empty, string.Empty, type, order, true, false, false, false, length, true);
+			return AddField(obj, name, name, string.Empty, string.Empty, type, order, true, false, false, false, length, true);
 		}
 		private QuickBooksDesktopMetadataField DefineField(QuickBooksDesktopMetadataObject obj, string name, string apiName, NativeType type, int order, int length)
 		{
-			return ll(obj, name, apiName, string.Empty, string.Empty, type, order, true, false, false, false, length, true);
+			return AddField(obj, name, apiName, string.Empty, string.Empty, type, order, true, false, false, false, length, true);
 		}
 		private QuickBooksDesktopMetadataField DefineField(QuickBooksDesktopMetadataObject obj, string name, NativeType type, int order, int length, bool flag)
 		{
-			return ll(obj, name, name, string.Empty, string.Empty, type, order, false, true, false, false, length, flag);
+			return AddField(obj, name, name, string.Empty, string.Empty, type, order, false, true, false, false, length, flag);
 		}
 		private QuickBooksDesktopMetadataField DefineField(QuickBooksDesktopMetadataObject obj, string name, string apiName, NativeType type, int order, int length, bool flag)
 		{
-			return ll(obj, name, apiName, string.Empty, string.Empty, type, order, false, true, false, false, length, flag);
+			return AddField(obj, name, apiName, string.Empty, string.Empty, type, order, false, true, false, false, length, flag);
 		}
 		private QuickBooksDesktopMetadataField DefineField(QuickBooksDesktopMetadataObject obj, string name, string apiName, string aggregateField, NativeType type, int order, int length, bool flag)
 		{
-			return ll(obj, name, apiName, aggregateField, string.Empty, type, order, false, true, false, false, length, flag);
+			return AddField(obj, name, apiName, aggregateField, string.Empty, type, order, false, true, false, false, length, flag);
 		}
 	}
 }

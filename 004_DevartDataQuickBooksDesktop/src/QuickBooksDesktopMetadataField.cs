@@ -54,7 +54,11 @@ namespace Devart.Data.QuickBooksDesktop {
 
         public bool IsChildId { get; set; }
 
+        public bool IsOwnerId { get; set; }
+
         public string ReferncedObject { get; set; } = null!;
+
+        internal bool IsReferenceEntityKey => !string.IsNullOrEmpty(ReferncedObject);
 
         public QueryIncludeElement IncludeElement { get; set; } = null!;
 

@@ -35,7 +35,7 @@ namespace Devart.Data.QuickBooksDesktop {
         public bool SupportQueryParameter { get; set; }
 
         public QuickBooksDesktopMetadataField GetPrimaryKey() {
-            return (QuickBooksDesktopMetadataField)this.Fields.Single(x => x.PrimaryKey == true);
+            return (QuickBooksDesktopMetadataField)this.Fields.Single(x => x.Primary == true);
         }
 
         public QuickBooksDesktopMetadataField GetParentKey() {

@@ -21,8 +21,8 @@ namespace Devart.Data.QuickBooksDesktop {
       xmlQuery.BeginObject();
       AppendWhere(metadataObject, parameters, xmlQuery, (SqlBinary)update.Where);
       IEnumerable<KeyValuePair<QuickBooksDesktopMetadataField, SqlNode>> fields =
-        update.Columns.Select(col => new KeyValuePair<QuickBooksDesktopMetadataField, SqlNode>((QuickBooksDesktopMetadataField)metadataObject.GetColumn(col.Name), col.Value)).Where(
-          pair => pair.Key != key).OrderBy(pair => pair.Key.ListIndex);
+        update.Columns.Select((col, i) => new KeyValuePair<QuickBooksDesktopMetadataField, SqlNode>((QuickBooksDesktopMetadataField)metadataObject.GetField(col.Name), update.Values[i])).Where(
+          pair => pair.Key != key).OrderBy(pair => pair.Key.Order);
       AppendSetObjectFields(xmlQuery, parameters, update, fields.ToArray());
       xmlQuery.EndTag();
       if (qbService.HostInfo.XmlVersionNumber >= 4) {
@@ -37,8 +37,8 @@ namespace Devart.Data.QuickBooksDesktop {
       xmlQuery.BeginRequest();
       xmlQuery.BeginObject();
       IEnumerable<KeyValuePair<QuickBooksDesktopMetadataField, SqlNode>> fields =
-        insert.Columns.Select(col => new KeyValuePair<QuickBooksDesktopMetadataField, SqlNode>((QuickBooksDesktopMetadataField)metadataObject.GetColumn(col.Name), col.Value)).Where(
-          pair => pair.Key != key).OrderBy(pair => pair.Key.ListIndex);
+        insert.Columns.Select((col, i) => new KeyValuePair<QuickBooksDesktopMetadataField, SqlNode>((QuickBooksDesktopMetadataField)metadataObject.GetField(col.Name), insert.Values[i])).Where(
+          pair => pair.Key != key).OrderBy(pair => pair.Key.Order);
       AppendSetObjectFields(xmlQuery, parameters, insert, fields.ToArray());
       xmlQuery.EndTag();
       if (qbService.HostInfo.XmlVersionNumber >= 4) {
@@ -118,10 +118,10 @@ namespace Devart.Data.QuickBooksDesktop {
     }
 
     private static void AppendSetObjectFields(DmlQuery xmlQuery, SqlUpdateStatementBase update, IParameters parameters, IEnumerable<KeyValuePair<QuickBooksDesktopMetadataField, SqlNode>> fields, DmlQuery.OrAggregatePlaceholder currentOrAggregatePlaceholder) {
-      Boolean isUpsert = (update.Type == SqlNodeType.Upsert);
+      Boolean isUpsert = (update as SqlInsert)?.Upsert == true;
       foreach (KeyValuePair<QuickBooksDesktopMetadataField, SqlNode> pair in fields) {
         Boolean nillable = !pair.Key.Required && isUpsert || pair.Key.NotNullOrEmptyOnUpdate;
-        if (pair.Key.NativeType == QbNativeType.ComplexList)
+        if (pair.Key.NativeType == (int)NativeType.Array)
           currentOrAggregatePlaceholder.AddNodeArrayPlaceholder(parameters.GetOrdinal(((SqlParameter)pair.Value).Name), pair.Key, pair.Key.ArrayObject, !nillable);
         else if (nillable)
           currentOrAggregatePlaceholder.AddNullablePlaceholder(parameters.GetOrdinal(((SqlParameter)pair.Value).Name), pair.Key, pair.Key.ApiName, true);
@@ -143,16 +143,16 @@ namespace Devart.Data.QuickBooksDesktop {
     }
 
     private static void AppendOptionalFields(BaseQuery xmlQuery, QuickBooksDesktopMetadataObject metadataObject, SqlUpdateStatementBase queryStatement) {
-      IEnumerable<QuickBooksDesktopMetadataField> metadataFields = queryStatement.Columns.Select(c => (QuickBooksDesktopMetadataField)metadataObject.GetColumn(c.Name)).Where(m => m.CanUse(QbDmlOperation.Select)).Union(new QuickBooksDesktopMetadataField[] { metadataObject.GetPrimaryKey() });
+      IEnumerable<QuickBooksDesktopMetadataField> metadataFields = queryStatement.Columns.Select(c => (QuickBooksDesktopMetadataField)metadataObject.GetField(c.Name)).Where(m => !m.Virtual).Union(new QuickBooksDesktopMetadataField[] { metadataObject.GetPrimaryKey() });
 
       if (queryStatement.HasReturning && queryStatement.Returning.HasColumns) {
         IEnumerable<QuickBooksDesktopMetadataField> returningColumns =
-          queryStatement.Returning.Columns.Select(c => (QuickBooksDesktopMetadataField)metadataObject.GetColumn(c.Name)).Where(m => m.CanUse(QbDmlOperation.Select));
+          queryStatement.Returning.Columns.Select(c => (QuickBooksDesktopMetadataField)metadataObject.GetField(c.Name)).Where(m => !m.Virtual);
 
         metadataFields = metadataFields.Union(returningColumns);
       }
 
-      metadataFields = metadataFields.OrderBy(m => m.ListIndex);
+      metadataFields = metadataFields.OrderBy(m => m.Order);
 
       AppendFieldsToRetElements(xmlQuery, metadataFields);
     }
@@ -194,6 +194,7 @@ namespace Devart.Data.QuickBooksDesktop {
         this.parameters = parameters;
         this.hostInfo = hostInfo;
         xmlQuery = new SelectXmlQuery(metadataObject.IsVirtual ? this.metadataObject.Metadata.GetObject(metadataObject.ParentObject).Name : metadataObject.Name, hostInfo.XmlVersion);
+        xmlQuery.BeginRequest();
       }
 
       private void GenerateSpecialWhere(SelectXmlQuery xmlQuery, SqlSelect select, IParameters parameters) {
@@ -228,14 +229,14 @@ namespace Devart.Data.QuickBooksDesktop {
           xmlQuery.BeginTagValue("ActiveStatus", String.Empty);
           xmlQuery.StartTagBody();
           if (Convert.ToBoolean(((SqlConstant)bin).Value) == true) {
-            xmlQuery.AppendTextAndValue("ActiveOnly");
+            xmlQuery.AppendValue("ActiveOnly");
           }
           else {
             if (Convert.ToBoolean(((SqlConstant)bin).Value) == false) {
-              xmlQuery.AppendTextAndValue("InactiveOnly");
+              xmlQuery.AppendValue("InactiveOnly");
             }
             else {
-              xmlQuery.AppendTextAndValue("All");
+              xmlQuery.AppendValue("All");
             }
           }
           xmlQuery.EndTag();
@@ -245,12 +246,11 @@ namespace Devart.Data.QuickBooksDesktop {
           xmlQuery.StartTagBody();
           xmlQuery.BeginTagValue("MatchCriterion", String.Empty);
           xmlQuery.StartTagBody();
-          xmlQuery.AppendTextAndValue("StartsWith");
+          xmlQuery.AppendValue("StartsWith");
           xmlQuery.EndTag();
           xmlQuery.BeginTagValue("Name", String.Empty);
           xmlQuery.StartTagBody();
           xmlQuery.AppendPlaceholder(parameters.GetOrdinal(((SqlParameter)bin2).Name));
-          xmlQuery.ClearValue();
           xmlQuery.EndTag();
           xmlQuery.EndTag();
         }
@@ -296,7 +296,7 @@ namespace Devart.Data.QuickBooksDesktop {
         xmlQuery.EndTag();
         xmlQuery.BeginTagValue("IncludeLineItems", String.Empty);
         xmlQuery.StartTagBody();
-        xmlQuery.AppendTextAndValue("1");
+        xmlQuery.AppendValue("1");
         xmlQuery.EndTag();
       }
 
@@ -315,22 +315,23 @@ namespace Devart.Data.QuickBooksDesktop {
 
           xmlQuery.BeginTagValue("PaymentMethodType", String.Empty);
           xmlQuery.StartTagBody();
-          xmlQuery.AppendTextAndValue("CreditCard");
+          xmlQuery.AppendValue("CreditCard");
           xmlQuery.EndTag();
         }
 
-        ColumnList retFields = new ColumnList();
-        for (int i = 0; i < this.metadataObject.GetAttributesCount(); ++i) {
-          QuickBooksDesktopMetadataField field = (QuickBooksDesktopMetadataField)this.metadataObject.GetAttribute(i);
-          if (field.CanUse(QbDmlOperation.Select))
+        List<QuickBooksDesktopMetadataField> retFields = new List<QuickBooksDesktopMetadataField>();
+        for (int i = 0; i < this.metadataObject.Fields.Count; ++i) {
+          QuickBooksDesktopMetadataField field = (QuickBooksDesktopMetadataField)this.metadataObject.Fields.ElementAt(i);
+          if (!field.Virtual)
             retFields.Add(field);
 
         }
-        AppendFieldsToRetElements(xmlQuery, retFields.OrderBy(m => m.ListIndex));
+        AppendFieldsToRetElements(xmlQuery, retFields.OrderBy(m => m.Order));
 
         foreach (KeyValuePair<String, String> iterTagFilter in hostInfo.TagFilterList) {
           xmlQuery.Filters.Add(iterTagFilter.Key, iterTagFilter.Value);
         }
+        xmlQuery.End();
       }
 
       private void AppendWhere(SelectXmlQuery xmlQuery, SqlNode where) {
@@ -350,14 +351,14 @@ namespace Devart.Data.QuickBooksDesktop {
             case BinaryOperation.GreaterThanOrEquals:
             case BinaryOperation.LessThan:
             case BinaryOperation.LessThanOrEquals:
-            case BinaryOperation.Like:
-            case BinaryOperation.NotLike:
-              xmlQuery.BeginTagValue(((QuickBooksDesktopMetadataField)this.metadataObject.GetColumn(column.Name)).ApiName, GetOperationString(((SqlBinary)where).Operation));
+              xmlQuery.BeginTagValue(((QuickBooksDesktopMetadataField)this.metadataObject.GetField(column.Name)).ApiName, GetOperationString(((SqlBinary)where).Operation));
+              xmlQuery.StartTagBody();
               break;
             default:
               throw new ArgumentException(String.Format(CultureInfo.InvariantCulture, "Binary operation {0} is not allowed in this context.", ((SqlBinary)where).Operation));
           }
-          AppendWhereValue(xmlQuery, expr2, parameters, (QuickBooksDesktopMetadataField)this.metadataObject.GetColumn(column.Name));
+          AppendWhereValue(xmlQuery, expr2, parameters, (QuickBooksDesktopMetadataField)this.metadataObject.GetField(column.Name));
+          xmlQuery.EndTag();
         }
         else
           throw new ArgumentException(String.Format(CultureInfo.InvariantCulture, "Binary operation {0} is not allowed in this context.", ((SqlBinary)where).Operation));
@@ -367,8 +368,6 @@ namespace Devart.Data.QuickBooksDesktop {
         switch (operation) {
           case BinaryOperation.Equals:
             return "Equals";
-          case BinaryOperation.Like:
-            return "StartsWith";
           case BinaryOperation.GreaterThan:
             return "GreaterThan";
           case BinaryOperation.GreaterThanOrEquals:

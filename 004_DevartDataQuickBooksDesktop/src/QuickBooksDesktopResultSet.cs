@@ -303,7 +303,7 @@ namespace Devart.Data.QuickBooksDesktop
                 // Sub-fields not marked SimpleQuery are found by walking their parent nodes first.
                 if (mdField.IsSubField && !mdField.SimpleQuery)
                     rValue = GetJSONString(node, mdField);
-                else if (mdField.NativeType == (int)AggregateType.Array)
+                else if (mdField.NativeType == (int)NativeType.Array)
                 {
                     // ApiName may list several element names separated by '|'. Direct children
                     // with any of those names, in document order, form one JSON array; with "A|B",
@@ -356,7 +356,7 @@ namespace Devart.Data.QuickBooksDesktop
                 if (node == null)
                     return null;
             }
-            if (mdField.NativeType == (int)AggregateType.Array)
+            if (mdField.NativeType == (int)NativeType.Array)
             {
                 var nodelist = node.Elements(XName.Get(mdField.ApiName));
                 return GetJsonString(mdField, nodelist.ToArray());
@@ -371,7 +371,7 @@ namespace Devart.Data.QuickBooksDesktop
 
         protected bool IsArrayField(int i)
         {
-            return fieldMap[i].NativeType == (int)AggregateType.Array;
+            return fieldMap[i].NativeType == (int)NativeType.Array;
         }
 
 

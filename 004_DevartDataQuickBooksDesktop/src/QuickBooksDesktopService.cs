@@ -40,6 +40,8 @@ namespace Devart.Data.QuickBooksDesktop
 			string version = host.Elements("SupportedQBXMLVersion").Select(e => e.Value)
 				.OrderBy(v => Version.Parse(v.Contains('.') ? v : v + ".0")).Last();
 			var info = new QuickBooksDesktopHostInfo(version);
+			if (Enum.TryParse((string)host.Element("Country") ?? string.Empty, out CountryEdition country))
+				info.Country = country;
 			XElement preferences = Send("<?xml version=\"1.0\"?><?qbxml version=\"" + version + "\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\"><PreferencesQueryRq/></QBXMLMsgsRq></QBXML>", "PreferencesQuery").Element("PreferencesRet");
 			XElement accounting = preferences?.Element("AccountingPreferences");
 			info.IsUsingClassTracking = (string)accounting?.Element("IsUsingClassTracking") == "true";

@@ -19,7 +19,7 @@ namespace Devart.Data.QuickBooksDesktop
 			}
 			else
 			{
-				if (select.From.Type == SqlNodeType.Join)
+				if (select.From.Type == SqlNodeType.Table)
 				{
 					SqlSelect clone = (SqlSelect)select.Clone();
 					using (SelectTransformer.SelectRewriter rewriter = new SelectTransformer.SelectRewriter(metadata, hostInfo))
@@ -79,7 +79,7 @@ namespace Devart.Data.QuickBooksDesktop
 					supported = (SelectTransformer.FindParentKeyCondition(field, binary.Left, ref condition) && SelectTransformer.FindParentKeyCondition(field, binary.Right, ref condition));
 					break;
 				case BinaryOperation.Equals:
-					if (condition == null && binary.Left.Type == SqlNodeType.Column && (binary.Right.Type == SqlNodeType.Constant || binary.Right.Type == SqlNodeType.DefaultValue))
+					if (condition == null && binary.Left.Type == SqlNodeType.Column && (binary.Right.Type == SqlNodeType.Constant || binary.Right.Type == SqlNodeType.Parameter))
 					{
 						SqlColumn column = (SqlColumn)binary.Left;
 						if (!column.IsExpression && field.Name.Equals(column.Name, StringComparison.InvariantCultureIgnoreCase))
@@ -147,11 +147,11 @@ namespace Devart.Data.QuickBooksDesktop
 				{
 					return null;
 				}
-				if (e.OrderBy != null)
+				if (e.HasOrderBy)
 				{
 					return null;
 				}
-				if (e.GroupBy != null)
+				if (e.HasGroupBy)
 				{
 					return null;
 				}
@@ -167,7 +167,7 @@ namespace Devart.Data.QuickBooksDesktop
 				{
 					return null;
 				}
-				if (e.From.Type != SqlNodeType.Join)
+				if (e.From.Type != SqlNodeType.Table)
 				{
 					return null;
 				}
@@ -194,7 +194,7 @@ namespace Devart.Data.QuickBooksDesktop
 					{
 						return null;
 					}
-					if (this.hostInfo.Country != CountryVersion.US || this.hostInfo.XmlVersionNumber < 4.0)
+					if (this.hostInfo.Country != CountryEdition.US || this.hostInfo.XmlVersionNumber < 4.0)
 					{
 						return null;
 					}
@@ -311,7 +311,7 @@ namespace Devart.Data.QuickBooksDesktop
 				case BinaryOperation.LessThanOrEquals:
 				case BinaryOperation.GreaterThanOrEquals:
 				{
-					if (sqlNode.Type != SqlNodeType.Column || (sqlNode2.Type != SqlNodeType.Constant && sqlNode2.Type != SqlNodeType.DefaultValue))
+					if (sqlNode.Type != SqlNodeType.Column || (sqlNode2.Type != SqlNodeType.Constant && sqlNode2.Type != SqlNodeType.Parameter))
 					{
 						return null;
 					}
@@ -360,7 +360,7 @@ namespace Devart.Data.QuickBooksDesktop
 
 			public override SqlNode VisitLike(SqlLike e)
 			{
-				if (e.Argument.Type != SqlNodeType.Column || (e.Pattern.Type != SqlNodeType.Constant && e.Pattern.Type != SqlNodeType.DefaultValue) || e.Escape != null)
+				if (e.Argument.Type != SqlNodeType.Column || (e.Pattern.Type != SqlNodeType.Constant && e.Pattern.Type != SqlNodeType.Parameter) || e.Escape != null)
 				{
 					return null;
 				}
@@ -424,7 +424,7 @@ namespace Devart.Data.QuickBooksDesktop
 				sqlIn.Expressions = new List<SqlNode>(e.Expressions.Count);
 				foreach (SqlNode sqlNode in e.Expressions)
 				{
-					if (sqlNode == null || (sqlNode.Type != SqlNodeType.Constant && sqlNode.Type != SqlNodeType.DefaultValue))
+					if (sqlNode == null || (sqlNode.Type != SqlNodeType.Constant && sqlNode.Type != SqlNodeType.Parameter))
 					{
 						return null;
 					}

@@ -81,8 +81,18 @@ namespace Devart.Data.QuickBooksDesktop
 			base.StartTagBody();
 		}
 
+		/// <summary>Elements (tag, value) the request carries after its filters.</summary>
+		public System.Collections.Generic.Dictionary<string, string> Filters { get; } = new System.Collections.Generic.Dictionary<string, string>();
+
 		public override void End()
 		{
+			foreach (var filter in this.Filters)
+			{
+				base.BeginTagValue(filter.Key, string.Empty);
+				base.StartTagBody();
+				base.AppendValue(filter.Value);
+				base.EndTag();
+			}
 			base.EndTag();
 			base.End();
 		}

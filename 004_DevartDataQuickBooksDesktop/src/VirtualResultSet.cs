@@ -27,7 +27,7 @@ namespace Devart.Data.QuickBooksDesktop
 			virtualKey = mdObject.GetPrimaryKey();
 			virtualRef = mdObject.GetParentKey();
 
-			isJoin = mdObject.Fields.Any(x => x.DbType == QDbType.Time);
+			isJoin = mdObject.Fields.Any(x => x.DbType == System.Data.DbType.Time);
 
 			propertyName = isJoin ? mdObject.GetChildKey().ApiName : virtualKey.ApiName;
 

@@ -4,8 +4,8 @@ using Devart.Obreza.Providers;
 
 // ProviderRegistry's other half: the factories that CreateProviderManager registers. The names they are registered
 // under are hidden behind StringResolver, so which factory stands for which provider is not in the source: each one
-// here hands its parameters to one provider service of the tree. Oracle (left out of the AdoNet build) and QuickBooks
-// Desktop (013, not compiling yet) are not built, and their entries say so.
+// here hands its parameters to one provider service of the tree. Oracle (left out of the AdoNet build) is not built,
+// and its entry says so.
 internal static partial class ProviderRegistry {
     private sealed partial class ProviderFactoryCache {
         public IProvider CreateProvider0(Dictionary<string, object> parameters) => new MySqlProviderService().Create(parameters);
@@ -15,7 +15,7 @@ internal static partial class ProviderRegistry {
         public IProvider CreateProvider4(Dictionary<string, object> parameters) => new OdbcProviderService().Create(parameters);
         public IProvider CreateProvider5(Dictionary<string, object> parameters) => new AlloyDBProviderService().Create(parameters);
         public IProvider CreateProvider6(Dictionary<string, object> parameters) => throw new NotSupportedException("The Oracle provider is not in this build.");
-        public IProvider CreateProvider7(Dictionary<string, object> parameters) => throw new NotSupportedException("The QuickBooks Desktop provider is not in this build.");
+        public IProvider CreateProvider7(Dictionary<string, object> parameters) => new QuickBooksDesktopProviderService().Create(parameters);
         public IProvider CreateProvider8(Dictionary<string, object> parameters) => sdkProviderService.Create(parameters);
         public IProvider CreateProvider9(Dictionary<string, object> parameters) => acumaticaProviderService.Create(parameters);
     }

@@ -41,6 +41,11 @@ namespace Devart.Obreza.Providers.AdoNet.QuickBooksDesktop
 
 			public override string ModifiedUserColumn => null;
 
+			public override Devart.Obreza.ConnectionProviders.AdoNet.AdoNetProvider ProviderType => Devart.Obreza.ConnectionProviders.AdoNet.AdoNetProvider.QuickBooks;
+
+			// the connection-wide bulk loader of the database providers; QuickBooks rows are written by DmlLoader (CreateLoader(table, mode))
+			public override DbLoader CreateLoader() => throw new NotSupportedException("QuickBooks Desktop has no bulk loader.");
+
 			public override string GenerateSelectDeleted(string metadataTableName, DateTime deletedFrom, bool deletedFromInclusive, DateTime deletedTo, bool deletedToInclusive, object connection = null)
 			{
 				return string.Format(" ;\r\nselect  '{0}' as 'Id', 'Deleted' as FlagType, cast(null as datetime) as FlagValue, cast (TimeDeleted as datetime) as ChangeDate from Deleted(unordered recursive nothread+noskip) where TimeDeleted >= '{1:s}' and TimeDeleted <= '{2:s}' and ObjectType = '{0}' and DeleteType = 'Purged' order by ChangeDate", metadataTableName.Replace(" ", string.Empty).Replace("'", "''"));
