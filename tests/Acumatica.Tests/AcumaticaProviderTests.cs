@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using AcumaticaStandIn;
@@ -22,20 +20,7 @@ namespace Acumatica.Tests
 
     public AcumaticaProviderTests()
     {
-      var listener = new TcpListener(IPAddress.Loopback, 0);
-      listener.Start();
-      int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-      listener.Stop();
-
-      server = new AcumaticaServer("http://127.0.0.1:" + port + "/", "client", "secret", "refresh");
-      server.Define("Customer", new[] { "CustomerID" }, new[] { "Balance" },
-        ("CustomerID", "StringValue"), ("CustomerName", "StringValue"), ("CustomerClass", "StringValue"),
-        ("Status", "StringValue"), ("StatementCycleID", "StringValue"), ("CreditLimit", "DecimalValue"),
-        ("Balance", "DecimalValue"), ("LastModifiedDateTime", "DateTimeValue"));
-      server.Start();
-      server.Save("Customer", Customer("C001", "Acme Supplies", 150m));
-      server.Save("Customer", Customer("C002", "Baker Brothers", 50m));
-      server.Save("Customer", Customer("C003", "Acorn Tools", 20m));
+      server = CustomerServer.Start();
 
       var manager = new ProvidersManager();
       manager.Register(new AcumaticaProviderService());
@@ -53,16 +38,6 @@ namespace Acumatica.Tests
     {
       ((IDisposable)provider).Dispose();
       server.Dispose();
-    }
-
-    private static JObject Customer(string id, string name, decimal creditLimit)
-    {
-      return new JObject
-      {
-        ["CustomerID"] = new JObject { ["value"] = id },
-        ["CustomerName"] = new JObject { ["value"] = name },
-        ["CreditLimit"] = new JObject { ["value"] = creditLimit }
-      };
     }
 
     private string ServerId(string customerId)

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using AcumaticaStandIn;
 using Devart.Connectivity;
 using Devart.Connectivity.Acumatica;
@@ -21,20 +19,7 @@ namespace Acumatica.Tests
 
     public AcumaticaServiceTests()
     {
-      var listener = new TcpListener(IPAddress.Loopback, 0);
-      listener.Start();
-      int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-      listener.Stop();
-
-      server = new AcumaticaServer("http://127.0.0.1:" + port + "/", "client", "secret", "refresh");
-      server.Define("Customer", new[] { "CustomerID" }, new[] { "Balance" },
-        ("CustomerID", "StringValue"), ("CustomerName", "StringValue"), ("CustomerClass", "StringValue"),
-        ("Status", "StringValue"), ("StatementCycleID", "StringValue"), ("CreditLimit", "DecimalValue"),
-        ("Balance", "DecimalValue"), ("LastModifiedDateTime", "DateTimeValue"));
-      server.Start();
-      server.Save("Customer", Customer("C001", "Acme Supplies", 150m));
-      server.Save("Customer", Customer("C002", "Baker Brothers", 50m));
-      server.Save("Customer", Customer("C003", "Acorn Tools", 20m));
+      server = CustomerServer.Start();
 
       var options = new AcumaticaConnectorOptions
       {
@@ -51,16 +36,6 @@ namespace Acumatica.Tests
     {
       service.Dispose();
       server.Dispose();
-    }
-
-    private static JObject Customer(string id, string name, decimal creditLimit)
-    {
-      return new JObject
-      {
-        ["CustomerID"] = new JObject { ["value"] = id },
-        ["CustomerName"] = new JObject { ["value"] = name },
-        ["CreditLimit"] = new JObject { ["value"] = creditLimit }
-      };
     }
 
     private List<object[]> Query(string sql, Parameters parameters = null)
@@ -106,7 +81,7 @@ namespace Acumatica.Tests
     public void SelectReadsEveryPage()
     {
       for (int i = 0; i < 501; i++)
-        server.Save("Customer", Customer("P" + i.ToString("D3"), "Paged", 1000m + i));
+        server.Save("Customer", CustomerServer.Customer("P" + i.ToString("D3"), "Paged", 1000m + i));
 
       List<object[]> rows = Query("SELECT CustomerID FROM Customer WHERE CreditLimit >= 1000");
 
