@@ -20,5 +20,20 @@ namespace QuickBooks.Tests
         Assert.False(File.Exists(companyFile));
       }
     }
+
+    // A dynamic assembly in the process (the SDK layer emits one) changes nothing: the licence check still refuses.
+    [Fact]
+    public void OpenWithADynamicAssemblyLoadedIsStillRefused()
+    {
+      var dynamicAssembly = System.Reflection.Emit.AssemblyBuilder.DefineDynamicAssembly(
+        new System.Reflection.AssemblyName("LicenceTestsDynamic"), System.Reflection.Emit.AssemblyBuilderAccess.Run);
+      dynamicAssembly.DefineDynamicModule("LicenceTestsDynamic");
+      string companyFile = Path.Combine(Path.GetTempPath(), "qb-licence-dynamic-company.xml");
+      using (var connection = new QuickBooksDesktopConnection("Company File=" + companyFile + ";App Name=Tests"))
+      {
+        var refusal = Assert.Throws<QuickBooksDesktopException>(() => connection.Open());
+        Assert.Contains(Devart.Common.LicenseValidator.RefusalMessage, refusal.Message);
+      }
+    }
   }
 }

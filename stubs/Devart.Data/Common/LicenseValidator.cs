@@ -19,7 +19,7 @@ namespace Devart.Common
 
 		public static string GetAssemblyName(Assembly assembly)
 		{
-			return assembly == null ? null : System.IO.Path.GetFileName(assembly.Location);
+			return assembly == null || assembly.IsDynamic ? null : System.IO.Path.GetFileName(assembly.Location);
 		}
 
 		public int GenerateRunTimeLicense(string licenseKey, string applicationName, out string runtimeKey, out string message)

@@ -863,7 +863,7 @@ namespace Devart.Common
       // finally, look for an "{assembly}.licenses" resource in all loaded assemblies
       foreach (Assembly assembly in assemblies)
       {
-        if (assembly != null && !assembly.GetType().Name.Contains("__CassiniDynamicAssembly17K2BA92daDC"))
+        if (assembly != null && !assembly.IsDynamic && !assembly.GetType().Name.Contains("__CassiniDynamicAssembly17K2BA92daDC"))
         {
           string assemblyName = LicenseValidator.GetAssemblyName(assembly);
 
