@@ -74,7 +74,7 @@ namespace Devart.Obreza.Providers.AdoNet
 				}
 			}
 
-			using (var command = GenerateBatchLookupCommand(connection, tableName, referenceColumns, parameters, returnAllColumns))
+			using (var command = GenerateBatchLookupCommand(connection, tableName, referenceColumns, parameters, caseInsensitive))
 			{
 				properties.SetNativeCommand(command.CommandText);
 				DbDataReaderWrapper dataReader = null;

@@ -30,6 +30,13 @@ namespace Devart.Obreza.Providers.AdoNet
 				// requested: Scalar for batch, Indicator for single.
 				switch (this.lp.jo)
 				{
+					case TestAction test:
+						return await this.lp.jm.TestConnection(connection, lp.jn).ConfigureAwait(false);
+					case GenerateCommandTextAction generate:
+						lock (connection)
+							connection.IsBusy = false;
+						return new DictionaryObjectReader(new Dictionary<object, object> { { "CommandText", generate.ModificationModel != null
+							? this.lp.jm.SqlGenerator.GenerateModificationStatement(generate.ModificationModel) : this.lp.jm.SqlGenerator.GenerateSelectStatement(generate.QueryModel) } });
 					case GetObjectsAction getObjects:
 						return await this.lp.jm.GetObjects(connection, lp.jn).ConfigureAwait(false);
 					case GetObjectAction getObject:

@@ -517,11 +517,6 @@ namespace Devart.Obreza.Providers.AdoNet
 			{
 				throw;
 			}
-			finally
-			{
-				if (result != null && disposeProvider)
-					result.Dispose();
-			}
 			if (state != "batch_updated" && state != "batch_created" && state != "batch_deleted")
 			{
 				var idField = properties.FirstOrDefault(c => c.Key.Any(char.IsUpper) == false);
@@ -542,13 +537,13 @@ namespace Devart.Obreza.Providers.AdoNet
 				if (idField.Key != null)
 					properties.Add(idField.Key, idField.Value);
 
-				return new ObjectReaderWrapper(new List<Dictionary<object, object>>(), properties);
+				return new ObjectReader(this, connection, result, properties: properties);
 			}
 			if (IsBatchCommandSupported())
 			{
-				return new ObjectReaderWrapper(new List<Dictionary<object, object>>(), properties);
+				return new ObjectReader(this, connection, result, properties: properties);
 			}
-			return new ObjectReaderWrapper(new List<Dictionary<object, object>>(), properties);
+			return new ObjectReader(this, connection, result, properties: properties);
 		}
 
 		private bool IsNestedSupported()
@@ -680,6 +675,8 @@ namespace Devart.Obreza.Providers.AdoNet
 			}
 
 			var command = GenerateInsertCommand(connection, table, parameterValues, null);
+			if (returning != null && returning.Length > 0)
+				return await InsertAndReadReturningValues(connection, command, returning).ConfigureAwait(false);
 			int rows = await command.ExecuteNonQueryAsync();
 
 			return new ObjectReaderWrapper(new List<Dictionary<object, object>>() { new Dictionary<object, object>() { { "$$AffectedRows$$", rows } } }, new ObjectReaderProperties());
@@ -698,7 +695,7 @@ namespace Devart.Obreza.Providers.AdoNet
 
 			command.CommandText = string.Format("INSERT INTO {0} ({1}) VALUES ({2});",
 				SqlGenerator.GetValidTableName(table),
-				string.Join(", ", parameters.Select(c => c.Name)),
+				string.Join(", ", parameters.Select(c => SqlGenerator.Quote(c.Name))),
 				string.Join(", ", parameters.Select(c => GetParameterName("Value" + c.Index))));
 
 			if (returning != null && returning.Length > 0)
@@ -710,6 +707,7 @@ namespace Devart.Obreza.Providers.AdoNet
 			{
 				var parameter = command.CreateParameter();
 				parameter.ParameterName = GetParameterName("Value" + p.Index);
+				parameter.SourceColumn = p.Column;
 				SetParameterValue(parameter, p.Value, p.Type);
 				command.Parameters.Add(parameter);
 			}

@@ -77,6 +77,8 @@ namespace Devart.Obreza.Providers.AdoNet
           return ProviderDataType.Long;
         case ObjectReaderFieldType.Date:
           return ProviderDataType.Date;
+        case ObjectReaderFieldType.String:
+          return ProviderDataType.String;
         case ObjectReaderFieldType.Text:
           return ProviderDataType.ShortText;
         case ObjectReaderFieldType.LongText:

@@ -223,5 +223,79 @@ namespace AdoNet.Tests
 				Assert.Equal(new[] { 2, 3 }, rows.Select(r => (int)r["id"]).ToArray());
 			});
 		}
+
+		[Fact]
+		public async Task TestPingsTheConnection()
+		{
+			foreach (var (type, properties) in Servers())
+				Assert.Empty((await Run(Create(type, properties), "Test", null)).SelectMany(row => row.Children()));
+		}
+
+		[Fact]
+		public async Task GenerateCommandTextGivesTheSelectOfAQueryModel()
+		{
+			await WithCustomers(async (provider, table) =>
+			{
+				var rows = await Run(provider, "GenerateCommandText", new Dictionary<string, object> { { "QueryModel", Query(table, null, "id", "name") } });
+				Assert.StartsWith("SELECT", (string)rows.Single()["CommandText"]);
+				Assert.Contains(table, (string)rows.Single()["CommandText"]);
+			});
+		}
+
+		[Fact]
+		public async Task ExecuteCommandReadsTheRowsOfASelect()
+		{
+			await WithCustomers(async (provider, table) =>
+			{
+				var rows = await Run(provider, "ExecuteCommand", new Dictionary<string, object> { { "CommandText", "SELECT id, name FROM " + table + " WHERE id <= " + Mark(provider) + "id ORDER BY id" } },
+					Json(new { id = 2 }));
+				Assert.Equal(new[] { "Ann", "Bob" }, rows.Select(r => (string)r["name"]).ToArray());
+			});
+		}
+
+		[Fact]
+		public async Task LookupMatchesATextKeyAndIgnoresItsCaseWhenAsked()
+		{
+			await WithCustomers(async (provider, table) =>
+			{
+				var options = new Dictionary<string, object> { { "Table", table }, { "Keys", new[] { "name" } }, { "ResultColumns", new[] { "id" } } };
+				Assert.Equal(2, (int)(await Run(provider, "Lookup", options, Json(new { name = "Bob" }))).Single()["id"]);
+				options["CaseInsensitive"] = true;
+				Assert.Equal(1, (int)(await Run(provider, "Lookup", options, Json(new { name = "ANN" }))).Single()["id"]);
+			});
+		}
+
+		[Fact]
+		public async Task InsertGivesBackTheReturningColumns()
+		{
+			await WithCustomers(async (provider, table) =>
+			{
+				var rows = await Run(provider, "Insert", new Dictionary<string, object> { { "Table", table }, { "Returning", new[] { "id", "name" } } },
+					Rows(new { id = 4, name = "Dee", amount = 40 }, new { id = 5, name = "Eve", amount = 50 }));
+				Assert.Equal(new[] { 4, 5 }, rows.Select(r => (int)r["id"]).ToArray());
+				Assert.Equal(new[] { "Dee", "Eve" }, rows.Select(r => (string)r["name"]).ToArray());
+			});
+		}
+
+		[Fact]
+		public async Task InsertQuotesAColumnNameWithASpace()
+		{
+			foreach (var (type, properties) in Servers())
+			{
+				var provider = Create(type, properties);
+				var table = Unique("h6s");
+				await Run(provider, "CreateObjects", null, Json(new[] { Table(table, Column("id", ProviderDataType.Int32, key: true), Column("full name", ProviderDataType.String, length: 50)) }));
+				try
+				{
+					var inserted = await Run(provider, "Insert", new Dictionary<string, object> { { "Table", table } }, Rows(new Dictionary<string, object> { { "id", 1 }, { "full name", "Ann Lee" } }));
+					Assert.Null((string)inserted.Single()["ErrorMessage"]);
+					Assert.Equal("Ann Lee", (string)(await Select(provider, Query(table, null, "id", "full name"))).Single()["full name"]);
+				}
+				finally
+				{
+					await Run(provider, "DropObjects", null, Json(new[] { Table(table) }));
+				}
+			}
+		}
 	}
 }
