@@ -61,7 +61,7 @@ namespace Devart.Obreza.Providers.Remote
       ActionResult result;
       try
       {
-        System.IO.Stream stream = await _provider.GetStream(name, properties, cancellationToken, true).ConfigureAwait(false);
+        System.IO.Stream stream = await _provider.GetStream(name, properties, cancellationToken, disposeProvider).ConfigureAwait(false);
         result = new StreamActionResult(this, disposeProvider, stream);
       }
       catch (Devart.Obreza.ProviderException pe)
@@ -79,7 +79,7 @@ namespace Devart.Obreza.Providers.Remote
       ActionResult result;
       try
       {
-        IObjectReader reader = await _provider.SetStream(input, name, properties, cancellationToken, true).ConfigureAwait(false);
+        IObjectReader reader = await _provider.SetStream(input, name, properties, cancellationToken, disposeProvider).ConfigureAwait(false);
         result = new ObjectReaderActionResult(this, disposeProvider, reader);
       }
       catch (Devart.Obreza.ProviderException pe)

@@ -683,7 +683,7 @@ namespace Devart.Obreza.Providers.Remote
       {
         this.CheckState();
         this.disposed = disposeProvider;
-        var result = await this.client.Execute(this.providerId, Guid.NewGuid(), null, properties, null, this.type, this.parameters, cancelToken, default(ProviderActionBehaviour), disposeProvider, true).ConfigureAwait(continueOnCapturedContext: false);
+        var result = await this.client.Execute(this.providerId, Guid.NewGuid(), name, properties, null, this.type, this.parameters, cancelToken, default(ProviderActionBehaviour), disposeProvider, true).ConfigureAwait(continueOnCapturedContext: false);
         this.type = null;
         return result.ResultStream;
       }

@@ -282,6 +282,9 @@ namespace Devart.Obreza.Providers.Remote
 						{
 							var responseData = await result.GetData().ConfigureAwait(false);
 							hasMore = result.NextPart();
+							if (hasMore)
+								// Храним до обработки RequestResultNextPart
+								_executeResults[o.ExecutionId] = result;
 							var compressed = result.Compressed;
 							if (!string.IsNullOrEmpty(result.ErrorMessage))
 								_messageBus.SendSafe(new ProviderActionResultDto { ExecutionId = o.ExecutionId, Exception = new ProviderExceptionDto { Message = result.ErrorMessage, ErrorCode = result.ErrorCode }, HasMore = hasMore });
@@ -301,10 +304,7 @@ namespace Devart.Obreza.Providers.Remote
 					ExecuteParameters actionParameters;
 					if (_actionParameters.TryRemove(o.ExecutionId, out actionParameters))
 						ThreadPool.QueueUserWorkItem(x => ((ExecuteParameters)x).Semaphore?.Set(), actionParameters);
-					if (hasMore)
-						// Храним до обработки RequestResultNextPart
-						_executeResults[o.ExecutionId] = result;
-					else
+					if (!hasMore)
 					{
 						result.Dispose();
 						if (o.DisposeProvider)
@@ -341,6 +341,7 @@ namespace Devart.Obreza.Providers.Remote
 				{
 					await up.Semaphore.WaitAsync().ConfigureAwait(false);
 					Stream parameters = null;
+					var hasMore = false;
 					if (string.IsNullOrEmpty(up.TempFile))
 					{
 						up.Stream.Position = 0;
@@ -365,13 +366,16 @@ namespace Devart.Obreza.Providers.Remote
 								try
 								{
 									var data = await result.GetData().ConfigureAwait(false);
+									hasMore = result.NextPart();
+									if (hasMore)
+										_executeResults[o.ExecutionId] = result;
 									_messageBus.SendSafe(new ProviderActionResultDto
 									{
 										ExecutionId = o.ExecutionId,
 										Data = data,
 										Schema = JsonConvert.SerializeObject(result.Schema),
 										Properties = JsonConvert.SerializeObject(result.Properties),
-										HasMore = false,
+										HasMore = hasMore,
 										Compressed = result.Compressed
 									});
 								}
@@ -381,7 +385,8 @@ namespace Devart.Obreza.Providers.Remote
 								}
 							}
 
-							result.Dispose();
+							if (!hasMore)
+								result.Dispose();
 						}
 
 						CancellationTokenSource cts;
@@ -405,7 +410,7 @@ namespace Devart.Obreza.Providers.Remote
 					UploadParameters up2;
 					_uploadParameters.TryRemove(o.ExecutionId, out up2);
 					// Если нам дают конкретный провайдер
-					if (o.DisposeProvider)
+					if (o.DisposeProvider && !hasMore)
 						CloseProvider(o.ProviderId);
 				});
 			}

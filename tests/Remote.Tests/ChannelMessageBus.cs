@@ -51,8 +51,12 @@ namespace Remote.Tests
 	sealed class LoopbackMessageBus : IRemoteProviderMessageBus
 	{
 		readonly BlockingCollection<byte[]> inbox = new BlockingCollection<byte[]>();
+		readonly SemaphoreSlim answers = new SemaphoreSlim(0);
 		LoopbackMessageBus peer;
 		Action<object> handler;
+
+		// When set, Send of a message Hold matches returns only once this end has handled a message Answer matches.
+		public Func<object, bool> Hold, Answer;
 
 		public static void Pair(out LoopbackMessageBus a, out LoopbackMessageBus b)
 		{
@@ -70,13 +74,17 @@ namespace Remote.Tests
 			{
 				foreach (var data in inbox.GetConsumingEnumerable())
 				{
+					object message = null;
 					try
 					{
-						handler?.Invoke(NetUtils.DeserializeBinary(data));
+						message = NetUtils.DeserializeBinary(data);
+						handler?.Invoke(message);
 					}
 					catch
 					{
 					}
+					if (Answer?.Invoke(message) == true)
+						answers.Release();
 				}
 			});
 			thread.IsBackground = true;
@@ -90,6 +98,8 @@ namespace Remote.Tests
 		public void Send(object message)
 		{
 			peer.inbox.Add(NetUtils.SerializeBinary(message));
+			if (Hold?.Invoke(message) == true)
+				answers.Wait(10000);
 		}
 
 		public void SendSafe(object message)

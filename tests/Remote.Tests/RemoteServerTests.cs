@@ -136,6 +136,14 @@ namespace Remote.Tests
 		}
 
 		[Fact]
+		public async Task Upload_answer_is_read_in_parts()
+		{
+			var result = await NewProvider().SetStream(new MemoryStream(new byte[70001]), "Rows", new Dictionary<string, object> { ["count"] = 3000 }, CancellationToken.None, false);
+
+			Assert.Equal(3000, ((JArray)await result.ToJsonAsync()).Count);
+		}
+
+		[Fact]
 		public async Task Result_closed_before_its_end_is_released_on_the_server()
 		{
 			var result = await NewProvider().Run("Rows", new Dictionary<string, object> { ["count"] = 3000 });
@@ -156,6 +164,26 @@ namespace Remote.Tests
 			await stream.CopyToAsync(data);
 			stream.Dispose();
 			Assert.Equal(TestProvider.File, data.ToArray());
+		}
+
+		[Fact]
+		public async Task Stream_is_asked_by_its_name()
+		{
+			(await NewProvider().GetStream("report.bin", new Dictionary<string, object>(), CancellationToken.None, false)).Dispose();
+
+			Assert.Equal("report.bin", TestProvider.StreamName);
+		}
+
+		[Fact]
+		public async Task Stream_calls_keep_the_provider_the_caller_keeps()
+		{
+			var provider = NewProvider();
+
+			(await provider.GetStream("File", new Dictionary<string, object>(), CancellationToken.None, false)).Dispose();
+			Assert.False(TestProvider.StreamDisposeProvider);
+
+			await provider.SetStream(new MemoryStream(new byte[1]), "Load", new Dictionary<string, object>(), CancellationToken.None, false);
+			Assert.False(TestProvider.StreamDisposeProvider);
 		}
 
 		[Fact]
@@ -201,17 +229,36 @@ namespace Remote.Tests
 			Assert.True(Eventually(() => remote.ClientBus.Received.Any(o => o is PingAcceptedDto)));
 		}
 
+		static IProvider ProviderOverMessageBus(out LoopbackMessageBus serverBus)
+		{
+			LoopbackMessageBus clientBus;
+			LoopbackMessageBus.Pair(out serverBus, out clientBus);
+			new RemoteServer(serverBus, Providers.Create(), 1024, false, null);
+			return new RemoteClient(clientBus, defferedCreation: true).Create("test", new Dictionary<string, object>());
+		}
+
 		[Fact]
 		public async Task Server_works_over_a_message_bus()
 		{
-			LoopbackMessageBus serverBus, clientBus;
-			LoopbackMessageBus.Pair(out serverBus, out clientBus);
-			new RemoteServer(serverBus, Providers.Create(), 1024, false, null);
-			var client = new RemoteClient(clientBus, defferedCreation: true);
-
-			var result = await client.Create("test", new Dictionary<string, object>()).Run("Rows", new Dictionary<string, object> { ["count"] = 500 });
+			LoopbackMessageBus serverBus;
+			var result = await ProviderOverMessageBus(out serverBus).Run("Rows", new Dictionary<string, object> { ["count"] = 500 });
 
 			Assert.Equal(500, ((JArray)await result.ToJsonAsync()).Count);
+		}
+
+		[Fact]
+		public async Task Next_part_asked_at_once_is_answered()
+		{
+			LoopbackMessageBus serverBus;
+			var provider = ProviderOverMessageBus(out serverBus);
+			// Each part with more to come reaches the client before the server's send of it returns.
+			serverBus.Hold = o => (o as ProviderActionResultDto)?.HasMore == true;
+			serverBus.Answer = o => o is ProviderActionResultNextPartDto;
+
+			var read = provider.Run("Rows", new Dictionary<string, object> { ["count"] = 500 }).ContinueWith(t => t.Result.ToJsonAsync()).Unwrap();
+
+			Assert.Same(read, await Task.WhenAny(read, Task.Delay(10000)));
+			Assert.Equal(500, ((JArray)await read).Count);
 		}
 	}
 }

@@ -25,10 +25,7 @@ namespace Remote.Tests
 					var items = (JArray)input["items"];
 					return Row(new Dictionary<object, object> { ["x"] = properties["x"], ["count"] = items.Count, ["last"] = (int)items.Last["v"] });
 				case "Rows":
-					var rows = new List<Dictionary<object, object>>();
-					for (int i = 0; i < Convert.ToInt32(properties["count"]); i++)
-						rows.Add(new Dictionary<object, object> { ["Id"] = i, ["Name"] = "row " + i });
-					return new DictionaryObjectReader(rows);
+					return Rows(properties);
 				case "Wait":
 					await Task.Delay(Timeout.Infinite, cancelToken);
 					return null;
@@ -39,15 +36,24 @@ namespace Remote.Tests
 
 		public static readonly byte[] File = Enumerable.Range(0, 5000).Select(i => (byte)(i * 7)).ToArray();
 
+		// The name the last GetStream was given; the disposeProvider the last GetStream or SetStream was given.
+		public static string StreamName;
+		public static bool StreamDisposeProvider;
+
 		public Task<Stream> GetStream(string name, Dictionary<string, object> properties, CancellationToken cancelToken, bool disposeProvider)
 		{
+			StreamName = name;
+			StreamDisposeProvider = disposeProvider;
 			return Task.FromResult<Stream>(new MemoryStream(File));
 		}
 
 		public async Task<IObjectReader> SetStream(Stream stream, string name, Dictionary<string, object> properties, CancellationToken cancelToken = default(CancellationToken), bool disposeProvider = true)
 		{
+			StreamDisposeProvider = disposeProvider;
 			var data = new MemoryStream();
 			await stream.CopyToAsync(data);
+			if (name == "Rows")
+				return Rows(properties);
 			return Row(new Dictionary<object, object> { ["name"] = name, ["length"] = data.Length, ["last"] = data.Length == 0 ? -1 : data.ToArray()[data.Length - 1] });
 		}
 
@@ -59,6 +65,14 @@ namespace Remote.Tests
 		static IObjectReader Row(Dictionary<object, object> row)
 		{
 			return new DictionaryObjectReader(row);
+		}
+
+		static IObjectReader Rows(Dictionary<string, object> properties)
+		{
+			var rows = new List<Dictionary<object, object>>();
+			for (int i = 0; i < Convert.ToInt32(properties["count"]); i++)
+				rows.Add(new Dictionary<object, object> { ["Id"] = i, ["Name"] = "row " + i });
+			return new DictionaryObjectReader(rows);
 		}
 	}
 }
