@@ -256,7 +256,7 @@ namespace Devart.Connectivity.Acumatica
         if (ex.Error != null)
         {
           string error = ex.Error["error"]?.ToString();
-          string errorMsg = ex.Error["message"]?.ToString();
+          string errorMsg = ex.Error["message"]?.ToString() ?? error;
           throw new JsonRestServiceException("Error while retrieving an access token occurred. Error: " + errorMsg, ex);
         }
 
@@ -621,7 +621,7 @@ namespace Devart.Connectivity.Acumatica
         if (ex.Error != null)
         {
           string error = ex.Error["error"]?.ToString();
-          string errorMsg = ex.Error["message"]?.ToString();
+          string errorMsg = ex.Error["message"]?.ToString() ?? error;
           throw new JsonRestServiceException("Error while retrieving an access token occurred. Error: " + errorMsg, ex);
         }
 

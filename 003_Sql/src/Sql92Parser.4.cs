@@ -84,7 +84,7 @@ public partial class Sql92Parser : SqlParser {
 
                         // Token 48 alone selects allColumnArg, and any token that can start an
                         // expression selects aggregateArgs. Example: 82 then 68 then 48 yields the
-                        // Column node built by allColumnArg.
+                        // aggregate node closed by allColumnArg.
                         if ( (LA50_0 == 48) )
                         {
                             alt50 = 1;
@@ -199,8 +199,8 @@ public partial class Sql92Parser : SqlParser {
     // $ANTLR start "allColumnArg"
     public SqlNode allColumnArg()
     {   
-        // Accepts exactly one token, 48, and turns it into a Column expression named "*". Any
-        // other token sets failed and gives null.
+        // Accepts exactly one token, 48, and turns it into a Column expression named "*", the
+        // argument of the aggregate it closes. Any other token sets failed and gives null.
         SqlNode result = null;
 
         try 
@@ -212,6 +212,7 @@ public partial class Sql92Parser : SqlParser {
                     // The node is created only outside backtracking, so a speculative parse of
                     // this rule returns null.
                     result = Do<SqlNode>(ParserAction.CreateExpression, SqlNodeType.Column, "*");
+                    Do(ParserAction.SetOperand, result); result = Do<SqlNode>(ParserAction.CloseExpression);
                 }
 
             }

@@ -24,7 +24,7 @@ namespace Devart.Obreza.Providers
 
 		Default = None,
 		SelectData = Execute,
-		SchemaOnly = BuildMetadata,
+		SchemaOnly = BuildStructure,
 		FetchSchema = BuildMetadata,
 		DescribeOnly = BuildStructure
 	}

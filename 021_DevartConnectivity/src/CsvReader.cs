@@ -261,12 +261,14 @@ namespace Devart.Connectivity
         fileRowNum++;
         FileRowDesc line = reReadLines.Count > 0 ? reReadLines.Dequeue() : ReadLine();
         lines.Enqueue(line);
+        if (quotes % 2 != 0)
+          rowBuilder.Append(RowDelimiter);
         rowBuilder.Append(line.Row);
         quotes += line.Quotes;
 
         // Lines keep being appended while the summed quote count is odd, which means a quoted
         // field is still open, unless no more lines can come; the row delimiter between joined
-        // lines is not kept.
+        // lines is kept in the field.
         lineEnterning = !endOfStream || reReadLines.Count > 0;
         lineEnterning &= quotes % 2 != 0;
       }

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using AcumaticaStandIn;
 using Devart.Connectivity.Acumatica;
 using Devart.Obreza.Providers;
+using Devart.Obreza.Providers.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -79,6 +80,34 @@ namespace Acumatica.Tests
       Assert.Contains("CustomerID", fields);
       Assert.Contains("CreditLimit", fields);
       Assert.Contains(objects, o => (string)o["name"] == "CustomerAttachments");
+    }
+
+    [Fact]
+    public async Task AttachmentsContentNamesItsFileNameColumn()
+    {
+      IObjectReader reader = await provider.Execute("GetObject", new Dictionary<string, object> { { "Name", "CustomerAttachments" } }, null, CancellationToken.None, ProviderActionBehaviour.None, false);
+      var columns = ((List<object>)(await reader.ToDictionaryAsync())["columns"]).Cast<Dictionary<object, object>>();
+
+      Dictionary<object, object> content = columns.Single(c => (string)c["name"] == "Content");
+      Assert.Equal("Name", ((Dictionary<object, object>)content["properties"])["fileNameColumn"]);
+    }
+
+    [Fact]
+    public async Task FetchSchemaGivesResultColumns()
+    {
+      IObjectReader reader = await provider.Execute("ExecuteCommand", new Dictionary<string, object> { { "CommandText", "SELECT CustomerID, CreditLimit FROM Customer WHERE CreditLimit > :min" } },
+        null, CancellationToken.None, ProviderActionBehaviour.FetchSchema, false);
+
+      Assert.Equal(new[] { "CustomerID", "CreditLimit" }, reader.Schema.Fields.Select(f => f.Name));
+    }
+
+    [Fact]
+    public async Task GetDeletedSimpleGivesTableColumnsAndNoRows()
+    {
+      IObjectReader reader = await provider.Execute("GetDeletedSimple", new Dictionary<string, object> { { "Table", "Customer" } }, null, CancellationToken.None, ProviderActionBehaviour.None, false);
+
+      Assert.Contains("CustomerID", reader.Schema.Fields.Select(f => f.Name));
+      Assert.Equal("[]", await reader.ToJsonStringAsync());
     }
 
     [Fact]

@@ -115,7 +115,7 @@ namespace Acumatica.Tests
         AuthenticationOptions = new AcumaticaAuthenticationOptions { ClientId = "client", ClientSecret = "wrong", RefreshToken = "refresh" }
       };
       using (var other = new AcumaticaService(options))
-        Assert.Throws<AcumaticaException>(() => other.Login());
+        Assert.Contains("invalid_grant", Assert.Throws<AcumaticaException>(() => other.Login()).Message);
     }
   }
 }

@@ -27,7 +27,7 @@ namespace Connectivity.Tests
         Assert.Null(reader.ErrorMessage);
         Assert.Equal(0, reader.GetColumnIndex("Id"));
         Assert.Equal(1, reader["Id"]);
-        Assert.Equal("Smith, \"J\"line two", reader["Name"]);
+        Assert.Equal("Smith, \"J\"\r\nline two", reader["Name"]);
         Assert.Equal(2.5m, reader["Amount"]);
 
         Assert.True(reader.Read());

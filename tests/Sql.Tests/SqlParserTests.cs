@@ -42,6 +42,13 @@ namespace Sql.Tests
     }
 
     [Fact]
+    public void CountStarKeepsTheComparisonAfterIt()
+    {
+      SqlNode node = new CommandTextParser().Parse("select v.City from Vendors v group by v.City having count(*) >= 1");
+      Assert.EndsWith("HAVING COUNT(*) >= 1", ToSQLite(node));
+    }
+
+    [Fact]
     public void ParsesDmlStatements()
     {
       var parser = new CommandTextParser();

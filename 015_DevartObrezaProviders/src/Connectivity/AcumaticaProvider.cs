@@ -60,7 +60,7 @@ namespace Devart.Obreza.Providers.Connectivity
 		
 		public override string GetBlobNameColumn(ObjectDto table, FieldDto blobColumn)
 		{
-			if ("Attachments".Equals(table.Name, StringComparison.OrdinalIgnoreCase)
+			if (table.Name.EndsWith("Attachments", StringComparison.OrdinalIgnoreCase)
 			    && "Content".Equals(blobColumn.Name, StringComparison.OrdinalIgnoreCase))
 			{
 				return "Name";

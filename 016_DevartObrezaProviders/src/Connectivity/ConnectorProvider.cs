@@ -439,7 +439,7 @@ namespace Devart.Obreza.Providers.Connectivity
                 if (columnMd.Length <= 0 || columnMd.Length > 4000)
                     columnMd.DataType = ProviderDataType.Text;
             }
-            else if (columnMd.DataType == ProviderDataType.VarBinary)
+            else if (columnMd.DataType == ProviderDataType.DT_BYTES)
             {
                 if (columnMd.Length <= 0 || columnMd.Length > 8000)
                     columnMd.DataType = ProviderDataType.Blob;

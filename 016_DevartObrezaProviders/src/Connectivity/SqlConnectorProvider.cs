@@ -39,8 +39,10 @@ namespace Devart.Obreza.Providers.Connectivity
 	[ProviderAction(typeof(InternalExecuteProcedureAction), 23, Internal = true)]
 	[ProviderAction(typeof(GetNewSimpleAction), "GetNewSimple", 10)]
 	[ProviderAction(typeof(GetNewAndChangedSimpleAction), "GetNewAndChangedSimple", 11)]
+	[ProviderAction(typeof(GetDeletedSimpleAction), "GetDeletedSimple", 12)]
 	[ProviderTrigger(typeof(NewRecordTrigger), null, null, 1, false)]
 	[ProviderTrigger(typeof(NewUpdatedRecordTrigger), null, null, 2, false)]
+	[ProviderTrigger(typeof(DeletedRecordTrigger), null, null, 3, false)]
 	public abstract partial class SqlConnectorProvider<TService, TConnectorOptions> : ConnectorProvider<TService, TConnectorOptions>
 		where TService : ISqlConnectorService
 		where TConnectorOptions : SqlConnectorOptions
