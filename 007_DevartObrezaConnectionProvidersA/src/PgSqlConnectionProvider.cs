@@ -504,6 +504,16 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
             bool hasIdentityFunction = false;
             bool primaryKey = reader.GetBoolean(10);
             providerType = reader.GetString(6);
+            // format_type names a type as SQL does, with its modifiers ("character varying(50)", "numeric(10,2)"): dp
+            // and the checks below read the name without them, and the modifiers give the length or precision and scale.
+            string[] modifiers = null;
+            int open = providerType.IndexOf('(');
+            if (open >= 0)
+            {
+                int close = providerType.IndexOf(')', open);
+                modifiers = providerType.Substring(open + 1, close - open - 1).Split(',');
+                providerType = providerType.Remove(open, close - open + 1);
+            }
             isAutoIncrement = reader.GetBoolean(5);
             // For a flagged key with a default value, "identity" marks an identity column.
             // Otherwise a default starting with "nextval" marks auto-increment, but only when the
@@ -537,6 +547,16 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
             int columnLength = reader.GetInt32(7);
             int precision = reader.GetInt32(8);
             int scale = reader.GetInt32(9);
+            if (modifiers != null && dp.TryGetValue(providerType, out ProviderDataType modified))
+            {
+                if (modified == ProviderDataType.String)
+                    columnLength = int.Parse(modifiers[0]);
+                else if (modified == ProviderDataType.Decimal)
+                {
+                    precision = int.Parse(modifiers[0]);
+                    scale = modifiers.Length > 1 ? int.Parse(modifiers[1]) : 0;
+                }
+            }
             // A numeric or decimal column whose precision is 0 or less becomes Decimal with
             // precision 38 and scale -1. The early return skips GetEtlDataType, so
             // CorrectSSISFacets never changes these values.
@@ -622,6 +642,16 @@ where attrs.attnum > 0
         /// </summary>
         private static Dictionary<string, ProviderDataType> dp = new Dictionary<string, ProviderDataType> {
                                                                                     {"int2", ProviderDataType.Int16},
+                                                                                    {"smallint", ProviderDataType.Int16},
+                                                                                    {"integer", ProviderDataType.Int32},
+                                                                                    {"bigint", ProviderDataType.Int64},
+                                                                                    {"double precision", ProviderDataType.Double},
+                                                                                    {"character varying", ProviderDataType.String},
+                                                                                    {"character", ProviderDataType.String},
+                                                                                    {"timestamp without time zone", ProviderDataType.DateTime},
+                                                                                    {"timestamp with time zone", ProviderDataType.DateTimeOffset},
+                                                                                    {"time without time zone", ProviderDataType.Time},
+                                                                                    {"time with time zone", ProviderDataType.String},
                                                                                     {"int4", ProviderDataType.Int32},
                                                                                     {"int8", ProviderDataType.Int64},
                                                                                     {"float4", ProviderDataType.Single},

@@ -297,5 +297,80 @@ namespace AdoNet.Tests
 				}
 			}
 		}
+
+		private static Task<JArray> Describe(IProvider provider, string table, bool fields = true, bool relations = true) =>
+			Run(provider, "GetObject", new Dictionary<string, object> { { "Name", table }, { "Fields", fields }, { "ParentRelations", relations }, { "ChildRelations", relations } });
+
+		// Runs the job on the customers table and an orders table whose customer column refers to it.
+		private static Task WithOrders(Func<IProvider, string, string, Task> job) => WithCustomers(async (provider, table) =>
+		{
+			var orders = Unique("h6r");
+			await Run(provider, "ExecuteCommand", new Dictionary<string, object> { { "CommandText",
+				"CREATE TABLE " + orders + " (oid int primary key, customer int, total int, FOREIGN KEY (customer) REFERENCES " + table + " (id))" } });
+			try
+			{
+				await job(provider, table, orders);
+			}
+			finally
+			{
+				await Run(provider, "DropObjects", null, Json(new[] { Table(orders) }));
+			}
+		});
+
+		[Fact]
+		public async Task GetObjectLeavesOutTheFieldsAndRelationsNotAskedFor()
+		{
+			await WithOrders(async (provider, table, orders) =>
+			{
+				var described = (await Describe(provider, orders, fields: false, relations: false)).Single();
+				Assert.True(described["columns"] == null || !described["columns"].HasValues);
+				Assert.True(described["parentRelations"] == null || !described["parentRelations"].HasValues);
+				Assert.True(described["childRelations"] == null || !described["childRelations"].HasValues);
+			});
+		}
+
+		[Fact]
+		public async Task GetObjectGivesTheRelationsOfBothTablesAndInsertStillWorks()
+		{
+			await WithOrders(async (provider, table, orders) =>
+			{
+				var parent = (await Describe(provider, orders)).Single()["parentRelations"].Single();
+				Assert.Equal("customer", (string)parent["column"]);
+				Assert.Contains(table, (string)parent["relatedTable"]);
+				Assert.Equal("id", (string)parent["relatedColumn"]);
+				var child = (await Describe(provider, table)).Single()["childRelations"].Single();
+				Assert.Contains(orders, (string)child["relatedTable"]);
+				Assert.Equal("customer", (string)child["relatedColumn"]);
+				await Run(provider, "Insert", new Dictionary<string, object> { { "Table", table } }, Rows(new { id = 4, name = "Dee", amount = 40 }));
+				Assert.Equal(4, (await Select(provider, Query(table, null, "id"))).Count);
+			});
+		}
+
+		[Fact]
+		public async Task GetObjectGivesTheColumnTypesAndLengths()
+		{
+			await WithCustomers(async (provider, table) =>
+			{
+				var columns = (await Describe(provider, table, relations: false)).Single()["columns"];
+				Assert.Equal(ProviderDataType.Int32, (ProviderDataType)(int)columns[0]["dataType"]);
+				Assert.True((bool)columns[0]["primaryKey"]);
+				// MySQL keeps a String column as TEXT, PostgreSQL as varchar of its length.
+				Assert.Equal(provider is PgSqlProvider ? 50 : 65535, (int)columns[1]["length"]);
+				Assert.Equal(ProviderDataType.Int32, (ProviderDataType)(int)columns[2]["dataType"]);
+			});
+		}
+
+		[Fact]
+		public async Task CheckObjectsFindsTheCreatedTableValid()
+		{
+			await WithCustomers(async (provider, table) =>
+			{
+				var described = Table(table, Column("id", ProviderDataType.Int32, key: true), Column("name", ProviderDataType.String, length: 50), Column("amount", ProviderDataType.Int32));
+				var checks = await Run(provider, "CheckObjects", new Dictionary<string, object> { { "CheckSchema", true }, { "CheckColumnSchema", true } },
+					Json(new[] { described, Table(Unique("h6m"), Column("id", ProviderDataType.Int32, key: true)) }));
+				Assert.Equal(new[] { true, false }, checks.Select(c => (bool)c["Exists"]).ToArray());
+				Assert.True((bool)checks[0]["Valid"]);
+			});
+		}
 	}
 }

@@ -5,9 +5,9 @@ namespace Devart.Obreza.ConnectionProviders.Models
 	/// </summary>
 	public static class ProviderParameterKeys
 	{
-		public const string IncludeFields = "Fields";
-		public const string IncludeParentRelations = "ParentRelations";
-		public const string IncludeChildRelations = "ChildRelations";
+		public const string IncludeFields = "IncludeFields";
+		public const string IncludeParentRelations = "IncludeParentRelations";
+		public const string IncludeChildRelations = "IncludeChildRelations";
 		public const string IncludeQuotedNames = "IncludeQuotedNames";
 		// "FieldsOnly" under this key asks for the fields and no relations.
 		public const string ObjectContentType = "ObjectContentType";

@@ -20,6 +20,9 @@ namespace Devart.Data.Proxy
 		// The stand-in's type number of a column, from the served package's type name and .NET type.
 		protected abstract int GetProviderType(string dataTypeName, Type dataType, int columnSize);
 
+		// The served package's type name of a column, as GetProviderType reads it.
+		protected virtual string GetTypeName(int ordinal) => Inner.GetDataTypeName(ordinal);
+
 		public override DataTable GetSchemaTable()
 		{
 			var source = Inner.GetSchemaTable();
@@ -48,7 +51,7 @@ namespace Devart.Data.Proxy
 					copy[column.ColumnName] = value;
 				}
 				string typeName = row.Table.Columns.Contains("DataTypeName") && row["DataTypeName"] != DBNull.Value
-					? (string)row["DataTypeName"] : Inner.GetDataTypeName(ordinal);
+					? (string)row["DataTypeName"] : GetTypeName(ordinal);
 				copy["DataTypeName"] = typeName;
 				var dataType = row[SchemaTableColumn.DataType] as Type ?? typeof(object);
 				int size = copy[SchemaTableColumn.ColumnSize] == DBNull.Value ? 0 : (int)copy[SchemaTableColumn.ColumnSize];
