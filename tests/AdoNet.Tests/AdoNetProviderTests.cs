@@ -372,5 +372,53 @@ namespace AdoNet.Tests
 				Assert.True((bool)checks[0]["Valid"]);
 			});
 		}
+
+		[Fact]
+		public async Task CreateObjectsKeysOnlyTheColumnsMarkedUnique()
+		{
+			foreach (var (type, properties) in Servers())
+			{
+				var provider = Create(type, properties);
+				var table = Unique("h6u");
+				var code = Column("code", ProviderDataType.Int32);
+				code.Nullable = false;
+				code.Properties["unique"] = true;
+				await Run(provider, "CreateObjects", null, Json(new[] { Table(table, Column("id", ProviderDataType.Int32, key: true), Column("name", ProviderDataType.String, length: 50), code) }));
+				try
+				{
+					var inserted = await Run(provider, "Insert", new Dictionary<string, object> { { "Table", table } },
+						Rows(new { id = 1, name = "Ann", code = 1 }, new { id = 2, name = "Ann", code = 2 }, new { id = 3, name = "Bob", code = 2 }));
+					Assert.Equal(new[] { true, true, false }, inserted.Select(r => r["ErrorMessage"] == null || r["ErrorMessage"].Type == JTokenType.Null).ToArray());
+				}
+				finally
+				{
+					await Run(provider, "DropObjects", null, Json(new[] { Table(table) }));
+				}
+			}
+		}
+
+		[Fact]
+		public async Task CreateObjectsWithATrackingKeyRecordsInsertsThatClearTrackingObjectsRemoves()
+		{
+			foreach (var (type, properties) in Servers())
+			{
+				var provider = Create(type, properties);
+				var table = Unique("h6k");
+				var described = Table(table, Column("id", ProviderDataType.Int32, key: true), Column("name", ProviderDataType.String, length: 50));
+				var store = "SELECT id FROM " + table + "_tracking_store";
+				try
+				{
+					await Run(provider, "CreateObjects", new Dictionary<string, object> { { "TrackingKey", "id" } }, Json(new[] { described }));
+					await Run(provider, "Insert", new Dictionary<string, object> { { "Table", table } }, Rows(new { id = 1, name = "Ann" }));
+					Assert.Equal(1, (int)(await Run(provider, "ExecuteCommand", new Dictionary<string, object> { { "CommandText", store } })).Single()["id"]);
+					await Run(provider, "ClearTrackingObjects", null, Json(new[] { described }));
+					Assert.Empty((await Run(provider, "ExecuteCommand", new Dictionary<string, object> { { "CommandText", store } })).SelectMany(row => row.Children()));
+				}
+				finally
+				{
+					await Run(provider, "DropObjects", null, Json(new[] { Table(table), Table(table + "_tracking_store") }));
+				}
+			}
+		}
 	}
 }

@@ -668,7 +668,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
 
         protected override FieldDto[] GetUniqueColumns(FieldDto[] сolumns)
         {
-            return сolumns.Where(col => !col.IsLongDataType()).ToArray();
+            return base.GetUniqueColumns(сolumns).Where(col => !col.IsLongDataType()).ToArray();
         }
 
         protected override string GetCreateTableOptions(ObjectDto table)

@@ -118,11 +118,13 @@ namespace Devart.Obreza.Providers.AdoNet.Databases
 			return new List<ObjectDto> { json.ToObject<ObjectDto>() };
 		}
 
-		private async Task<int> RunScript(InternalConnection connection, string script)
+		private async Task<int> RunScript(InternalConnection connection, string script, bool ignoreFailedDrop = false)
 		{
 			var component = CreateScriptComponent();
 			component.Connection = connection.Connection;
 			component.ScriptText = script;
+			if (ignoreFailedDrop)
+				component.Error += (sender, e) => e.Ignore = e.Text.StartsWith("DROP ", StringComparison.OrdinalIgnoreCase);
 			return await Task.Run(() => component.Execute()).ConfigureAwait(false);
 		}
 
@@ -172,7 +174,7 @@ namespace Devart.Obreza.Providers.AdoNet.Databases
 				result.Add(new Dictionary<object, object> { { "Name", table.Name }, { "Created", !exists } });
 			}
 			if (!string.IsNullOrEmpty(action.TrackingKey))
-				await RunScript(connection, SqlGenerator.GetTrackingSql_Init(objects)).ConfigureAwait(false);
+				await RunScript(connection, SqlGenerator.GetTrackingSql_Init(objects), true).ConfigureAwait(false);
 			return NameResult(result, "Name", "Created");
 		}
 
