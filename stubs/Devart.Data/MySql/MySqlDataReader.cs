@@ -15,8 +15,8 @@ namespace Devart.Data.MySql
 		public TimeSpan GetTimeSpan(int ordinal) => ((MySqlConnector.MySqlDataReader)Inner).GetTimeSpan(ordinal);
 
 		// MySqlConnector's MySqlDbType name, which MySqlUtils maps (its GetDataTypeName calls a TEXT column VARCHAR).
-		protected override string GetTypeName(int ordinal) =>
-			((MySqlConnector.MySqlDbColumn)((MySqlConnector.MySqlDataReader)Inner).GetColumnSchema()[ordinal]).ProviderType.ToString();
+		protected override string GetTypeName(System.Data.DataRow source, int ordinal) =>
+			((MySqlConnector.MySqlDbType)Convert.ToInt32(source[System.Data.Common.SchemaTableColumn.ProviderType])).ToString();
 
 		protected override int GetProviderType(string dataTypeName, Type dataType, int columnSize)
 		{

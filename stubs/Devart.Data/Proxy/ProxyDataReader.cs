@@ -20,8 +20,8 @@ namespace Devart.Data.Proxy
 		// The stand-in's type number of a column, from the served package's type name and .NET type.
 		protected abstract int GetProviderType(string dataTypeName, Type dataType, int columnSize);
 
-		// The served package's type name of a column, as GetProviderType reads it.
-		protected virtual string GetTypeName(int ordinal) => Inner.GetDataTypeName(ordinal);
+		// The served package's type name of a column (source: its row of the served schema table), as GetProviderType reads it.
+		protected virtual string GetTypeName(DataRow source, int ordinal) => Inner.GetDataTypeName(ordinal);
 
 		public override DataTable GetSchemaTable()
 		{
@@ -51,7 +51,7 @@ namespace Devart.Data.Proxy
 					copy[column.ColumnName] = value;
 				}
 				string typeName = row.Table.Columns.Contains("DataTypeName") && row["DataTypeName"] != DBNull.Value
-					? (string)row["DataTypeName"] : GetTypeName(ordinal);
+					? (string)row["DataTypeName"] : GetTypeName(row, ordinal);
 				copy["DataTypeName"] = typeName;
 				var dataType = row[SchemaTableColumn.DataType] as Type ?? typeof(object);
 				int size = copy[SchemaTableColumn.ColumnSize] == DBNull.Value ? 0 : (int)copy[SchemaTableColumn.ColumnSize];
