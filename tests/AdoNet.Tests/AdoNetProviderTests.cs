@@ -92,19 +92,16 @@ namespace AdoNet.Tests
 		// The parameter mark of the server's SQL.
 		private static string Mark(IProvider provider) => provider is MySqlProvider ? "?" : ":";
 
-		// Creates a customers table, runs the job on it and drops it again.
-		private static async Task WithCustomers(Func<IProvider, string, Task> job)
+		// Creates the described table on each server, runs the job on it and drops it again.
+		private static async Task WithTable(Func<string, ObjectDto> describe, Func<IProvider, string, Task> job)
 		{
 			foreach (var (type, properties) in Servers())
 			{
 				var provider = Create(type, properties);
-				var table = Unique("h6c");
-				await Run(provider, "CreateObjects", null, Json(new[] { Table(table,
-					Column("id", ProviderDataType.Int32, key: true), Column("name", ProviderDataType.String, length: 50), Column("amount", ProviderDataType.Int32)) }));
+				var table = Unique("h6t");
+				await Run(provider, "CreateObjects", null, Json(new[] { describe(table) }));
 				try
 				{
-					await Run(provider, "Insert", new Dictionary<string, object> { { "Table", table } },
-						Rows(new { id = 1, name = "Ann", amount = 10 }, new { id = 2, name = "Bob", amount = 20 }, new { id = 3, name = "Cid", amount = 30 }));
 					await job(provider, table);
 				}
 				finally
@@ -113,6 +110,15 @@ namespace AdoNet.Tests
 				}
 			}
 		}
+
+		// Creates a customers table with three rows, runs the job on it and drops it again.
+		private static Task WithCustomers(Func<IProvider, string, Task> job) => WithTable(table => Table(table,
+			Column("id", ProviderDataType.Int32, key: true), Column("name", ProviderDataType.String, length: 50), Column("amount", ProviderDataType.Int32)), async (provider, table) =>
+		{
+			await Run(provider, "Insert", new Dictionary<string, object> { { "Table", table } },
+				Rows(new { id = 1, name = "Ann", amount = 10 }, new { id = 2, name = "Bob", amount = 20 }, new { id = 3, name = "Cid", amount = 30 }));
+			await job(provider, table);
+		});
 
 		private static QueryModelDto Query(string table, FilterGroupDto filter = null, params string[] columns) => new QueryModelDto
 		{
@@ -280,22 +286,12 @@ namespace AdoNet.Tests
 		[Fact]
 		public async Task InsertQuotesAColumnNameWithASpace()
 		{
-			foreach (var (type, properties) in Servers())
+			await WithTable(table => Table(table, Column("id", ProviderDataType.Int32, key: true), Column("full name", ProviderDataType.String, length: 50)), async (provider, table) =>
 			{
-				var provider = Create(type, properties);
-				var table = Unique("h6s");
-				await Run(provider, "CreateObjects", null, Json(new[] { Table(table, Column("id", ProviderDataType.Int32, key: true), Column("full name", ProviderDataType.String, length: 50)) }));
-				try
-				{
-					var inserted = await Run(provider, "Insert", new Dictionary<string, object> { { "Table", table } }, Rows(new Dictionary<string, object> { { "id", 1 }, { "full name", "Ann Lee" } }));
-					Assert.Null((string)inserted.Single()["ErrorMessage"]);
-					Assert.Equal("Ann Lee", (string)(await Select(provider, Query(table, null, "id", "full name"))).Single()["full name"]);
-				}
-				finally
-				{
-					await Run(provider, "DropObjects", null, Json(new[] { Table(table) }));
-				}
-			}
+				var inserted = await Run(provider, "Insert", new Dictionary<string, object> { { "Table", table } }, Rows(new Dictionary<string, object> { { "id", 1 }, { "full name", "Ann Lee" } }));
+				Assert.Null((string)inserted.Single()["ErrorMessage"]);
+				Assert.Equal("Ann Lee", (string)(await Select(provider, Query(table, null, "id", "full name"))).Single()["full name"]);
+			});
 		}
 
 		private static Task<JArray> Describe(IProvider provider, string table, bool fields = true, bool relations = true) =>
@@ -376,25 +372,15 @@ namespace AdoNet.Tests
 		[Fact]
 		public async Task CreateObjectsKeysOnlyTheColumnsMarkedUnique()
 		{
-			foreach (var (type, properties) in Servers())
+			var code = Column("code", ProviderDataType.Int32);
+			code.Nullable = false;
+			code.Properties["unique"] = true;
+			await WithTable(table => Table(table, Column("id", ProviderDataType.Int32, key: true), Column("name", ProviderDataType.String, length: 50), code), async (provider, table) =>
 			{
-				var provider = Create(type, properties);
-				var table = Unique("h6u");
-				var code = Column("code", ProviderDataType.Int32);
-				code.Nullable = false;
-				code.Properties["unique"] = true;
-				await Run(provider, "CreateObjects", null, Json(new[] { Table(table, Column("id", ProviderDataType.Int32, key: true), Column("name", ProviderDataType.String, length: 50), code) }));
-				try
-				{
-					var inserted = await Run(provider, "Insert", new Dictionary<string, object> { { "Table", table } },
-						Rows(new { id = 1, name = "Ann", code = 1 }, new { id = 2, name = "Ann", code = 2 }, new { id = 3, name = "Bob", code = 2 }));
-					Assert.Equal(new[] { true, true, false }, inserted.Select(r => r["ErrorMessage"] == null || r["ErrorMessage"].Type == JTokenType.Null).ToArray());
-				}
-				finally
-				{
-					await Run(provider, "DropObjects", null, Json(new[] { Table(table) }));
-				}
-			}
+				var inserted = await Run(provider, "Insert", new Dictionary<string, object> { { "Table", table } },
+					Rows(new { id = 1, name = "Ann", code = 1 }, new { id = 2, name = "Ann", code = 2 }, new { id = 3, name = "Bob", code = 2 }));
+				Assert.Equal(new[] { true, true, false }, inserted.Select(r => r["ErrorMessage"] == null || r["ErrorMessage"].Type == JTokenType.Null).ToArray());
+			});
 		}
 
 		[Fact]
