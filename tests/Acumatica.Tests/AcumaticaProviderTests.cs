@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using AcumaticaStandIn;
 using Devart.Connectivity.Acumatica;
+using Devart.Obreza.ConnectionProviders;
 using Devart.Obreza.Providers;
 using Devart.Obreza.Providers.Json;
 using Newtonsoft.Json.Linq;
@@ -90,6 +91,15 @@ namespace Acumatica.Tests
 
       Dictionary<object, object> content = columns.Single(c => (string)c["name"] == "Content");
       Assert.Equal("Name", ((Dictionary<object, object>)content["properties"])["fileNameColumn"]);
+    }
+
+    [Fact]
+    public async Task GetObjectDescribesAnEntityNoteAsText()
+    {
+      IObjectReader reader = await provider.Execute("GetObject", new Dictionary<string, object> { { "Name", "Customer" } }, null, CancellationToken.None, ProviderActionBehaviour.None, false);
+      var columns = ((List<object>)(await reader.ToDictionaryAsync())["columns"]).Cast<Dictionary<object, object>>();
+
+      Assert.Equal(ProviderDataType.Text, (ProviderDataType)Convert.ToInt32(columns.Single(c => (string)c["name"] == "Note")["dataType"]));
     }
 
     [Fact]

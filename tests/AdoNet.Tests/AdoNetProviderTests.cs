@@ -294,6 +294,19 @@ namespace AdoNet.Tests
 			});
 		}
 
+		[Fact]
+		public async Task CreateObjectsGivesLongTextAndLongBinaryColumnsARoomyType()
+		{
+			var memo = new string('m', 70000);
+			await WithTable(table => Table(table, Column("id", ProviderDataType.Int32, key: true), Column("memo", ProviderDataType.String, length: 100000),
+				Column("raw", ProviderDataType.Binary, length: 1000)), async (provider, table) =>
+			{
+				var inserted = await Run(provider, "Insert", new Dictionary<string, object> { { "Table", table } }, Rows(new { id = 1, memo }));
+				Assert.Null((string)inserted.Single()["ErrorMessage"]);
+				Assert.Equal(memo, (string)(await Select(provider, Query(table, null, "id", "memo"))).Single()["memo"]);
+			});
+		}
+
 		private static Task<JArray> Describe(IProvider provider, string table, bool fields = true, bool relations = true) =>
 			Run(provider, "GetObject", new Dictionary<string, object> { { "Name", table }, { "Fields", fields }, { "ParentRelations", relations }, { "ChildRelations", relations } });
 

@@ -301,7 +301,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
             }
             else
             {
-                switch (serDataType)
+                switch (serDataType.ToLower())
                 {
                     case "blob":
                         if (column.Length > 65535)

@@ -434,7 +434,7 @@ namespace Devart.Obreza.Providers.Connectivity
             columnMd.Filterable = true;
             columnMd.Custom = mdField.Custom;
             columnMd.DataType = mdField.DbType.DbTypeToProviderDataType();
-            if (columnMd.DataType == ProviderDataType.String)
+            if (columnMd.DataType == ProviderDataType.DT_WSTR)
             {
                 if (columnMd.Length <= 0 || columnMd.Length > 4000)
                     columnMd.DataType = ProviderDataType.Text;
