@@ -83,23 +83,25 @@ namespace Acumatica.Tests
       Assert.Contains(objects, o => (string)o["name"] == "CustomerAttachments");
     }
 
+    // The columns GetObject describes for the named object.
+    private async Task<IEnumerable<Dictionary<object, object>>> Columns(string name)
+    {
+      IObjectReader reader = await provider.Execute("GetObject", new Dictionary<string, object> { { "Name", name } }, null, CancellationToken.None, ProviderActionBehaviour.None, false);
+      return ((List<object>)(await reader.ToDictionaryAsync())["columns"]).Cast<Dictionary<object, object>>();
+    }
+
     [Fact]
     public async Task AttachmentsContentNamesItsFileNameColumn()
     {
-      IObjectReader reader = await provider.Execute("GetObject", new Dictionary<string, object> { { "Name", "CustomerAttachments" } }, null, CancellationToken.None, ProviderActionBehaviour.None, false);
-      var columns = ((List<object>)(await reader.ToDictionaryAsync())["columns"]).Cast<Dictionary<object, object>>();
-
-      Dictionary<object, object> content = columns.Single(c => (string)c["name"] == "Content");
+      Dictionary<object, object> content = (await Columns("CustomerAttachments")).Single(c => (string)c["name"] == "Content");
       Assert.Equal("Name", ((Dictionary<object, object>)content["properties"])["fileNameColumn"]);
     }
 
     [Fact]
     public async Task GetObjectDescribesAnEntityNoteAsText()
     {
-      IObjectReader reader = await provider.Execute("GetObject", new Dictionary<string, object> { { "Name", "Customer" } }, null, CancellationToken.None, ProviderActionBehaviour.None, false);
-      var columns = ((List<object>)(await reader.ToDictionaryAsync())["columns"]).Cast<Dictionary<object, object>>();
-
-      Assert.Equal(ProviderDataType.Text, (ProviderDataType)Convert.ToInt32(columns.Single(c => (string)c["name"] == "Note")["dataType"]));
+      Dictionary<object, object> note = (await Columns("Customer")).Single(c => (string)c["name"] == "Note");
+      Assert.Equal(ProviderDataType.Text, (ProviderDataType)Convert.ToInt32(note["dataType"]));
     }
 
     [Fact]
