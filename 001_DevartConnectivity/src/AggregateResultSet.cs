@@ -119,6 +119,8 @@ namespace Devart.Connectivity
 
         try
         {
+          foreignResultSet?.Dispose();
+          foreignResultSet = null;
           foreignResultSet = await operations[operationIndex].ExecuteAsync(parameters, cancellationToken).ConfigureAwait(false);
           foreach (var map in resultSetMap.ToList())
           {
@@ -196,6 +198,8 @@ namespace Devart.Connectivity
 
         try
         {
+          foreignResultSet?.Dispose();
+          foreignResultSet = null;
           foreignResultSet = operations[operationIndex].Execute(parameters);
           foreach (var map in resultSetMap.ToList())
           {
