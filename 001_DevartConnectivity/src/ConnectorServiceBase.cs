@@ -105,11 +105,17 @@ namespace Devart.Connectivity
 			}
 			catch (Exception exception)
 			{
-				InternalLogout();
+				try
+				{
+					InternalLogout();
+				}
+				catch
+				{
+				}
 
 				Metadata = null;
 
-				throw exception;
+				throw;
 			}
 		}
 		/// <summary>
@@ -149,11 +155,17 @@ namespace Devart.Connectivity
 			}
 			catch (Exception exception)
 			{
-				await InternalLogoutAsync(cancellationToken).ConfigureAwait(false);
+				try
+				{
+					await InternalLogoutAsync(cancellationToken).ConfigureAwait(false);
+				}
+				catch
+				{
+				}
 
 				Metadata = null;
 
-				throw exception;
+				throw;
 			}
 		}
 		/// <summary>
