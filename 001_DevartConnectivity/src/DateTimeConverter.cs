@@ -25,7 +25,7 @@ namespace Devart.Connectivity
         return new DateTime(date.Ticks, DateTimeKind.Utc);
       }
 
-      DateTime.TryParse(value.ToString(), CultureInfo.InvariantCulture, dateTimeStyles, out var returnValue);
+      var returnValue = DateTime.Parse(value.ToString(), CultureInfo.InvariantCulture, dateTimeStyles);
 
       if (dbType == DbType.Date)
         returnValue = returnValue.Date;
