@@ -103,7 +103,7 @@ namespace Devart.Connectivity
       {
         var value = parameters[Index].Value;
 
-        if (value == null || value is string && string.IsNullOrEmpty((string)value))
+        if (value == null || value is DBNull || value is string && string.IsNullOrEmpty((string)value))
         {
           if (DefaultValue == null || DefaultValue is string && string.IsNullOrEmpty((string)DefaultValue))
             return null;
@@ -222,7 +222,7 @@ namespace Devart.Connectivity
         switch (type)
         {
           case DbType.Date:
-            value = ((DateTime)value).ToString(DateFormat);
+            value = ((DateTime)value).ToString(DateFormat, CultureInfo.InvariantCulture);
             break;
           case DbType.DateTime:
           case DbType.DateTime2:
@@ -318,7 +318,10 @@ namespace Devart.Connectivity
         else
         {
           if (nph.NextEmptyPlaceholder != null)
+          {
             nph.NextEmptyPlaceholder.Prefix = Delimiter;
+            nph.NextEmptyPlaceholder.First = false;
+          }
 
           if (placeholder is CustomContentPlaceholder)
           {
