@@ -180,10 +180,14 @@ namespace Devart.Connectivity
 
 				DateTime dateValue;
 
+                bool parsed;
                 if (!string.IsNullOrEmpty(dateTimeFormat))
-                    DateTime.TryParseExact(token.ToString(), dateTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out dateValue);
+                    parsed = DateTime.TryParseExact(token.ToString(), dateTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out dateValue);
                 else
-                    DateTime.TryParse(token.ToString(),CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out dateValue);
+                    parsed = DateTime.TryParse(token.ToString(),CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out dateValue);
+
+                if (!parsed)
+                    throw new FormatException();
 
 				return dateValue;
 			}
@@ -264,7 +268,7 @@ namespace Devart.Connectivity
 				throw new ArgumentException("Invalid length:" + length, "length");
 			}
 
-			string text = GetString(ordinal);
+			string text = GetString(ordinal) ?? string.Empty;
 
 			if (buffer == null)
 				return text.Length;
