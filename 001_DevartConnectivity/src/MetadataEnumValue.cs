@@ -51,7 +51,12 @@ namespace Devart.Connectivity
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			unchecked
+			{
+				int hash = Name != null ? Name.GetHashCode() : 0;
+				hash = (hash * 397) ^ (Value != null ? Value.GetHashCode() : 0);
+				return (hash * 397) ^ IsDefault.GetHashCode();
+			}
 		}
 
 		/// <summary>
