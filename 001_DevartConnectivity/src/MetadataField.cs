@@ -187,7 +187,7 @@ namespace Devart.Connectivity
 		{
 			get
 			{
-				if (string.IsNullOrEmpty(uniqueKeyName))
+				if (string.IsNullOrEmpty(uniqueKeyName) && Parent != null)
 				{
 					var parentName = Parent.Name
 						.Replace(" ", "_")
