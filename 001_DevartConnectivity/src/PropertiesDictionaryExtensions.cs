@@ -56,10 +56,12 @@ namespace Devart.Connectivity
                         value = (T)Enum.Parse(type, (string)obj, true);
                         return true;
                     }
+                    value = obj is T ? (T)obj : (T)Enum.ToObject(type, obj);
+                    return true;
                 }
                 else
                 {
-                    value = (T)Convert.ChangeType(obj, typeof(T));
+                    value = (T)Convert.ChangeType(obj, Nullable.GetUnderlyingType(type) ?? type);
                     return true;
                 }
             }
