@@ -117,7 +117,7 @@ namespace Devart.Connectivity
 		protected virtual void CopyTo(Query from)
 		{
 			from.strValue = this.strValue;
-			from.placeholders = this.placeholders.ToDictionary(x => x.Key, y => y.Value);
+			from.placeholders = this.placeholders.ToDictionary(x => x.Key, y => new List<Placeholder>(y.Value));
 		}
 
 		protected virtual string FormatPlaceholderValue(Placeholder placeholder, IParameters parameters)
@@ -460,7 +460,7 @@ namespace Devart.Connectivity
 				foreach (KeyValuePair<string, object> item in row)
 				{
           if (item.Value is Placeholder)
-						formattedRow.Add(item.Key, parameters[((Placeholder)item.Value).Index].Value);
+						formattedRow.Add(item.Key, parameters[((Placeholder)item.Value).Index].Value ?? ((Placeholder)item.Value).DefaultValue);
 					else
 						formattedRow.Add(item.Key, item.Value);
 				}
