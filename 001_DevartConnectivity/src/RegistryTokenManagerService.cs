@@ -54,6 +54,7 @@ namespace Devart.Connectivity {
 		}
 
 		public TokenInfo GetToken(long? version = null) {
+			DisposeTimer();
 			AcquireLock();
 			try {
 				var result = ReadToken();
