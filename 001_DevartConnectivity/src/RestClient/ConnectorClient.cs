@@ -293,8 +293,14 @@ namespace Devart.Connectivity.RestClient
                   // Clearing this makes a second unauthorized error on the retried call fall
                   // through to throw instead of looping.
                   authorizedCall = false;
-                  InternalLogin();
-                  allowRelogin = true;
+                  try
+                  {
+                    InternalLogin();
+                  }
+                  finally
+                  {
+                    allowRelogin = true;
+                  }
                   continue;
                 }
               }
@@ -405,7 +411,7 @@ namespace Devart.Connectivity.RestClient
 
     /// <summary>
     /// Same rules as the sync loop, with the token passed to each call and to InternalLoginAsync.
-    /// Here allowRelogin is read and set without taking synObj.
+    /// Here allowRelogin is checked and set under synObj, while the relogin itself runs outside it.
     /// </summary>
     private async Task<T> InvokeApiCallAsync<T>(bool authorizedCall, Func<CancellationToken, Task<T>> call, CancellationToken cancellationToken = default(CancellationToken))
     {
@@ -424,12 +430,29 @@ namespace Devart.Connectivity.RestClient
           {
             if (authorizedCall)
             {
-              if (allowRelogin)
+              bool relogin = false;
+              lock (synObj)
               {
-                allowRelogin = false;
+                if (allowRelogin)
+                {
+                  allowRelogin = false;
+                  relogin = true;
+                }
+              }
+              if (relogin)
+              {
                 authorizedCall = false;
-                await InternalLoginAsync(cancellationToken).ConfigureAwait(false);
-                allowRelogin = true;
+                try
+                {
+                  await InternalLoginAsync(cancellationToken).ConfigureAwait(false);
+                }
+                finally
+                {
+                  lock (synObj)
+                  {
+                    allowRelogin = true;
+                  }
+                }
                 continue;
               }
             }
@@ -447,7 +470,7 @@ namespace Devart.Connectivity.RestClient
             if (delay < minDelay)
               delay = minDelay;
 
-            await Task.Delay(delay).ConfigureAwait(false);
+            await Task.Delay(delay, cancellationToken).ConfigureAwait(false);
             retries++;
             continue;
           }
