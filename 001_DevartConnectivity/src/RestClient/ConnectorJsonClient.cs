@@ -41,7 +41,7 @@ namespace Devart.Connectivity.RestClient
     {
       return this.InvokeApiCall<JToken>(() =>
       {
-        using (HttpWebResponse response = this.RestClient.SendRequestBase(url, method, requestBody, contentType, headers, authorizer, (int?) null))
+        using (HttpWebResponse response = this.RestClient.SendRequestBase(url, method, requestBody, contentType, headers, authorizer, new int?(this.CommandTimeout)))
           return this.RestClient.ReadJObjectOrArray(response, true);
       });
     }
