@@ -144,10 +144,11 @@ namespace Devart.Connectivity
 
 		public int GetValues(object[] values)
 		{
-			for (var i = 0; i < values.Length; i++)
+			var count = Math.Min(values.Length, FieldCount);
+			for (var i = 0; i < count; i++)
 				values[i] = IsDBNull(i) ? null : GetValue(i);
 
-			return values.Length;
+			return count;
 		}
 		
 		public virtual bool GetBoolean(int i)
