@@ -127,16 +127,22 @@ namespace Devart.Connectivity
 
         public void RefreshAll()
         {
-            if (objectsLoaded)
+            using (this.getObjectsGate.DisposableWrite())
             {
-                objects.Clear();
-                objectsLoaded = false;
+                if (objectsLoaded)
+                {
+                    objectsLoaded = false;
+                    objects.Clear();
+                }
             }
 
-            if (proceduresLoaded)
+            using (this.getProceduresGate.DisposableWrite())
             {
-                procedures.Clear();
-                proceduresLoaded = false;
+                if (proceduresLoaded)
+                {
+                    proceduresLoaded = false;
+                    procedures.Clear();
+                }
             }
         }
 
