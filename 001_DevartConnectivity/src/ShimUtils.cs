@@ -27,10 +27,9 @@ namespace Devart.Connectivity
       RegexOptions.Compiled);
 
     /// <summary>
-    /// Escapes the input in chunks of bufSize characters and joins the results. parts counts the
-    /// full chunks, and the final pass takes the remainder. For 131038 characters (2 × 65519),
-    /// parts is 2, so passes 0 and 1 take full chunks and pass 2 escapes an empty remainder. Input
-    /// must not be null.
+    /// Escapes the input in chunks of at most bufSize characters and joins the results. A chunk
+    /// that would end on a high surrogate stops one character early so the pair stays together,
+    /// and the final pass takes the remainder. Input must not be null.
     /// </summary>
     public static string EscapeDataString(string input)
     {
@@ -39,23 +38,22 @@ namespace Devart.Connectivity
 
       int bufSize = 65519; // see GetSecondSection in referencesource of System.UriHelper
       StringBuilder builder = new StringBuilder();
-      int parts = input.Length / bufSize;
-      for (int i = 0; i <= parts; ++i)
+      int start = 0;
+      while (input.Length - start > bufSize)
       {
-        if (i < parts)
-        {
-          builder.Append(Uri.EscapeDataString(input.Substring(bufSize * i, bufSize)));
-        }
-        else
-        {
-          builder.Append(Uri.EscapeDataString(input.Substring(bufSize * i)));
-        }
+        int len = bufSize;
+        if (char.IsHighSurrogate(input[start + len - 1]))
+          len--;
+        builder.Append(Uri.EscapeDataString(input.Substring(start, len)));
+        start += len;
       }
+      builder.Append(Uri.EscapeDataString(input.Substring(start)));
       return builder.ToString();
     }
 
     /// <summary>
-    /// Uses the same chunking as EscapeDataString, with Uri.UnescapeDataString on each chunk.
+    /// Uses chunks of at most bufSize characters, ending a chunk early so that no escape sequence
+    /// is split, with Uri.UnescapeDataString on each chunk.
     /// </summary>
     public static string UnescapeDataString(string input)
     {
@@ -64,18 +62,24 @@ namespace Devart.Connectivity
 
       int bufSize = 65519; // see GetSecondSection in referencesource of System.UriHelper
       StringBuilder builder = new StringBuilder();
-      int parts = input.Length / bufSize;
-      for (int i = 0; i <= parts; ++i)
+      int start = 0;
+      while (input.Length - start > bufSize)
       {
-        if (i < parts)
-        {
-          builder.Append(Uri.UnescapeDataString(input.Substring(bufSize * i, bufSize)));
-        }
-        else
-        {
-          builder.Append(Uri.UnescapeDataString(input.Substring(bufSize * i)));
-        }
+        int len = bufSize;
+        if (input[start + len - 1] == '%')
+          len -= 1;
+        else if (input[start + len - 2] == '%')
+          len -= 2;
+        // Nor the escaped bytes of one UTF-8 character: end before a lead byte followed only by continuation bytes.
+        int back = len;
+        while (back >= 3 && len - back < 9 && input[start + back - 3] == '%' && "89ABab".IndexOf(input[start + back - 2]) >= 0)
+          back -= 3;
+        if (back >= 3 && input[start + back - 3] == '%' && "CDEFcdef".IndexOf(input[start + back - 2]) >= 0)
+          len = back - 3;
+        builder.Append(Uri.UnescapeDataString(input.Substring(start, len)));
+        start += len;
       }
+      builder.Append(Uri.UnescapeDataString(input.Substring(start)));
       return builder.ToString();
     }
 
@@ -95,7 +99,7 @@ namespace Devart.Connectivity
     }
 
     /// <summary>
-    /// Uses the same chunking as EscapeDataString, with Uri.EscapeUriString on each chunk.
+    /// Escapes in fixed chunks of bufSize characters, with Uri.EscapeUriString on each chunk.
     /// </summary>
     public static string EscapeUriString(string input)
     {
@@ -159,9 +163,9 @@ namespace Devart.Connectivity
         {
           string tmpUri;
           if (uri.AbsolutePath.IndexOf(apiSuffix) > -1)
-            tmpUri = uri.Scheme + "://" + uri.Host + uri.AbsolutePath.Substring(0, uri.AbsolutePath.IndexOf(apiSuffix));
+            tmpUri = uri.Scheme + "://" + uri.Authority + uri.AbsolutePath.Substring(0, uri.AbsolutePath.IndexOf(apiSuffix));
           else
-            tmpUri = uri.Scheme + "://" + uri.Host + uri.AbsolutePath;
+            tmpUri = uri.Scheme + "://" + uri.Authority + uri.AbsolutePath;
 
           // Ensures the base address ends with a slash, so relative paths appended later land
           // under it.
@@ -171,7 +175,7 @@ namespace Devart.Connectivity
           uri = new Uri(tmpUri, UriKind.Absolute);
         }
         else
-          uri = new Uri(uri.Scheme + "://" + uri.Host, UriKind.Absolute);
+          uri = new Uri(uri.Scheme + "://" + uri.Authority, UriKind.Absolute);
       }
 
       return uri.AbsoluteUri;
