@@ -97,13 +97,13 @@ namespace Devart.Connectivity
 				if ((value == null || Convert.IsDBNull(value)) && nullablePlaceholder.DefaultValue != null)
 					value = nullablePlaceholder.DefaultValue;
 
-				if (value == null)
+				if (value == null || Convert.IsDBNull(value))
 					return String.Empty;
 
 				string s = this.FormatValue(value, parameters[nullablePlaceholder.Index].DbType, nullablePlaceholder.MetadataArgument);
 
 				string format = String.Format("{0}{1}={2}", hasParameters ? "&" : "?", nullablePlaceholder.PropertyName, s);
-				hasParametersSetByPlaceholder = !hasParameters;
+				hasParametersSetByPlaceholder |= !hasParameters;
 				hasParameters = true;
 
 				return format;
@@ -133,6 +133,7 @@ namespace Devart.Connectivity
 		{
 			base.CopyTo(clone);
 			((UriQuery)clone).hasParameters = this.hasParameters;
+			((UriQuery)clone).hasParametersSetByPlaceholder = this.hasParametersSetByPlaceholder;
 		}
 		#endregion
 	}
