@@ -80,8 +80,16 @@ namespace Devart.Connectivity.Acumatica
         JArray results = new JArray();
         while (parameters.Next())
         {
-          JToken result = ExecuteQuery(Query, parameters);
-          results.Add(result);
+          try
+          {
+            JToken result = ExecuteQuery(Query, parameters);
+            results.Add(result);
+          }
+          catch (AcumaticaException ex)
+          {
+            if (ex.ErrorCode != "PX.Api.ContractBased.NoEntitySatisfiesTheConditionException" && ex.ErrorCode != "WrongPkValue")
+              throw;
+          }
         }
 
         if (HasReturning)
@@ -137,8 +145,16 @@ namespace Devart.Connectivity.Acumatica
         JArray results = new JArray();
         while (await parameters.NextAsync().ConfigureAwait(false))
         {
-          JToken result = await ExecuteQueryAsync(Query, parameters, cancellationToken).ConfigureAwait(false);
-          results.Add(result);
+          try
+          {
+            JToken result = await ExecuteQueryAsync(Query, parameters, cancellationToken).ConfigureAwait(false);
+            results.Add(result);
+          }
+          catch (AcumaticaException ex)
+          {
+            if (ex.ErrorCode != "PX.Api.ContractBased.NoEntitySatisfiesTheConditionException" && ex.ErrorCode != "WrongPkValue")
+              throw;
+          }
         }
 
         if (HasReturning)
@@ -239,6 +255,16 @@ namespace Devart.Connectivity.Acumatica
         JArray results = new JArray();
         while (parameters.Next())
         {
+          if (this.rowExistenceSelect != null)
+          {
+            var selectOperation = Service.CreateSqlOperation(this.rowExistenceSelect);
+            using (var reader = selectOperation.Execute(parameters, SqlOperationBehavior.Default))
+            {
+              if (!reader.Read())
+                continue;
+            }
+          }
+
           JToken result = ExecuteQuery(Query, parameters);
           results.Add(result);
         }
@@ -308,6 +334,16 @@ namespace Devart.Connectivity.Acumatica
         JArray results = new JArray();
         while (await parameters.NextAsync().ConfigureAwait(false))
         {
+          if (this.rowExistenceSelect != null)
+          {
+            var selectOperation = Service.CreateSqlOperation(this.rowExistenceSelect);
+            using (var reader = await ((IOperation)selectOperation).ExecuteAsync(parameters, cancellationToken).ConfigureAwait(false))
+            {
+              if (!reader.Read())
+                continue;
+            }
+          }
+
           JToken result = await ExecuteQueryAsync(Query, parameters, cancellationToken).ConfigureAwait(false);
           results.Add(result);
         }
