@@ -391,12 +391,16 @@ namespace Devart.Connectivity.Sql
 					{
 						foreach (SqlInput input in state.Inputs.Values)
 						{
-							if (InputHasColumn(input, column.Name, out columnType))
+							SqlDataType inputColumnType;
+							if (InputHasColumn(input, column.Name, out inputColumnType))
 							{
 								if (owner != null)
 									ThrowAmbiguousColumn(column.OwnerAlias, column.Name);
 								else
+								{
 									owner = input;
+									columnType = inputColumnType;
+								}
 							}
 						}
 					}
