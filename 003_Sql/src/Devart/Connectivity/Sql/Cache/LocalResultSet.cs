@@ -270,8 +270,8 @@ namespace Devart.Connectivity.Sql.Cache
       if ((value is TimeSpan) && ((FieldsInfo[i].DbType == DbType.Time || FieldsInfo[i].DbType == DbType.Date) || FieldsInfo[i].DbType == DbType.DateTime))
         value = DateTime.Parse(value.ToString(), CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal);
       // For a Time column only the time of day is kept, so 13:45 becomes 0001-01-01 13:45 with
-      // Kind Utc. The cast assumes the value is a DateTime at this point.
-      if (FieldsInfo[i].DbType == DbType.Time)
+      // Kind Utc. Any other value (a null, or a string) is left as it is.
+      if (FieldsInfo[i].DbType == DbType.Time && value is DateTime)
         value = new DateTime(((DateTime)value).TimeOfDay.Ticks, DateTimeKind.Utc);
       // Values of Date and Time columns are returned as they are. Any other DateTime value has its
       // Kind set by ConvertDateTime.
