@@ -347,7 +347,7 @@ namespace Devart.Connectivity.Sql.Expressions
 						sql.Append("'").Append(timeString).Append("'");
 						break;
 					default:
-						sql.Append(expr.Value.ToString());
+						sql.Append(Convert.ToString(expr.Value, System.Globalization.CultureInfo.InvariantCulture));
 						break;
 				}
 			}
@@ -379,7 +379,7 @@ namespace Devart.Connectivity.Sql.Expressions
 			{
 				int wdc = wrapDateTimeColumn;
 				wrapDateTimeColumn = WrapDateTimeColumn(expr.Left, expr.Right);
-				bool parens = (expr.Operation == BinaryOperation.And && IsOR(expr.Left));
+				bool parens = OperandNeedsParens(expr.Operation, expr.Left, false);
 				if (parens)
 					sql.Append("(");
 				Visit(expr.Left);
@@ -387,7 +387,7 @@ namespace Devart.Connectivity.Sql.Expressions
 					sql.Append(")");
 				sql.Append(" ").Append(BinaryOperationToString(expr.Operation)).Append(" ");
 				wrapDateTimeColumn = WrapDateTimeColumn(expr.Right, expr.Left);
-				parens = (expr.Operation == BinaryOperation.And && IsOR(expr.Right));
+				parens = OperandNeedsParens(expr.Operation, expr.Right, true);
 				if (parens)
 					sql.Append("(");
 				Visit(expr.Right);
@@ -548,6 +548,43 @@ namespace Devart.Connectivity.Sql.Expressions
 			private static bool IsOR(SqlNode node)
 			{
 				return node.Type == SqlNodeType.Binary && ((SqlBinary)node).Operation == BinaryOperation.Or;
+			}
+
+			private static bool OperandNeedsParens(BinaryOperation op, SqlNode operand, bool right)
+			{
+				if (operand.Type != SqlNodeType.Binary)
+					return false;
+				int operandPrecedence = Precedence(((SqlBinary)operand).Operation);
+				return operandPrecedence < Precedence(op) ||
+					(right && operandPrecedence == Precedence(op) && op != BinaryOperation.And && op != BinaryOperation.Or);
+			}
+
+			private static int Precedence(BinaryOperation op)
+			{
+				switch (op)
+				{
+					case BinaryOperation.Or:
+						return 0;
+					case BinaryOperation.And:
+						return 1;
+					case BinaryOperation.Equals:
+					case BinaryOperation.NotEquals:
+						return 2;
+					case BinaryOperation.LessThan:
+					case BinaryOperation.LessThanOrEquals:
+					case BinaryOperation.GreaterThan:
+					case BinaryOperation.GreaterThanOrEquals:
+						return 3;
+					case BinaryOperation.Plus:
+					case BinaryOperation.Minus:
+						return 4;
+					case BinaryOperation.Multiply:
+					case BinaryOperation.Divide:
+					case BinaryOperation.Modulus:
+						return 5;
+					default:
+						return 6;
+				}
 			}
 
 			private static string UnionTypeToString(SqlUnionType t)
