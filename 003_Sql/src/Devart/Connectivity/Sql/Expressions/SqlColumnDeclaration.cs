@@ -32,6 +32,7 @@ namespace Devart.Connectivity.Sql.Expressions
       clone.Precision = Precision;
       clone.Scale = Scale;
       clone.Length = Length;
+      clone.Unique = Unique;
       return clone;
     }
 
