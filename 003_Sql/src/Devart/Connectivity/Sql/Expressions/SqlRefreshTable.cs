@@ -29,7 +29,7 @@ namespace Devart.Connectivity.Sql.Expressions
     {
       SqlRefreshTable clone = new SqlRefreshTable(TableName);
       clone.FullRefresh = FullRefresh;
-      clone.Force = false;
+      clone.Force = Force;
       return clone;
     }
 
