@@ -34,6 +34,7 @@ namespace Devart.Connectivity.Sql.Expressions
       SqlTable clone = new SqlTable();
       clone.Alias = Alias;
       clone.Name = Name;
+      clone.CustomQuery = CustomQuery;
       return clone;
     }
 
