@@ -22,6 +22,7 @@ namespace Devart.Connectivity.Sql.Expressions
     public override object Clone()
     {
       SqlTableDeclaration clone = new SqlTableDeclaration(Name);
+      clone.IsTemp = IsTemp;
 
       foreach (SqlColumnDeclaration column in ColumnDeclarations)
         clone.ColumnDeclarations.Add((SqlColumnDeclaration)column.Clone());
