@@ -250,8 +250,11 @@ namespace Devart.Connectivity.Sql.Expressions
 
 		public virtual void VisitStoredProcedure(SqlStoredProcedure expr)
 		{
-			for (int index = 0; index < expr.Arguments.Count; index++)
-				Visit(expr.Arguments[index]);
+			if (expr.Arguments != null)
+			{
+				for (int index = 0; index < expr.Arguments.Count; index++)
+					Visit(expr.Arguments[index]);
+			}
 		}
 		#endregion
 	}
