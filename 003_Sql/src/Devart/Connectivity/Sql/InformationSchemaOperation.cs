@@ -136,6 +136,8 @@ namespace Devart.Connectivity.Sql
                           tableConstraintType = 2;
                       else if (restriction == "FOREIGN KEY")
                           tableConstraintType = 3;
+                      else
+                          tableConstraintType = -1;
                   }
                   return new StaticJsonResultSet(ConvertTableConstraints(tableConstraints, tableConstraintName, tableConstraintType), Fields, 0);
               case ("SYS_REFERENTIAL_CONSTRAINTS"):
@@ -282,7 +284,7 @@ namespace Devart.Connectivity.Sql
                     else
                         fields = obj.Fields.Where(f => f.Primary || f.Unique);
                     if (!String.IsNullOrEmpty(constraintName))
-                        fields = obj.Fields.Where(f => String.Equals(f.UniqueKeyName, constraintName));
+                        fields = fields.Where(f => String.Equals(f.UniqueKeyName, constraintName));
 
                     IEnumerable<IGrouping<string, IMetadataObjectField>> fieldsByKeyName = fields.GroupBy(x => x.UniqueKeyName, y => y);
 
@@ -328,7 +330,7 @@ namespace Devart.Connectivity.Sql
             if (!String.IsNullOrEmpty(constraintName))
                 keyRelations = keyRelations.Where(r => String.Equals(r.ForeignKeyName, constraintName));
             if (!String.IsNullOrEmpty(uniqueConstraintName))
-                keyRelations = keyRelations.Where(r => String.Equals(r.Object.Metadata.GetObject(r.RelatedObject).GetField(r.RelatedField).UniqueKeyName, uniqueConstraintName));
+                keyRelations = keyRelations.Where(r => r.Object.Metadata.ObjectExists(r.RelatedObject) && r.Object.Metadata.GetObject(r.RelatedObject).FieldExists(r.RelatedField) && String.Equals(r.Object.Metadata.GetObject(r.RelatedObject).GetField(r.RelatedField).UniqueKeyName, uniqueConstraintName));
             if (!String.IsNullOrEmpty(relatedObject))
                 keyRelations = keyRelations.Where(r => String.Equals(r.RelatedObject, relatedObject));
 
@@ -497,9 +499,10 @@ namespace Devart.Connectivity.Sql
           if (expr.Type == SqlNodeType.Binary)
           {
             SqlBinary binary = (SqlBinary)expr;
-            string name = ((SqlColumn)binary.Left).Name;
+            bool columnFirst = binary.Left.Type == SqlNodeType.Column;
+            string name = ((SqlColumn)(columnFirst ? binary.Left : binary.Right)).Name;
             if (!conditions.ContainsKey(name))
-              conditions.Add(name, binary.Right);
+              conditions.Add(name, columnFirst ? binary.Right : binary.Left);
           }
           else
             throw new InvalidOperationException(string.Format("Invalid Condition: '{0}'", expr.Type.ToString()));
@@ -650,7 +653,7 @@ namespace Devart.Connectivity.Sql
         switch (type1)
         {
           case SqlNodeType.Binary:
-            if (type2 != SqlNodeType.Binary)
+            if (type2 != SqlNodeType.Binary || expr.Operation == BinaryOperation.Or)
               return null;
             left = Visit(expr.Left);
             right = Visit(expr.Right);
