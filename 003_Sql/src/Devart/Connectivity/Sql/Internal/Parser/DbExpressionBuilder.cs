@@ -270,7 +270,7 @@ namespace Devart.Connectivity.Sql.Internal.Parser
 			int curentOperatorPriority = GetOperationPriority(lastEntryPoint);
 
 			if (priority <= curentOperatorPriority)
-				((SqlLike)expr).Argument = CloseOperation(lastEntryPoint);
+				((SqlLike)expr).Argument = CloseOperation(currExprs.Pop());
 			else
 				((SqlLike)expr).Argument = currentOperand;
 
@@ -292,7 +292,7 @@ namespace Devart.Connectivity.Sql.Internal.Parser
 			int curentOperatorPriority = GetOperationPriority(lastEntryPoint);
 
 			if (priority <= curentOperatorPriority)
-				((SqlBetween)expr).Argument = CloseOperation(lastEntryPoint);
+				((SqlBetween)expr).Argument = CloseOperation(currExprs.Pop());
 
 			if (notBetween)
 				expr = new SqlUnary(UnaryOperation.Not, expr);
@@ -317,7 +317,7 @@ namespace Devart.Connectivity.Sql.Internal.Parser
 			int curentOperatorPriority = GetOperationPriority(lastEntryPoint);
 
 			if (priority <= curentOperatorPriority)
-				((SqlIn)expr).Argument = CloseOperation(lastEntryPoint);
+				((SqlIn)expr).Argument = CloseOperation(currExprs.Pop());
 
 			if (notIn)
 				expr = new SqlUnary(UnaryOperation.Not, expr);
@@ -401,7 +401,7 @@ namespace Devart.Connectivity.Sql.Internal.Parser
 
 		private static UnaryOperation StringToUnaryOperator(string str)
 		{
-			return unaryOperators[str.ToLower()];
+			return unaryOperators[str.ToLowerInvariant()];
 		}
 
 		private static BinaryOperation StringToBinaryOperator(string str)
