@@ -17,6 +17,7 @@ namespace Devart.Connectivity.Sql.Internal.Parser
       SelectItems = new List<SqlColumn>();
       GroupByClause = new List<SqlNode>();
       OrderByClause = new List<OrderItem>();
+      IsDistinct = false;
     }
 
     private SqlSelect FinishQuery()
@@ -157,7 +158,7 @@ namespace Devart.Connectivity.Sql.Internal.Parser
     {
       if (Common.Utils.IsEmpty(option))
         return;
-      if (option.ToLower() == "distinct")
+      if (option.ToLowerInvariant() == "distinct")
       {
         IsDistinct = true;
       }
