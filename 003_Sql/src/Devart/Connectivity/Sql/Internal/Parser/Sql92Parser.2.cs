@@ -1005,7 +1005,7 @@ public partial class Sql92Parser : SqlParser
 				// The error is raised through ProcessSyntaxError, and null is returned without
 				// consuming the token.
 				NoViableAltException nvae_d87s0 =
-					new NoViableAltException("", 87, 0, input);
+					new NoViableAltException("", 88, 0, input);
 				ConfirmLookAheadTokens(-1, false);
 				ProcessSyntaxError(nvae_d87s0);
 
