@@ -482,7 +482,7 @@ namespace Devart.Connectivity.Sql.Internal.Parser
             Categories[Circumflex] = 1 | DelimiterFlag;
             Categories[Absent] = StatementFlag;
             Categories[All] = StatementFlag | ReservedFlag;
-            Categories[And] = StatementFlag | ReservedFlag;
+            Categories[And] = 1 | StatementFlag | ReservedFlag;
             Categories[Any] = StatementFlag | ReservedFlag;
             Categories[Apply] = StatementFlag;
             Categories[As] = StatementFlag | ReservedFlag;
