@@ -53,7 +53,12 @@ namespace Devart.Connectivity.Sql.Internal.Parser
         firstItem = item;
       else if (currentJoinItem != null)
       {
-        currentJoinItem.Right = item;
+        SqlJoin join = new SqlJoin();
+        join.JoinType = SqlJoinType.Cross;
+        join.Left = currentJoinItem;
+        join.Right = item;
+        currentJoinItem = join;
+        joinCount++;
       }
       else
       {
