@@ -53,7 +53,7 @@ namespace Devart.Connectivity.Sql
                     if (visitedRight.Type == SqlNodeType.Column)
                         ResolveTypeOfConstant((SqlConstant)visitedLeft, (SqlColumn)visitedRight);
                 }
-                else if (visitedLeft.Type == SqlNodeType.Unary)
+                else if (visitedLeft.Type == SqlNodeType.Unary && ((SqlUnary)visitedLeft).Argument is SqlColumn)
                 {
                     if (visitedRight.Type == SqlNodeType.Constant)
                         ResolveTypeOfConstant((SqlConstant)visitedRight, (SqlColumn)((SqlUnary)visitedLeft).Argument);
