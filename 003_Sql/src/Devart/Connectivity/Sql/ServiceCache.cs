@@ -92,6 +92,10 @@ namespace Devart.Connectivity.Sql
         lock (this.entries)
         {
           ServiceCache.ConnectionPool.Entry entry = this.entries.Values.FirstOrDefault((ServiceCache.ConnectionPool.Entry x) => x.Connection == connection);
+          if (entry == null)
+          {
+            return;
+          }
           entry.RefCount--;
           if (entry.RefCount == 0)
           {
@@ -160,11 +164,11 @@ namespace Devart.Connectivity.Sql
               if (!string.IsNullOrEmpty(cmd.Parameters[i].ParameterName) && cmd.Parameters[i].ParameterName.StartsWith("?"))
               {
                 int index = int.Parse(cmd.Parameters[i].ParameterName.TrimStart(new char[] { '?' })) - 1;
-                cmd.Parameters[i].Value = parameters[index].Value;
+                cmd.Parameters[i].Value = this.GetCorrectedValue(cmd.Parameters[i].DbType, parameters[index].Value);
               }
               else
               {
-                cmd.Parameters[i].Value = parameters[cmd.Parameters[i].ParameterName].Value;
+                cmd.Parameters[i].Value = this.GetCorrectedValue(cmd.Parameters[i].DbType, parameters[cmd.Parameters[i].ParameterName].Value);
               }
             }
           }
@@ -254,7 +258,7 @@ namespace Devart.Connectivity.Sql
           using (SQLiteCommand cmd = this.CreateCommand())
           {
             cmd.Connection = conn;
-            while (await parameters.NextAsync(cancellationToken).ConfigureAwait(false))
+            while (parameters != null && await parameters.NextAsync(cancellationToken).ConfigureAwait(false))
             {
               if (buffer == null)
               {
@@ -308,7 +312,7 @@ namespace Devart.Connectivity.Sql
           using (SQLiteCommand cmd = this.CreateCommand())
           {
             cmd.Connection = conn;
-            while (parameters.Next())
+            while (parameters != null && parameters.Next())
             {
               if (buffer == null)
               {
@@ -474,8 +478,7 @@ namespace Devart.Connectivity.Sql
             {
               if (cmd.Parameters[j].SQLiteType == SQLiteType.DateTime && row[j] is DateTime)
               {
-                cmd.Parameters[j].SQLiteType = SQLiteType.Text;
-                cmd.Parameters[j].Value = ((DateTime)row[j]).TimeOfDay.ToString();
+                cmd.Parameters[j].Value = (DateTime)row[j];
               }
               else
               {
@@ -500,8 +503,7 @@ namespace Devart.Connectivity.Sql
             {
               if (cmd.Parameters[j].SQLiteType == SQLiteType.DateTime && row[j] is DateTime)
               {
-                cmd.Parameters[j].SQLiteType = SQLiteType.Text;
-                cmd.Parameters[j].Value = ((DateTime)row[j]).TimeOfDay.ToString();
+                cmd.Parameters[j].Value = (DateTime)row[j];
               }
               else
               {
@@ -531,9 +533,9 @@ namespace Devart.Connectivity.Sql
           case TypeCode.Boolean:
             return DbType.Boolean;
           case TypeCode.Char:
-            break;
+            return DbType.String;
           case TypeCode.SByte:
-            break;
+            return DbType.SByte;
           case TypeCode.Byte:
             return DbType.Byte;
           case TypeCode.Int16:
@@ -549,11 +551,11 @@ namespace Devart.Connectivity.Sql
           case TypeCode.UInt64:
             return DbType.UInt64;
           case TypeCode.Single:
-            break;
+            return DbType.Single;
           case TypeCode.Double:
             return DbType.Double;
           case TypeCode.Decimal:
-            break;
+            return DbType.Decimal;
           case TypeCode.DateTime:
             if (!string.IsNullOrEmpty(typeName))
             {
