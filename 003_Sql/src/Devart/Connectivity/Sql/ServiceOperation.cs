@@ -78,7 +78,7 @@ namespace Devart.Connectivity.Sql
 
         protected virtual Task<IResultSet> BulkExecuteRemoteAsync(IBulkParameters parameters, CancellationToken cancellationToken = default(CancellationToken))
         {
-            return base.BulkExecuteAsync(parameters);
+            return base.BulkExecuteAsync(parameters, cancellationToken);
         }
 
         public IResultSet Execute(IParameters parameters = null, SqlOperationBehavior behavior = SqlOperationBehavior.Default)
