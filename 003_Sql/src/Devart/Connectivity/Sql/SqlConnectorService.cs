@@ -216,17 +216,17 @@ namespace Devart.Connectivity.Sql
         c = comm[i];
         switch (c)
         {
-          // Only a newline or a tab ends a line comment.
+          // Only a newline ends a line comment.
           case '\n':
-          case '\t':
             inLineComment = false;
             break;
 
           // Identifiers should be skipped
           case '\"':
-          // Double quotes and backticks toggle identifier mode whatever the other states are.
+          // Double quotes and backticks toggle identifier mode outside comments and strings.
           case '`':
-            inIdentifier = !inIdentifier;
+            if (!(inLineComment || inBlockComment || inString))
+              inIdentifier = !inIdentifier;
             break;
 
           // Test for comment mode
@@ -303,7 +303,7 @@ namespace Devart.Connectivity.Sql
                 if (!result.ContainsKey(name))
                   result.Add(name, DbType.String);
               }
-              i = endIndex;
+              i = endIndex - 1;
             }
             break;
         }
