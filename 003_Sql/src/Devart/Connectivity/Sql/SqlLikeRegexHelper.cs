@@ -10,7 +10,7 @@ namespace Devart.Connectivity.Sql
 
     private const string likeContainsWithRegExPattern = "^(%)([^%_]+)(%)$";
 
-    private const string likeEqualsRegExPattern = "^[^%]+$";
+    private const string likeEqualsRegExPattern = "^[^%_]+$";
 
     public static bool IsStartsWith(string pattern)
     {
