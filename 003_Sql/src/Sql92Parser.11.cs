@@ -64,6 +64,7 @@ public partial class Sql92Parser : SqlParser
         "MemoryCapacity", 
         "EOL", 
         "Delta", 
+        "<unnamed>", 
         "'~'", 
         "'-'", 
         "'+'", 
