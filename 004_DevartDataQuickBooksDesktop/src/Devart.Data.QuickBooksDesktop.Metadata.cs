@@ -116,10 +116,6 @@ namespace Devart.Data.QuickBooksDesktop {
     checkLineEquityClassRefEnumField.NotNullOrEmptyOnUpdate = true;
     CreateField(checkLineEquityClassRefEnumField, @"ClassID");
     QuickBooksDesktopMetadataField checkLineEquityFullName = CreateField(checkLineObj, @"FullName", @"EquityListRef", @"FullName", NativeType.String, 34, false, 40, true);
-    QuickBooksDesktopMetadataField checkLineEquityClassRefFull = CreateField(checkLineObj, @"ClassRef", @"FullName", @"EquityListRef", NativeType.String, 35, false, 255, true);
-    QuickBooksDesktopMetadataField checkLineEquityClassRef = CreateField(checkLineObj, @"ClassRef", @"ListID", @"EquityListRef", NativeType.Enum, 36, false, 100, true);
-    checkLineEquityClassRef.NotNullOrEmptyOnUpdate = true;
-    CreateField(checkLineEquityClassRef, @"ClassID");
 
     QuickBooksDesktopMetadataField checkLineObjEquityRestrict = CreateField(checkLineObj, @"EquityTxnLineRestrictionRef", NativeType.Enum, 37, false, 100, false);
     CreateField(checkLineObjEquityRestrict, @"EquityTxnLineRestrictionID");
