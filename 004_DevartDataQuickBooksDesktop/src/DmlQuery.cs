@@ -42,7 +42,7 @@ namespace Devart.Data.QuickBooksDesktop
             new string('0', CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalDigits),
             CultureInfo.CurrentCulture.NumberFormat);
         else
-          return Convert.ToDecimal(value, CultureInfo.InvariantCulture).ToString("0.", CultureInfo.CurrentCulture.NumberFormat);
+          return Convert.ToDecimal(value, CultureInfo.InvariantCulture).ToString(CultureInfo.CurrentCulture.NumberFormat);
       return base.FormatValue(value, primitiveType, metadataArgument);
     }
 
