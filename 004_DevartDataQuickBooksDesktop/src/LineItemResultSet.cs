@@ -77,7 +77,7 @@ namespace Devart.Data.QuickBooksDesktop
                                 {
                                     row.Add(new XElement(XName.Get(classesTag), row.Name == headTag));
                                     if (row.Name == headTag)
-                                        row.Add(new XElement(XName.Get("HeadDescription"), row.Element(XName.Get("HeadDescription")).Value));
+                                        row.Add(new XElement(XName.Get("HeadDescription"), current.Element(XName.Get("HeadDescription"))?.Value));
                                 }
                             }
                             if (hasHeadInfo)
