@@ -309,7 +309,7 @@ namespace Devart.Data.QuickBooksDesktop {
 			this.CreateField(InvoiceLine, "HourlyrateInvoice", NativeType.Price, 38, 15, true);
 			this.CreateField(InvoiceLine, "XIDAs", NativeType.Quantity, 39, 15, true);
 			this.CreateField(InvoiceLine, "YBase", NativeType.Quantity, 40, 15, true);
-			this.CreateField(InvoiceLine, "CreatorID", NativeType.String, 40, false, 38, true).Updateable = false;
+			this.CreateField(InvoiceLine, "CreatorID", NativeType.String, 41, false, 38, true).Updateable = false;
 		}
 		private void CreateItemObject() {
 			QuickBooksDesktopMetadataObject obj = GetObject("Item", true, true, true, 2);
