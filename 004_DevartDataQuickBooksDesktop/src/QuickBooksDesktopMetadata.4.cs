@@ -19,7 +19,7 @@ namespace Devart.Data.QuickBooksDesktop
       field.Filterable = true;
       field.Filter = new ScopeFilter(ScopeOption.ScopeExpression, PredicateScope.One)
       {
-        Child = new SimpleFilter("ListID", null, QueryFilters.Equals | QueryFilters.In, FilterPriority.High)
+        Child = new SimpleFilter("TxnIDList", null, QueryFilters.Equals | QueryFilters.In, FilterPriority.High)
       };
       field = (QuickBooksDesktopMetadataField)metadataObject.Fields.Single(f => f.Name == "MetaData");
       field.Filterable = true;
@@ -189,7 +189,7 @@ namespace Devart.Data.QuickBooksDesktop
       AddObjectReferenceField(metadataObject, "FromAccountRefFullName", "FullName", "FromAccountRef", NativeType.String, 6, false, 41, false);
       AddCompositeFields(metadataObject, "ClassRef", "Account", 7);
       AddObjectReferenceField(metadataObject, "ToAccountRefListID", "ListID", "ToAccountRef", NativeType.String, 17, false, 100, false)
-        .ReferncedObject = "Template";
+        .ReferncedObject = "Account";
       AddObjectReferenceField(metadataObject, "ToAccountRefFullName", "FullName", "ToAccountRef", NativeType.String, 18, false, 159, false);
       field = AddField(metadataObject, "TxnDate", NativeType.Date, 19, false, 0, false);
       field = AddField(metadataObject, "DueDate", NativeType.Date, 20, false, 0, false);
@@ -208,7 +208,7 @@ namespace Devart.Data.QuickBooksDesktop
       field = AddField(metadataObject, "ExchangeRate", NativeType.String, 28, false, 4095, true);
       AddField(metadataObject, "IsRecurring", NativeType.Boolean, 29, false, 0, true).NotNullOrEmptyOnUpdate = true;
       field = AddObjectReferenceField(metadataObject, "ItemRefListID", "ListID", "ItemRef", NativeType.String, 30, false, 100, true);
-      field = AddObjectReferenceField(metadataObject, "ItemRefFullName", "FullName", "ItemRef", NativeType.String, 3, false, 159, true);
+      field = AddObjectReferenceField(metadataObject, "ItemRefFullName", "FullName", "ItemRef", NativeType.String, 31, false, 159, true);
       field = AddField(metadataObject, "IsIncludeInAmount", NativeType.Boolean, 32, 0, true);
       AddField(metadataObject, "LineAmount", NativeType.Decimal, 33, false, 0, true).NotNullOrEmptyOnUpdate = true;
       field = AddField(metadataObject, "Status", NativeType.String, 34, false, 38, true);
