@@ -100,7 +100,7 @@ namespace Devart.Data.QuickBooksDesktop {
 
       AddField(metaObject, "CustomerID", "Customer", "ListID", NativeType.String, 6, false, 100, false).ReferncedObject = "Customer";
       AddField(metaObject, "CustomerName", "Customer", "ListID", NativeType.String, 7, false, 159, false);
-      AddField(metaObject, "TotalAmount", NativeType.Decimal, 13, 0, false);
+      AddField(metaObject, "TotalAmount", NativeType.Decimal, 15, 0, false);
       AddField(metaObject, "CreditRemainingName", "Account", "ListID", NativeType.String, 8, false, 100, false).ReferncedObject = "Account";
       AddField(metaObject, "CreditRemainingAccountName", "Account", "ListID", NativeType.String, 9, false, 159, false);
       AddField(metaObject, "CreditRemaining", NativeType.Decimal, 10, 0, false);
@@ -358,7 +358,7 @@ namespace Devart.Data.QuickBooksDesktop {
       serialNumber.LineTypes = FieldLineTypes.Line;
       serialNumber.NotNullOrEmptyOnUpdate = true;
       var lotNumber = AddField(metaObject, "LotNumber", NativeType.String, 25, false, 40, true);
-      lotNumber.ExclusiveUpdate = new OrAggregate("SerialOrLotNumber", 0, null, false, null);
+      lotNumber.ExclusiveUpdate = new OrAggregate("SerialOrLotNumber", 1, null, false, null);
       lotNumber.LineTypes = FieldLineTypes.Line;
       lotNumber.NotNullOrEmptyOnUpdate = true;
       AddField(metaObject, "Comment", NativeType.String, 26, 1099, true);
