@@ -436,7 +436,7 @@ namespace Devart.Data.QuickBooksDesktop
             QuickBooksDesktopMetadataField paymentMethodField = AddField(obj, Schema.Fields.PaymentMethod.ServiceName, NativeType.Enum, 73, false, 100, false);
             SetEnumValues(paymentMethodField, "Cash");
             paymentMethodField.NotNullOrEmptyOnUpdate = true;
-            AddField(obj, Schema.Common.OpenBalance.ServiceName, NativeType.Date, 74, false, 0, true).NotNullOrEmptyOnUpdate = true;
+            AddField(obj, Schema.Common.OpenBalance.ServiceName, NativeType.Decimal, 74, false, 0, true).NotNullOrEmptyOnUpdate = true;
             AddField(obj, Schema.Fields.OpenBalanceDate.ServiceName, NativeType.Date, 75, false, 0, true).NotNullOrEmptyOnUpdate = true;
             AddField(obj, Schema.Fields.EmailBccEmailAddress.ServiceName, NativeType.Date, 76, false, 0, true).NotNullOrEmptyOnUpdate = true;
             AddField(obj, Schema.Fields.DefaultShipMethodRefListId.ServiceName, NativeType.String, 77, false, 99, true);
