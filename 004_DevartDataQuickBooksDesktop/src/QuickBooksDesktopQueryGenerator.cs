@@ -209,7 +209,7 @@ namespace Devart.Data.QuickBooksDesktop {
           if (condition.Left.Type != SqlNodeType.Column || ((SqlColumn)condition.Left).Name != "ISACTIVE") {
             throw new NotSupportedException(";ye2NiH;n;gagniH^p5rya1fj(`mibge`4ififv2`6jlldf7df`9okepfr3eo:gm3`1`keldmDi_bfeoms>r[e`4d~!");
           }
-          if (((SqlConstant)condition.Right).Value == null || !(Convert.ToBoolean(((SqlConstant)condition.Right).Value))) {
+          if (condition.Right.Type != SqlNodeType.Constant || ((SqlConstant)condition.Right).Value == null || !(Convert.ToBoolean(((SqlConstant)condition.Right).Value))) {
             throw new NotSupportedException(";ye2NiH;n;gagniH^p5rya1fj(`mibge`4ififv2`6jlldf7df`9okepfr3eo:gm3`1`keldmDi_bfeoms>r[e`4d~!");
           }
           SqlNode bin = condition.Right;
@@ -257,7 +257,7 @@ namespace Devart.Data.QuickBooksDesktop {
         if (condition.Left.Type != SqlNodeType.Column || ((SqlColumn)condition.Left).Name != "ISBILLPAID") {
           throw new NotSupportedException(";ye2NiH;n;gagniH^p5rya1fj(`mibge`4ififv2`6jlldf7df`9okepfr3eo:gm3`1`keldmDi_bfeoms>r[e`4d~!");
         }
-        if (((SqlConstant)condition.Right).Value == null || !(Convert.ToBoolean(((SqlConstant)condition.Right).Value))) {
+        if (condition.Right.Type != SqlNodeType.Constant || ((SqlConstant)condition.Right).Value == null || !(Convert.ToBoolean(((SqlConstant)condition.Right).Value))) {
           throw new NotSupportedException(";ye2NiH;n;gagniH^p5rya1fj(`mibge`4ififv2`6jlldf7df`9okepfr3eo:gm3`1`keldmDi_bfeoms>r[e`4d~!");
         }
         condition = (SqlBinary)condition.Left;
@@ -287,11 +287,17 @@ namespace Devart.Data.QuickBooksDesktop {
         xmlQuery.StartTagBody();
         xmlQuery.BeginTagValue("FromModifiedDate", String.Empty);
         xmlQuery.StartTagBody();
-        xmlQuery.AppendPlaceholder(parameters.GetOrdinal(((SqlParameter)bin3).Name));
+        if (bin3.Type == SqlNodeType.Constant)
+          AppendWhereValue(xmlQuery, bin3, parameters, (QuickBooksDesktopMetadataField)this.metadataObject.GetField("TRANSACTIONDATE"));
+        else
+          xmlQuery.AppendPlaceholder(parameters.GetOrdinal(((SqlParameter)bin3).Name));
         xmlQuery.EndTag();
         xmlQuery.BeginTagValue("ToModifiedDate", String.Empty);
         xmlQuery.StartTagBody();
-        xmlQuery.AppendPlaceholder(parameters.GetOrdinal(((SqlParameter)bin4).Name));
+        if (bin4.Type == SqlNodeType.Constant)
+          AppendWhereValue(xmlQuery, bin4, parameters, (QuickBooksDesktopMetadataField)this.metadataObject.GetField("TRANSACTIONDATE"));
+        else
+          xmlQuery.AppendPlaceholder(parameters.GetOrdinal(((SqlParameter)bin4).Name));
         xmlQuery.EndTag();
         xmlQuery.EndTag();
         xmlQuery.BeginTagValue("IncludeLineItems", String.Empty);
@@ -310,7 +316,7 @@ namespace Devart.Data.QuickBooksDesktop {
           GenerateSpecialWhere(xmlQuery, select, parameters);
         }
         else if (metadataObject.Name == "PaymentMethodFilter") {
-          if (select.Where.Type != SqlNodeType.Column || ((SqlBinary)select.Where).Left.Type != SqlNodeType.Column && ((SqlColumn)((SqlBinary)select.Where).Left).Name != "ISCCPAYMENT")
+          if (select.Where == null || select.Where.Type != SqlNodeType.Column || ((SqlColumn)select.Where).Name != "ISCCPAYMENT")
             throw new NotSupportedException(";ye2NiH;n;gagniH^p5rya1fj(`mibge`4ififv2`6jlldf7df`9okepfr3eo:gm3`1`keldmDi_bfeoms>r[e`4d~!");
 
           xmlQuery.BeginTagValue("PaymentMethodType", String.Empty);
@@ -377,7 +383,7 @@ namespace Devart.Data.QuickBooksDesktop {
           case BinaryOperation.LessThanOrEquals:
             return "LessThanEqual";
           default:
-            return String.Empty;
+            throw new ArgumentException(String.Format(CultureInfo.InvariantCulture, "Binary operation {0} is not allowed in this context.", operation));
         }
       }
 
