@@ -173,9 +173,9 @@ namespace Devart.Data.QuickBooksDesktop
         }
 
         /// <summary>
-        /// Parses decimal text with the current culture and allows surrounding whitespace, a sign,
+        /// Parses decimal text with the invariant culture and allows surrounding whitespace, a sign,
         /// a decimal point, thousands separators and an exponent. For example, " -1,234.5 " gives
-        /// -1234.5 under a culture with comma grouping and a dot decimal point. If that parse
+        /// -1234.5, with comma grouping and a dot decimal point. If that parse
         /// raises FormatException, the base converter handles the value instead.
         /// </summary>
         internal class QuickBooksDesktopBooleanConverter : DecimalConverter
@@ -189,7 +189,7 @@ namespace Devart.Data.QuickBooksDesktop
             {
                 try
                 {
-                    return decimal.Parse((string)value, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, NumberFormatInfo.CurrentInfo);
+                    return decimal.Parse((string)value, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, NumberFormatInfo.InvariantInfo);
                 }
                 catch (FormatException)
                 {
