@@ -257,7 +257,7 @@ namespace Devart.Data.QuickBooksDesktop
 
 			public override string Format(IParameters parameters)
 			{
-				return SelectXmlQuery.ParseSurrogateKey(parameters[this.Index].Value, this.parentPart);
+				return System.Security.SecurityElement.Escape(SelectXmlQuery.ParseSurrogateKey(parameters[this.Index].Value, this.parentPart));
 			}
 		}
 	}
