@@ -216,6 +216,8 @@ namespace Devart.RestClient {
         message = ex.Message;
       if (ex.Response != null) {
         var webResponse = (HttpWebResponse)ex.Response;
+        // Closing the stream frees the connection; disposing the response would hide its StatusCode from callers.
+        using var errorStream = webResponse.GetResponseStream();
         if (webResponse.ContentType != null && webResponse.ContentType.Contains("json")) {
           string body = ReadResponseString(webResponse);
           JContainer errorBody = SafeParseJson<JContainer>(body, false, responseBody => {
@@ -325,6 +327,7 @@ namespace Devart.RestClient {
 
         if (ex.Response != null) {
           response = (HttpWebResponse)ex.Response;
+          using var errorStream = response.GetResponseStream();
           if (response.ContentType != null && response.ContentType.Contains("json")) {
             string responseBody = await ReadResponseStringAsync(response, cancellationToken).ConfigureAwait(false);
             JContainer error = SafeParseJson<JContainer>(responseBody, false, body => {
