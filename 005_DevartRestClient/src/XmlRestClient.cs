@@ -138,7 +138,10 @@ namespace Devart.RestClient
                   throw new XmlRestServiceException(message, ex, response.StatusCode, null);
                 }
                 else
+                {
+                  response.Close();
                   throw new XmlRestServiceException(message, ex, response.StatusCode, null);
+                }
 					}
 					else
 						throw new XmlRestServiceException(message, ex);
@@ -205,7 +208,10 @@ namespace Devart.RestClient
 								throw new XmlRestServiceException(message, ex, response.StatusCode, null);
 							}
 							else
+							{
+								response.Close();
 								throw new XmlRestServiceException(message, ex, response.StatusCode, null);
+							}
 					}
 					else
 						throw new XmlRestServiceException(message, ex);
