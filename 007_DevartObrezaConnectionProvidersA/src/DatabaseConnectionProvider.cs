@@ -108,7 +108,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
                             {
                                 return true;
                             }
-                        }).Select(schema => ProcessTableMetadata(schema, CastValueFromSchemaTable<bool>(schema[En.d(27)]))).
+                        }).Select(schema => ProcessTableMetadata(schema, schema.Table.Columns.Contains(En.d(27)) && CastValueFromSchemaTable<bool>(schema[En.d(27)]))).
                         ToList();
 
                     ObjectDto foundObject = null;
@@ -442,7 +442,8 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
         protected virtual FieldDto[] GetColumns(DbConnection connection, string objectName)
         {
             #region MyRegion
-            DbCommand cmd = connection.CreateCommand();
+            using (DbCommand cmd = connection.CreateCommand())
+            {
             cmd.CommandType = CommandType.TableDirect;
             // The name goes through the connection's SQL generator to form a table name usable
             // with TableDirect.
@@ -453,6 +454,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
                 schema = reader.GetSchemaTable();
             }
             return ProcessColumnsMetadata(SortColumnsSchema(schema)).ToArray();
+            }
             #endregion
         }
 
@@ -463,7 +465,8 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
         {
             #region MyRegion
             List<RelationDto> list = new List<RelationDto>();
-            DbCommand cmd = connection.CreateCommand();
+            using (DbCommand cmd = connection.CreateCommand())
+            {
             cmd.CommandText = CreateForeignKeysSql(connection, name, child);
             if (!string.IsNullOrEmpty(cmd.CommandText))
             {
@@ -475,6 +478,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
                         list.Add(relationDto);
                     }
                 }
+            }
             }
             #endregion
             return list.ToArray();
