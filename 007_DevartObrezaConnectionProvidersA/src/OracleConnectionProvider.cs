@@ -280,6 +280,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
 				case "int8":
 					return "NUMBER";
 				case "character":
+					return "CHAR";
 				case "integer":
 					return "NUMBER";
 				case "datetime":
@@ -421,7 +422,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
 		{
 			if (type == typeof(DateTime))
 			{
-				if (providerTypeName == "TIMESTAMP WITH LOCAL TIME ZONE" || providerTypeName == "DATE")
+				if (providerTypeName == "TIMESTAMP WITH LOCAL TIME ZONE" || providerTypeName == "TIMESTAMP WITH TIME ZONE")
 					return ProviderDataType.DateTimeOffset;
 				else
 					// timestamp
@@ -472,9 +473,10 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
 		public override bool NeedSpecificConverter(DataRow schema)
 		{
 			int providerType = (int)schema[SchemaTableColumn.ProviderType];
-			int length = (int)schema[SchemaTableColumn.ColumnSize];
-			int precision = (short)schema[SchemaTableColumn.NumericPrecision];
-			int scale = (short)schema[SchemaTableColumn.NumericScale];
+			var size = schema[SchemaTableColumn.ColumnSize];
+			int length = size == DBNull.Value || size == null ? 0 : (int)size;
+			int precision = (size = schema[SchemaTableColumn.NumericPrecision]) == DBNull.Value || size == null ? 0 : (short)size;
+			int scale = (size = schema[SchemaTableColumn.NumericScale]) == DBNull.Value || size == null ? 0 : (short)size;
 			ProviderDataType etlType = GetEtlDataType(providerType, ref length, ref precision, ref scale);
 
 			if (etlType == ProviderDataType.Decimal && providerType == (int)OracleDbType.Number)
@@ -557,7 +559,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
 				return String.Format(@"SELECT p.TABLE_NAME AS TABLE_NAME
 								FROM ALL_CONSTRAINTS r
 								INNER JOIN ALL_CONSTRAINTS p ON p.CONSTRAINT_NAME = r.R_CONSTRAINT_NAME AND p.OWNER = r.R_OWNER
-								WHERE r.CONSTRAINT_TYPE = 'R' AND r.OWNER = '{0}' AND r.R_OWNER = '{0}' AND r.R_CONSTRAINT_NAME = '{1}'
+								WHERE r.CONSTRAINT_TYPE = 'R' AND r.OWNER = '{0}' AND r.R_OWNER = '{0}' AND r.TABLE_NAME = '{1}'
 
 
 UNION
