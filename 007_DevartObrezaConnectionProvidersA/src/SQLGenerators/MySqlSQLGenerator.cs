@@ -117,7 +117,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
                 throw new NotSupportedException("Can't retrieve inserted value for not integer auto increment column");
             }
             str.Append(Quote(pkColumn.Column));
-            str.Append("=0");
+            str.Append(" = LAST_INSERT_ID()");
         }
 
         public override string ParameterPrefix
@@ -178,7 +178,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
                 keyName = String.Format("{0}2{1}_{2}_{3}",
                     tableName.Substring(0, tableName.Length > 15 ? 15 : tableName.Length),
                     referencedTableName.Substring(0, referencedTableName.Length > 15 ? 15 : referencedTableName.Length),
-                    hashCode.ToString().PadLeft(11, '0'), keyColumn.ToString().PadLeft(13, '0'));
+                    hashCode.ToString().PadLeft(11, '0'), keyColumn.Substring(0, keyColumn.Length > 19 ? 19 : keyColumn.Length).PadLeft(13, '0'));
             }
             return keyName;
         }
@@ -191,7 +191,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
             builder.Append(GetValidTableName(toTable.Name));
             builder.Append(" SELECT ");
             builder.Append(GetValidTableName(fromTable.Name));
-            builder.Append(".");
+            builder.Append(".*");
             builder.Append(", ");
             if(keyColumns?.Count() > 0)
             {
@@ -267,7 +267,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
                 case "varchar":
                 case "nvarchar":
                 case "varbinary":
-                    maxLength = (maxLength > 0 && maxLength <= 255) ? maxLength : 255;
+                    maxLength = (maxLength > 0 && (maxLength <= 255 || validServerDataTypeName.ToLower() == "varbinary")) ? maxLength : 255;
                     if (maxLength > 0)
                     {
                         commonTypeNameBuilder.Append('(');
@@ -328,6 +328,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
                         }
                         break;
 
+                    case "varbinary":
                     case "binary":
                         if (column.Length > 255)
                         {
@@ -412,6 +413,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
                             return;
                         }
                     }
+                    base.WriteFunction(sourceTables, str, function);
                     break;
                 case "Abs":
                     WriteFunctionCall(sourceTables, str, "ABS", function.Values);
@@ -678,7 +680,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
 
         public override string GetFK_GetNameText(string childTableName, RelationDto relation)
         {
-            return String.Format("SELECT CONSTRAINT_NAME FROM INFORMATION_SCHEMA.KEY_COLUMN_USAGE WHERE TABLE_NAME = {0} AND COLUMN_NAME = {1} AND REFERENCED_TABLE_NAME IS NOT NULL", GetValidTableName(childTableName), GetValidName(relation.Column));
+            return String.Format("SELECT CONSTRAINT_NAME FROM INFORMATION_SCHEMA.KEY_COLUMN_USAGE WHERE TABLE_NAME = '{0}' AND COLUMN_NAME = '{1}' AND REFERENCED_TABLE_NAME IS NOT NULL", EscapeSingleQuote(Unquote(childTableName)), EscapeSingleQuote(Unquote(relation.Column)));
         }
 
         public override string GetFK_DropText(string childTableName, string constraintName)
