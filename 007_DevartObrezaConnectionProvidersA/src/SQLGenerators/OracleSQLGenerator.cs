@@ -422,7 +422,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
                 string stringValue = value as string;
                 if (!string.IsNullOrEmpty(value as string))
                 {
-                    return o8L + stringValue + o8L;
+                    return o8L + EscapeSingleQuote(stringValue) + o8L;
                 }
             }
 
@@ -918,7 +918,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
 
         protected override FilterGroupDto PrepareFilterForPaging(FilterGroupDto filter, int limit, int offset, bool distinct, IEnumerable<OrderByColumn> orderBy)
         {
-            if (!IsOracle12c && limit > 0 && offset <= 0 && !distinct && orderBy == null)
+            if (!IsOracle12c && limit > 0 && offset <= 0 && !distinct && (orderBy == null || !orderBy.Any()))
             {
                 FilterGroupDto limitationExpr = CreateLimitationExpr(limit);
                 return FilterBuilder.AppendFilter(filter, GroupOperator.And, limitationExpr);
