@@ -21,8 +21,8 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
 
         public override string Quote(string name)
         {
-            if (IsQuoted(name) && name.Contains(".") && name.Select(ch => (char)ch).Count() > 2
-             || name.Contains(" ") || name.Contains("-") || SQLiteUtils.NeedQuote(name))
+            if (!IsQuoted(name) && (name.Contains(".") && name.Select(ch => (char)ch).Count() > 2
+             || name.Contains(" ") || name.Contains("-") || SQLiteUtils.NeedQuote(name)))
             {
                 return "\"" + name.Replace("\"", "\"\"") + "\"";
             }
@@ -191,16 +191,32 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
             switch (function.Name)
             {
                 case "ENDSWITH":
-                    this.WriteAggregateFunctionCall(sourceTables, str, "Max", function.Values);
+                    str.Append('(');
+                    WriteValue(sourceTables, str, function.Values[0], true);
+                    str.Append(" LIKE '%' || ");
+                    WriteValue(sourceTables, str, function.Values[1], true);
+                    str.Append(')');
                     break;
                 case "STARTSWITH":
-                    this.WriteAggregateFunctionCall(sourceTables, str, "Min", function.Values);
+                    str.Append('(');
+                    WriteValue(sourceTables, str, function.Values[0], true);
+                    str.Append(" LIKE ");
+                    WriteValue(sourceTables, str, function.Values[1], true);
+                    str.Append(" || '%')");
                     break;
                 case "ADDDAYS":
-                    this.WriteAggregateFunctionCall(sourceTables, str, "Avg", function.Values);
+                    str.Append("DATETIME(");
+                    WriteValue(sourceTables, str, function.Values[0], true);
+                    str.Append(", CAST(");
+                    WriteValue(sourceTables, str, function.Values[1], true);
+                    str.Append(" AS TEXT) || ' days')");
                     break;
                 case "ADDHOURS":
-                    this.WriteAggregateFunctionCall(sourceTables, str, "Sum", function.Values);
+                    str.Append("DATETIME(");
+                    WriteValue(sourceTables, str, function.Values[0], true);
+                    str.Append(", CAST(");
+                    WriteValue(sourceTables, str, function.Values[1], true);
+                    str.Append(" AS TEXT) || ' hours')");
                     break;
                 case "ABS":
                     this.WriteFunctionCall(sourceTables, str, "ABS", function.Values);
@@ -220,11 +236,10 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
                     this.WriteFunctionCall(sourceTables, str, function.Name.ToUpperInvariant(), function.Values);
                     break;
                 case "ATAN":
-                    this.WriteFunctionCall(sourceTables, str, "ATAN", new object[] { function.Values[1], function.Values[0] });
-                    str.Append(")");
+                    this.WriteFunctionCall(sourceTables, str, "ATAN", function.Values.Count > 1 ? new object[] { function.Values[1], function.Values[0] } : new object[] { function.Values[0] });
                     break;
                 case "SUBSTR":
-                    str.Append("SUBSTR");
+                    str.Append("SUBSTR(");
                     if (function.Values.Count >= 2)
                     {
                         WriteValue(sourceTables, str, function.Values[0], true);
@@ -296,7 +311,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
                     WriteValueList(sourceTables, str, function.Values, true);
                     str.Append(") - EXP(-");
                     WriteValueList(sourceTables, str, function.Values, true);
-                    str.Append(") AS FLOAT)");
+                    str.Append(")) AS FLOAT)");
                     break;
                 case "DATEADD":
                     str.Append("DATETIME(");
@@ -304,11 +319,9 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
                     str.Append(')');
                     break;
                 case "TANH":
-                    str.Append("DATETIME(");
+                    str.Append("CAST(TANH(");
                     WriteValueList(sourceTables, str, function.Values, true);
-                    str.Append(", ");
-                    WriteValueList(sourceTables, str, function.Values, true);
-                    str.Append(")");
+                    str.Append(") AS FLOAT)");
                     break;
                 case "SIN":
                     str.Append("SIN(");
@@ -321,7 +334,18 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
                     str.Append(')');
                     break;
                 case "TRUNCATE":
-                    WriteFunctionCall(sourceTables, str, "ROUND", function.Values);
+                    if (function.Values.Count > 1)
+                    {
+                        str.Append("(TRUNC((");
+                        WriteValue(sourceTables, str, function.Values[0], true);
+                        str.Append(") * POWER(10, ");
+                        WriteValue(sourceTables, str, function.Values[1], true);
+                        str.Append(")) / POWER(10, ");
+                        WriteValue(sourceTables, str, function.Values[1], true);
+                        str.Append("))");
+                    }
+                    else
+                        WriteFunctionCall(sourceTables, str, "TRUNC", function.Values);
                     break;
                 case "CURRENT_TIME":
                     str.Append("CURRENT_TIME");
@@ -361,10 +385,10 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
 
         private void WriteList(IDictionary<string, ObjectDto> sourceTables, StringBuilder str, List<ExpressionDto> values, string separator)
         {
-            str.Append("TRIM");
+            str.Append("TRIM(");
 
             if (values == null || values.Count == 0)
-                str.Append(" FROM ' ')");
+                str.Append("' '");
             else
                 WriteValue(sourceTables, str, values[0], true);
 
@@ -426,6 +450,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
                 case ProviderDataType.Date:
                 case ProviderDataType.DateTime:
                 default:
+                    WriteValue(sourceTables, str, value1, true);
                     return;
             }
             str.Append("CAST(");
