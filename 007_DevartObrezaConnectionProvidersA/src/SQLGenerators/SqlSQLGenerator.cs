@@ -86,25 +86,28 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
             sqlBuilder.AppendFormat(@"CREATE TABLE [dbo].[{0}] ({1}, CONSTRAINT [{2}] PRIMARY KEY CLUSTERED ({1}, [{0}_TrackingID] ASC))", validTrackingTableName, columnList, validTableName);
             sqlBuilder.AppendLine();
             sqlBuilder.AppendLine("GO");
-            sqlBuilder.AppendFormat(@"CREATE TRIGGER [{0}] ON [{1}] {2} INSERT AS {2} INSERT INTO [{3}] SELECT {4} FROM inserted;",
-                validTableName,
+            sqlBuilder.AppendFormat(@"CREATE TRIGGER [{0}] ON [{1}] {2} AS INSERT INTO [{3}] SELECT {4} FROM inserted;",
                 GetValidTableName(AppendSuffixToTableName(validTableName, "_TrackingInsert")),
+                validTableName,
                 string.Format("FOR INSERT", validTrackingTableName, deleteColumnList),
+                validTrackingTableName,
                 string.Format("*, {0}_TrackingID = newid()", validTrackingTableName, columnList));
             sqlBuilder.AppendLine();
             sqlBuilder.AppendLine("GO");
-            sqlBuilder.AppendFormat(@"CREATE TRIGGER [{0}] ON [{1}] {2} UPDATE AS {2} INSERT INTO [{3}] SELECT {4} FROM inserted;",
-                validTableName,
+            sqlBuilder.AppendFormat(@"CREATE TRIGGER [{0}] ON [{1}] {2} AS INSERT INTO [{3}] SELECT {4} FROM inserted;",
                 GetValidTableName(AppendSuffixToTableName(validTableName, "_TrackingUpdate")),
+                validTableName,
                 string.Format("FOR UPDATE", validTrackingTableName, deleteColumnList),
+                validTrackingTableName,
                 string.Format("*, {0}_TrackingID = newid()", validTrackingTableName, columnList));
             sqlBuilder.AppendLine();
             sqlBuilder.AppendLine("GO");
-            sqlBuilder.AppendFormat(@"CREATE TRIGGER [{0}] ON [{1}] {2} DELETE AS {2} INSERT INTO [{3}] SELECT {4} FROM deleted;",
-                validTableName,
+            sqlBuilder.AppendFormat(@"CREATE TRIGGER [{0}] ON [{1}] {2} AS INSERT INTO [{3}] SELECT {4} FROM deleted;",
                 GetValidTableName(AppendSuffixToTableName(validTableName, "_TrackingDelete")),
-                string.Format("FOR UPDATE", validTrackingTableName, deleteColumnList),
-                string.Format("*, {0}_TrackingID = newid() FROM deleted", validTrackingTableName, columnList));
+                validTableName,
+                string.Format("FOR DELETE", validTrackingTableName, deleteColumnList),
+                validTrackingTableName,
+                string.Format("*, {0}_TrackingID = newid()", validTrackingTableName, columnList));
             return sqlBuilder.ToString();
         }
 
@@ -288,7 +291,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
                     || column.DataType == ProviderDataType.Time
                     || column.DataType == ProviderDataType.TimeStamp)
                 && (_version.Major > 8 
-                        || (column.Properties != null && column.Properties.GetOrDefault<bool>("ForceMax", false))))
+                        && (column.Properties != null && column.Properties.GetOrDefault<bool>("ForceMax", false))))
             {
                 return "varchar(max)";
             }
@@ -369,7 +372,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
                 {
                     if (oper == ConditionOperator.Eq || oper == ConditionOperator.NotEq)
                     {
-                        return "_ISO-8859-1'" + SQLGenerator.EscapeSingleQuote(value) + "'";
+                        return "N'" + SQLGenerator.EscapeSingleQuote(value) + "'";
                     }
                 }
             }
@@ -573,11 +576,11 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
                     str.Append(")))");
                     break;
                 case SqlGeneratorConst.AtanhName:
-                    str.Append("(LOG(1 +(");
+                    str.Append("(.5*(LOG(1 +(");
                     WriteValueList(sourceTables, str, function.Values, true);
                     str.Append(")) - LOG(1-(");
                     WriteValueList(sourceTables, str, function.Values, true);
-                    str.Append(")*.5))");
+                    str.Append("))))");
                     break;
                 case SqlGeneratorConst.DayName:
                     str.Append("DATEPART(day, ");
@@ -963,7 +966,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
             {
                 throw new NotSupportedException("Cannot execute offset query as 'ROW_NUMBER() OVER(order by some_column)' function if there are no columns in query expression.");
             }
-            if (columnExpressions.Any(ce => ce == null))
+            if (columns.Any(c => c != null && !(c.Expression is ColumnRefDto) && string.IsNullOrEmpty(c.Label)))
             {
                 throw new NotSupportedException("Cannot execute offset query as 'ROW_NUMBER() OVER(order by some_column)' function if there are some columns which are not column references in query expression.");
             }
