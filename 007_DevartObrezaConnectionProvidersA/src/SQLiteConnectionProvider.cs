@@ -145,6 +145,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
 			}
 			catch (Exception ex)
 			{
+				conn.Dispose();
 				throw new ProviderException(ex.Message, ex);
 			}
 			return conn;
@@ -201,7 +202,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
 				int typeLength = row[global::f.bw(1819929396)] == DBNull.Value ? -1 : (int)row[global::f.bw(1819929396)];
 				length = row[global::f.bw(1819929355)] == DBNull.Value ? -1 : (int)row[global::f.bw(1819929355)];
 				int scale = row[global::f.bw(1819929568)] == DBNull.Value ? -1 : (int)row[global::f.bw(1819929568)];
-				if (dataType.ToLower() == global::f.bw(1819911181) || dataType.ToLower() == global::f.bw(1819915824) && length <= 0)
+				if ((dataType.ToLower() == global::f.bw(1819911181) || dataType.ToLower() == global::f.bw(1819915824)) && length <= 0)
 				{
 					length = 38;
 					scale = -1;
