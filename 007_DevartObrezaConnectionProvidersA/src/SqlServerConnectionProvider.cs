@@ -211,7 +211,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
                     return SqlSQLGenerator.InstanceAzure;
                 }
 
-                if (ver.Major == 8)
+                if (ver.Major == 10)
                 {
                     return SqlSQLGenerator.Instance2008;
                 }
@@ -361,6 +361,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
             }
             catch (Exception ex)
             {
+                cnn.Dispose();
                 throw new ProviderException(ex.Message, ex);
             }
 
