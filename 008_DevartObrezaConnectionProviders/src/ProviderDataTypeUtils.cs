@@ -10,7 +10,7 @@ namespace Devart.Obreza.ConnectionProviders
             switch (type)
             {
                 case SqlDbType.TinyInt:
-                    return ProviderDataType.DT_I2;
+                    return ProviderDataType.DT_UI1;
                 case SqlDbType.SmallInt:
                     return ProviderDataType.DT_I2;
                 case SqlDbType.Int:
