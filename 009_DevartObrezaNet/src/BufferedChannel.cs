@@ -597,8 +597,11 @@ namespace Devart.Obreza.Net
 				request.Payload = null;
 				if (!success && this.requests.TryRemove(request.Id, out request))
 				{
-					lock (request)
-						Monitor.Pulse(request);
+					if (request.As != null)
+						request.As.Set();
+					else
+						lock (request)
+							Monitor.Pulse(request);
 				}
 
 				return;
