@@ -42,8 +42,9 @@ namespace Devart.Obreza.Net
 
 		protected void OnChannelConnected(IChannel channel)
 		{
-			if (channel != null && this.onChannelConnected != null)
-				this.onChannelConnected(this, channel);
+			var handler = this.onChannelConnected;
+			if (channel != null && handler != null)
+				handler(this, channel);
 		}
 	}
 }
