@@ -262,6 +262,7 @@ namespace Devart.Obreza.Net
 							if ((object)o == (object)peeked)
 							{
 								this.toSend.Dequeue();
+								last = this.toSend.Count == 0;
 								if (this.toSend.Count > 0)
 									sendingAgain = this.toSend.Peek();
 							}
