@@ -45,14 +45,13 @@ namespace Devart.Obreza.Net
     protected static readonly ConcurrentDictionary<string, CounterData> counterConclusion =
       new ConcurrentDictionary<string, CounterData>();
 
-    private static bool enabled;
+    private static bool enabled = true;
     private static LogLevel level = LogLevel.Info;
     private static Func<Type, NetLog> create = NetLogFactory;
 
     protected NetLog(string source)
     {
       this.source = source;
-      Enabled = true;
     }
 
     private static NetLog NetLogFactory(Type type)
