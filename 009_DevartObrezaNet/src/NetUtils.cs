@@ -193,7 +193,9 @@ namespace Devart.Obreza.Net
         {
           hostName = data[0];
 
-          int.TryParse(data[1], out port);
+          int parsedPort;
+          if (int.TryParse(data[1], out parsedPort))
+            port = parsedPort;
         }
       }
     }
