@@ -144,6 +144,7 @@ namespace Devart.Obreza.Net.Tcp
 			catch (Exception e)
 			{
 				log.E(e, "Connection Error");
+				socket.Close();
 				this.OnConnected(false);
 				return;
 			}
