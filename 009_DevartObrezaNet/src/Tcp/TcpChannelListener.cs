@@ -33,9 +33,17 @@ namespace Devart.Obreza.Net.Tcp
 		public override void Start()
 		{
 			Socket listener = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-			listener.Bind(this.endPoint);
-			listener.Listen(int.MaxValue);
-			listener.BeginAccept(this.BeginAcceptCallback, listener);
+			try
+			{
+				listener.Bind(this.endPoint);
+				listener.Listen(int.MaxValue);
+				listener.BeginAccept(this.BeginAcceptCallback, listener);
+			}
+			catch
+			{
+				listener.Close();
+				throw;
+			}
 
 			this.socket = listener;
 		}
