@@ -239,6 +239,7 @@ namespace Devart.Obreza.Providers
                     return false;
                 }
 
+                this.reader.Dispose();
                 this.reader = await this.loadBatchData.Invoke().ConfigureAwait(false);
 
                 bool result = this.reader == null;
@@ -253,6 +254,10 @@ namespace Devart.Obreza.Providers
                 }
                 if (result)
                 {
+                    if (this.reader != null)
+                    {
+                        this.reader.Dispose();
+                    }
                     this.reader = null;
 
                     if (this.isArray)
@@ -277,6 +282,11 @@ namespace Devart.Obreza.Providers
 
         public void Dispose()
         {
+            if (this.reader != null)
+            {
+                this.reader.Dispose();
+                this.reader = null;
+            }
         }
     }
 }
