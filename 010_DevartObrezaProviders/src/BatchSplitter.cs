@@ -25,7 +25,7 @@ namespace Devart.Obreza.Providers
 
 		public async Task<bool> MoveNextAsync(CancellationToken cancellationToken = default(CancellationToken))
 		{
-			return await _innerReader.ReadBatchAsync(new CancellationToken()).ConfigureAwait(false);
+			return await _innerReader.ReadBatchAsync(cancellationToken).ConfigureAwait(false);
 		}
 
 		private sealed class InnerReader : IObjectReader
