@@ -118,7 +118,7 @@ namespace Devart.Obreza.Providers
 						break;
 
 					case ObjectReaderToken.ArrayStart:
-						if (parents.Count > 0 && !propertyNameRead)
+						if (!isArray && parents.Count > 0 && !propertyNameRead)
 							ObjectBinaryWriter.WritePropertyName(ms, reader.GetName());
 
 						ObjectBinaryWriter.WriteStartArray(ms);
@@ -139,7 +139,7 @@ namespace Devart.Obreza.Providers
 						break;
 
 					case ObjectReaderToken.Null:
-						if (!propertyNameRead)
+						if (!isArray && !propertyNameRead)
 							ObjectBinaryWriter.WritePropertyName(ms, reader.GetName());
 
 						ObjectBinaryWriter.WriteNull(ms);
