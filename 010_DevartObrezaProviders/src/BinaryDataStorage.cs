@@ -91,7 +91,7 @@ namespace Devart.Obreza.Providers
 
             case ObjectReaderToken.ArrayStart:
               depth++;
-              if (hasPropsStack.Count > 0 && !HasSchema)
+              if (!hasName && hasPropsStack.Count > 0 && !HasSchema)
                 ObjectBinaryWriter.WritePropertyName(writeStream, reader.GetName());
 
               ObjectBinaryWriter.WriteStartArray(writeStream);
@@ -114,7 +114,7 @@ namespace Devart.Obreza.Providers
               break;
 
             case ObjectReaderToken.Null:
-              if (!HasSchema)
+              if (!hasName && !HasSchema)
                 ObjectBinaryWriter.WritePropertyName(writeStream, reader.GetName());
 
               ObjectBinaryWriter.WriteNull(writeStream);
