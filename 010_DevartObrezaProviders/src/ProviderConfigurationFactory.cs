@@ -101,7 +101,7 @@ namespace Devart.Obreza.Providers
                     foreach (var depend in required[i].GetCustomAttributes(true).OfType<DependOnAttribute>().ToArray())
                     {
                         var value = type.GetProperty(depend.Name).GetValue(obj);
-                        var any = depend.Values.Any(o => value.Equals(o));
+                        var any = depend.Values.Any(o => Equals(value, o));
                         if (!any)
                         {
                             required.RemoveAt(i);
@@ -170,7 +170,7 @@ namespace Devart.Obreza.Providers
                 if (triggerAttr.Disabled)
                 {
                     triggers.RemoveAll(t => t.Name == normalName);
-                    disabled.Add(triggerAttr.Name);
+                    disabled.Add(normalName);
                 }
                 else if (!disabled.Any(n => n == normalName) && !triggers.Any(t => t.Name == normalName))
                 {
@@ -273,7 +273,7 @@ namespace Devart.Obreza.Providers
                 if (actionAttr.Disabled)
                 {
                     actions.RemoveAll(a => a.Name == normalName);
-                    disabled.Add(actionAttr.Name);
+                    disabled.Add(normalName);
                 }
                 else if (!disabled.Any(n => n == normalName) && !actions.Any(a => a.Name == normalName))
                 {
