@@ -129,7 +129,11 @@ namespace Devart.Obreza.Providers
 								dependOn.Add(new ProviderConnectionParameterDependOn { Property = dependOnPropertyName, Values = dependOnValues.ToArray() });
 						}
 						else
-							dependOn.Add(new ProviderConnectionParameterDependOn { Property = dependOnAttr.Name });
+						{
+							var dependOnProp = connectionPropertiesType.GetProperty(dependOnAttr.Name);
+							var dependOnPropertyName = ((PropertyAttribute)dependOnProp?.GetCustomAttributes(true).FirstOrDefault(x => x is PropertyAttribute))?.Property ?? dependOnProp?.Name.ToParameterNameString() ?? dependOnAttr.Name;
+							dependOn.Add(new ProviderConnectionParameterDependOn { Property = dependOnPropertyName });
+						}
 					}
 					parameter.DependOn = dependOn.Count > 0 ? dependOn.ToArray() : null;
 					var resolveAttr = (ResolveAttribute)attrs.FirstOrDefault(x => x is ResolveAttribute);
