@@ -92,11 +92,13 @@ namespace Devart.Obreza.Providers.AdoNet
 			var keyParameterValues = await GetCurrentRowParameterValues(parameters);
 
 			//create command
-			var command = GenerateDeleteCommand(connection, table, keyParameterValues, null);
-			if (command.CommandText.Length > 0)
+			using (var command = GenerateDeleteCommand(connection, table, keyParameterValues, null))
 			{
-				//execute command
-				result.RecordsAffected = await command.ExecuteNonQueryAsync();
+				if (command.CommandText.Length > 0)
+				{
+					//execute command
+					result.RecordsAffected = await command.ExecuteNonQueryAsync();
+				}
 			}
 
 			return result;
