@@ -31,7 +31,7 @@ namespace Devart.Obreza.Providers.AdoNet
                 this.fieldNames = new List<string>(fieldCount);
                 this.typeConverters = new Dictionary<int, ProviderTypeConverter>(fieldCount);
 
-                schema = reader.GetSchemaTable();
+                schema = reader.IsClosed ? new DataTable() : reader.GetSchemaTable();
                 for (int i = 0; i < fieldCount; i++)
                 {
                     string name = reader.GetName(i);
