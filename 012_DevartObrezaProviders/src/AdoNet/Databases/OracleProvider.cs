@@ -122,7 +122,7 @@ namespace Devart.Obreza.Providers.AdoNet.Databases
 
                 if (parameter != null)
                 {
-                    if (schema.IsEmpty)
+                    if (returningSchema == null || returningSchema.IsEmpty)
                     {
                         schema.Add(parameter.SourceColumn, AdoNetProviderExtensions.ToObjectReaderFieldType(ProviderDataTypeUtils.DbTypeToProviderDataType(parameter.DbType)));
                     }
