@@ -101,7 +101,7 @@ namespace Devart.Obreza.Providers.AdoNet.Databases
 		{
 			using (var tran = actionBehaviour == ProviderActionBehaviour.ReadInTransaction ? connection.Connection.BeginTransaction(): null)
 			{
-				var result = await base.ExecuteCommandText(connection, commandText, parameters, cancellationToken, properties, actionBehaviour, disposeProvider).ConfigureAwait(false);
+				var result = await base.ExecuteCommandText(connection, commandText, parameters, cancellationToken, properties, actionBehaviour, disposeProvider, bulkQuery).ConfigureAwait(false);
 				tran?.Rollback();
 				return result;
 			}
