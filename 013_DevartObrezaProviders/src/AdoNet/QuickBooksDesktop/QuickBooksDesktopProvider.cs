@@ -48,7 +48,7 @@ namespace Devart.Obreza.Providers.AdoNet.QuickBooksDesktop
 
 			public override string GenerateSelectDeleted(string metadataTableName, DateTime deletedFrom, bool deletedFromInclusive, DateTime deletedTo, bool deletedToInclusive, object connection = null)
 			{
-				return string.Format(" ;\r\nselect  '{0}' as 'Id', 'Deleted' as FlagType, cast(null as datetime) as FlagValue, cast (TimeDeleted as datetime) as ChangeDate from Deleted(unordered recursive nothread+noskip) where TimeDeleted >= '{1:s}' and TimeDeleted <= '{2:s}' and ObjectType = '{0}' and DeleteType = 'Purged' order by ChangeDate", metadataTableName.Replace(" ", string.Empty).Replace("'", "''"));
+				return string.Format(" ;\r\nselect  '{0}' as 'Id', 'Deleted' as FlagType, cast(null as datetime) as FlagValue, cast (TimeDeleted as datetime) as ChangeDate from Deleted(unordered recursive nothread+noskip) where TimeDeleted >= '{1:s}' and TimeDeleted <= '{2:s}' and ObjectType = '{0}' and DeleteType = 'Purged' order by ChangeDate", metadataTableName.Replace(" ", string.Empty).Replace("'", "''"), deletedFrom, deletedTo);
 			}
 
 			private static readonly HashSet<string> columnsToExcludeFromComparison = new HashSet<string>
@@ -96,6 +96,7 @@ namespace Devart.Obreza.Providers.AdoNet.QuickBooksDesktop
 				}
 				catch (Exception x)
 				{
+					qbConnection.Dispose();
 					throw new ProviderException(x.Message, x);
 				}
 				return qbConnection;
