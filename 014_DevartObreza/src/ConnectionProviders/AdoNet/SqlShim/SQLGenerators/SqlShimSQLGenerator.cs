@@ -62,7 +62,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.SqlShim.SQLGenerators
 
 		public override string GetUK_AddText(ObjectDto table, FieldDto[] columns)
 		{
-			var fastProviderUkName = "FK_" + table.Name;
+			var fastProviderUkName = "FK_" + table.Name + "_" + string.Join("_", columns.Select(column => column.Name));
 			var commaSeparatedColumns = string.Join(", ", columns.Select(column => Quote(column.Name)));
 			return string.Format("ALTER TABLE {1} ADD CONSTRAINT {0} UNIQUE({2})", Quote(fastProviderUkName), Quote(table.Name), commaSeparatedColumns);
 		}
@@ -412,6 +412,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.SqlShim.SQLGenerators
 					typeName = "BOOLEAN";
 					break;
 				default:
+					WriteValue(sourceTables, str, value);
 					return;
 			}
 
