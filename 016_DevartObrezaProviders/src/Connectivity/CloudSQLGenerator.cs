@@ -121,6 +121,7 @@ namespace Devart.Obreza.Providers.Connectivity
                     return "TEXT";
                 case ProviderDataType.SByte:
                     return "TINYINT";
+                case ProviderDataType.Byte:
                 case ProviderDataType.Int16:
                     return "INT16";
                 case ProviderDataType.UInt32:
@@ -391,6 +392,7 @@ namespace Devart.Obreza.Providers.Connectivity
                 case ProviderDataType.WVarChar:
                 case ProviderDataType.Memo:
                 case ProviderDataType.WMemo:
+                case ProviderDataType.Xml:
                     dTypeName = "text";
                     break;
                 case ProviderDataType.SByte:
@@ -413,7 +415,6 @@ namespace Devart.Obreza.Providers.Connectivity
                 case ProviderDataType.Date:
                 case ProviderDataType.DBTimeStamp:
                 case ProviderDataType.Timestamp:
-                case ProviderDataType.Xml:
                 case ProviderDataType.DateTimeOffset:
                 case ProviderDataType.DBDateTime:
                     dTypeName = "datetime";
@@ -429,6 +430,7 @@ namespace Devart.Obreza.Providers.Connectivity
                     dTypeName = "blob";
                     break;
                 default:
+                    WriteValue(sourceTables, str, expr, true);
                     return;
             }
 
