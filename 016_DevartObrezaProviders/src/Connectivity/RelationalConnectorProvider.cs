@@ -403,7 +403,7 @@ namespace Devart.Obreza.Providers.Connectivity
 						relations.Add(relation);
 						if (relatedTable.HasParentRelations)
 						{
-							relations.AddRange(GetAllParentRelations(relatedTable, tables));
+							relations.AddRange(GetAllParentRelations(relatedTable, tables.Where(t => !ReferenceEquals(t, table))));
 						}
 					}
 				}
@@ -424,7 +424,7 @@ namespace Devart.Obreza.Providers.Connectivity
 						relations.Add(relation);
 						if (relatedTable.HasChildRelations)
 						{
-							relations.AddRange(GetAllChildRelations(relatedTable, tables));
+							relations.AddRange(GetAllChildRelations(relatedTable, tables.Where(t => !ReferenceEquals(t, table))));
 						}
 					}
 				}
