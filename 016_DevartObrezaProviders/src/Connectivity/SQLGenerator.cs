@@ -672,7 +672,7 @@ WHERE
                 WriteValueList(sourceTableAliases, sql, groupBy);
             }
 
-            if (having != null && having.Items.Count > 0)
+            if (having != null && !having.Disabled && having.Items.Count > 0)
             {
                 if (having.Items.Any(f => !f.Disabled))
                 {
@@ -2654,7 +2654,7 @@ WHERE
             if (value is DateTime)
             {
                 DateTime dt = (DateTime)value;
-                if (dType == ProviderDataType.Date || dType == ProviderDataType.DateTime2)
+                if (dType == ProviderDataType.Date)
                     return "'" + dt.ToString(DateFormat, provider) + "'";
                 
                 if (dType == ProviderDataType.Time || dType == ProviderDataType.SmallTime)
