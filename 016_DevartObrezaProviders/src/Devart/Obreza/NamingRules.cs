@@ -397,7 +397,7 @@ namespace Devart.Obreza
         if (NamingRules.SingularizeByRules(name, prefix, suffix, lowerSuffixName, false) != name)
           return name;
         if (lowerSuffixName[lowerSuffixName.Length - 1] != 's')
-          return name + "s";
+          return AppendSuffix(name, "s");
       }
 
       return name;
@@ -438,7 +438,7 @@ namespace Devart.Obreza
         TryReplaceSuffix(lowerSuffixName, new string[] { "ays", "eys", "iys", "oys", "uys" }, 1, string.Empty, out newWord) ||
         TryReplaceSuffix(lowerSuffixName, new string[] { "ies" }, 3, "y", out newWord) ||
         TryReplaceSuffix(lowerSuffixName, new string[] { "men" }, 2, "an", out newWord) ||
-        TryReplaceSuffix(lowerSuffixName, new string[] { "knives", "lives", "wives" }, 2, "fe", out newWord) ||
+        TryReplaceSuffix(lowerSuffixName, new string[] { "knives", "lives", "wives" }, 3, "fe", out newWord) ||
         TryReplaceSuffix(lowerSuffixName, new string[] { "alves", "elves", "olves", "eaves", "arves", "thieves", "loaves" }, 3, "f", out newWord) ||
         TryReplaceSuffix(lowerSuffixName, new string[] { "teeth" }, 4, "ooth", out newWord) ||
         TryReplaceSuffix(lowerSuffixName, new string[] { "mice" }, 3, "ouse", out newWord) ||
