@@ -48,6 +48,7 @@ namespace Devart.Obreza.Providers
             Directory.CreateDirectory(fullCacheFolder);
 
           parameters["cacheFolder"] = fullCacheFolder;
+          connectorOptions.CacheFolder = fullCacheFolder;
         }
       }
 
