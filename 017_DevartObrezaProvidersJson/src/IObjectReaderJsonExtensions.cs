@@ -83,7 +83,7 @@ namespace Devart.Obreza.Providers.Json
 
         // A caller-supplied encoding decodes the bytes; otherwise UTF-8 without a BOM is used.
         if (encoding != null)
-          return encoding.GetString(stream.ToArray());
+          return encoding.GetString(Encoding.Convert(new UTF8Encoding(false), encoding, stream.ToArray()));
         
         return new UTF8Encoding(false).GetString(stream.ToArray());
       }
@@ -144,7 +144,10 @@ namespace Devart.Obreza.Providers.Json
 
             if (current != null)
             {
-              current[reader.GetName()] = array;
+              if (current is JArray parentArray)
+                parentArray.Add(array);
+              else
+                current[reader.GetName()] = array;
               stack.Push(current);
             }
             current = array;
@@ -277,8 +280,9 @@ namespace Devart.Obreza.Providers.Json
             break;
 
           case ObjectReaderToken.Array:
-            // The property name is written even when the enclosing container is an array.
-            writer.WritePropertyName(reader.GetName().ToCamelCase(camelCase));
+            // The property name is written only when the enclosing container is an object.
+            if (!isArray)
+              writer.WritePropertyName(reader.GetName().ToCamelCase(camelCase));
             writer.WriteStartArray();
             // Array elements are written without property names until the matching end token pops
             // the saved flag.
@@ -404,7 +408,8 @@ namespace Devart.Obreza.Providers.Json
             break;
 
           case ObjectReaderToken.Array:
-            await writer.WritePropertyNameAsync(reader.GetName().ToCamelCase(camelCase), cancellationToken).ConfigureAwait(false);
+            if (!isArray)
+              await writer.WritePropertyNameAsync(reader.GetName().ToCamelCase(camelCase), cancellationToken).ConfigureAwait(false);
             await writer.WriteStartArrayAsync(cancellationToken).ConfigureAwait(false);
             stack.Push(isArray);
             isArray = true;
@@ -484,7 +489,7 @@ namespace Devart.Obreza.Providers.Json
       var result = thisJson.Equals(otherJson);
 
       if (!result)
-        throw new Exception("Expected table: {Environment.NewLine}" + otherJson + "{Environment.NewLine}actual table:{Environment.NewLine}" + thisJson);
+        throw new Exception($"Expected table: {Environment.NewLine}" + otherJson + $"{Environment.NewLine}actual table:{Environment.NewLine}" + thisJson);
 
       return result;
     }
