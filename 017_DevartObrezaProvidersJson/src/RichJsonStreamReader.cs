@@ -219,10 +219,16 @@ namespace Devart.Obreza.Providers.Json
             // stops.
             if (await this.jsonReader.ReadAsync(cancellationToken))
             {
+              // A property past the last schema field is not in the schema: its value is skipped.
+              if (this.context.CurrentField != null && this.context.CurrentToken != ObjectReaderToken.Object && this.context.CurrentField.Index + 1 >= this.context.ActiveSchema.Fields.Count)
+              {
+                await this.jsonReader.SkipAsync(cancellationToken).ConfigureAwait(false);
+                return await this.ReadAsync(cancellationToken).ConfigureAwait(false);
+              }
               this.Move(this.fieldName);
               // The field must be compared after Move, because Move selects the field by position.
               // A name mismatch means the property is not in the schema at this position.
-              this.isFieldSkipped = this.context.CurrentField.Name != this.fieldName;
+              this.isFieldSkipped = this.context.CurrentField?.Name != this.fieldName;
               if (!this.isFieldSkipped && this.context.CurrentField != null && (this.context.CurrentField.Type == ObjectReaderFieldType.String || this.context.CurrentField.Type == ObjectReaderFieldType.LobReader) && (this.jsonReader.TokenType == JsonToken.StartArray || this.jsonReader.TokenType == JsonToken.StartObject))
               {
                 if (this.jsonReader.TokenType == JsonToken.StartArray)
