@@ -339,11 +339,18 @@ namespace Devart.Obreza.Providers.Json
                         return false;
                     }
 
+                    // A property past the last schema field is not in the schema: its value is skipped.
+                    if (this.current.Field != null && this.current.Token2 != ObjectReaderToken.BeginObject && this.current.Field.Index + 1 >= this.current.Schema2.Fields.Count)
+                    {
+                        await reader.SkipAsync(cancellationToken).ConfigureAwait(false);
+                        return await this.ReadAsync(cancellationToken).ConfigureAwait(false);
+                    }
+
                     // set field name
                     this.SetField(this.name);
 
                     // set field mode
-                    renamed = this.current.Field.Name != this.name;
+                    renamed = this.current.Field != null && this.current.Field.Name != this.name;
                     // Only a container value whose name matched the schema needs further handling.
                     // Scalars and synthetic fields are reported as they are.
                     if (this.renamed || this.current.Field == null || (this.reader.TokenType != JsonToken.StartObject && this.reader.TokenType != JsonToken.StartArray))
@@ -644,6 +651,8 @@ namespace Devart.Obreza.Providers.Json
         /// </summary>
         public string GetText(int length)
         {
+            if (columnOffset < 0)
+                return null;
             string str = Convert.ToString(GetValue());
             int to = str.Length - (int)columnOffset;
             int rl = to > length ? length : to;
