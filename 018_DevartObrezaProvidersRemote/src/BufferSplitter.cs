@@ -93,7 +93,7 @@ namespace Devart.Obreza.Providers.Remote
 						break;
 
 					case ObjectReaderToken.StartArray:
-						if (_arrayStack.Count > 0 && _hideDataInMemoryStream)
+						if (!_arrayIsUsed && _arrayStack.Count > 0 && _hideDataInMemoryStream)
 							ObjectBinaryWriter.WritePropertyName(input, _reader.GetName());
 
 						ObjectBinaryWriter.WriteStartArray(input);
@@ -116,7 +116,7 @@ namespace Devart.Obreza.Providers.Remote
 						break;
 
 					case ObjectReaderToken.Null:
-						if (_hideDataInMemoryStream)
+						if (!_arrayIsUsed && _hideDataInMemoryStream)
 							ObjectBinaryWriter.WritePropertyName(input, _reader.GetName());
 
 						ObjectBinaryWriter.WriteNull(input);
