@@ -17,6 +17,10 @@ namespace Devart.Obreza.Providers.Remote
 
       public ObjectReaderActionResult(ProviderServerProxy provider, bool disposeProvider, IObjectReader reader) : base(provider, disposeProvider)
       {
+        if (reader == null)
+        {
+          base.Dispose();
+        }
         this.reader = reader ?? throw new ArgumentNullException(i.dw(292611203));
         this.splitter = new BufferSplitter(reader, provider._bufferSize);
         this.memoryStream = new MemoryStream(provider._bufferSize);
