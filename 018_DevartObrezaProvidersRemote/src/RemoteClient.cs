@@ -99,7 +99,9 @@ namespace Devart.Obreza.Providers.Remote
     public Type GetProviderType(string providerId, Dictionary<string, object> parameters)
     {
       var p = this.Create(providerId, parameters);
-      return p.GetType();
+      var type = p.GetType();
+      (p as IDisposable)?.Dispose();
+      return type;
     }
 
     public string[] GetRegisteredTypes()
@@ -205,7 +207,7 @@ namespace Devart.Obreza.Providers.Remote
       if (cancelToken.CanBeCanceled)
       {
         cancelToken.ThrowIfCancellationRequested();
-        cancelToken.Register(() => this.CancelProviderAction(name));
+        getReader.Registration = cancelToken.Register(() => this.CancelProviderAction(name));
       }
 
       ProviderCreateDto provider = null;
@@ -256,6 +258,7 @@ namespace Devart.Obreza.Providers.Remote
       await getReader.Are.WaitAsync().ConfigureAwait(continueOnCapturedContext: false);
       if (getReader.Exception != null)
       {
+        getReader.Registration.Dispose();
         ExecutionResult r;
         if (this.executions.TryRemove(name, out r))
         {
@@ -281,7 +284,7 @@ namespace Devart.Obreza.Providers.Remote
       if (cancelToken.CanBeCanceled)
       {
         cancelToken.ThrowIfCancellationRequested();
-        cancelToken.Register(() => this.CancelProviderAction(name));
+        getReader.Registration = cancelToken.Register(() => this.CancelProviderAction(name));
       }
 
       ProviderCreateDto provider = null;
@@ -313,6 +316,7 @@ namespace Devart.Obreza.Providers.Remote
       await getReader.Are.WaitAsync().ConfigureAwait(continueOnCapturedContext: false);
       if (getReader.Exception != null)
       {
+        getReader.Registration.Dispose();
         ExecutionResult r;
         if (this.executions.TryRemove(name, out r))
         {
@@ -384,6 +388,7 @@ namespace Devart.Obreza.Providers.Remote
           ExecutionResult r;
           if (this.executions.TryRemove(message.ExecutionId, out r))
           {
+            r.Registration.Dispose();
             this.createdProviders.TryRemove(r.Id, out var _);
           }
         }
@@ -396,6 +401,7 @@ namespace Devart.Obreza.Providers.Remote
           ExecutionResult r;
           if (this.executions.TryRemove(message.ExecutionId, out r))
           {
+            r.Registration.Dispose();
             this.createdProviders.TryRemove(r.Id, out var _);
           }
         }
@@ -425,6 +431,7 @@ namespace Devart.Obreza.Providers.Remote
             ExecutionResult r;
             if (this.executions.TryRemove(message.ExecutionId, out r))
             {
+              r.Registration.Dispose();
               this.createdProviders.TryRemove(r.Id, out var _);
             }
           }
@@ -465,18 +472,25 @@ namespace Devart.Obreza.Providers.Remote
         {
           Task.Run(async () =>
           {
-            var x = new ProviderActionParametersDto { ExecutionId = message.ExecutionId };
-            var bytes = await value.Splitter.Source.GetBlockData(value.Splitter.Compress).ConfigureAwait(continueOnCapturedContext: false);
-            x.Data = bytes;
-            if (x.Data == null)
+            try
             {
-              throw new Exception(Resources.ProviderRequestIsEmpty);
-            }
+              var x = new ProviderActionParametersDto { ExecutionId = message.ExecutionId };
+              var bytes = await value.Splitter.Source.GetBlockData(value.Splitter.Compress).ConfigureAwait(continueOnCapturedContext: false);
+              x.Data = bytes;
+              if (x.Data == null)
+              {
+                throw new Exception(Resources.ProviderRequestIsEmpty);
+              }
 
-            monitor.TrackParametersBytesOut(message.ExecutionId, x.Data.Length, value.Splitter.Compress);
-            x.HasMore = value.Splitter.Source.HasData();
-            x.Compressed = value.Splitter.Compress;
-            this.Send(x);
+              monitor.TrackParametersBytesOut(message.ExecutionId, x.Data.Length, value.Splitter.Compress);
+              x.HasMore = value.Splitter.Source.HasData();
+              x.Compressed = value.Splitter.Compress;
+              this.Send(x);
+            }
+            catch (Exception ex)
+            {
+              this.FailExecution(message.ExecutionId, value, ex);
+            }
           });
         }
       }
@@ -490,19 +504,40 @@ namespace Devart.Obreza.Providers.Remote
         {
           Task.Run(async () =>
           {
-            ProviderActionUploadDataDto x = new ProviderActionUploadDataDto();
-            x.ExecutionId = message.ExecutionId;
+            try
+            {
+              ProviderActionUploadDataDto x = new ProviderActionUploadDataDto();
+              x.ExecutionId = message.ExecutionId;
 
-            var bytes = await value.InputReader.Source.GetBlockData(value.InputReader.Compress).ConfigureAwait(continueOnCapturedContext: false);
-            x.Data = bytes;
+              var bytes = await value.InputReader.Source.GetBlockData(value.InputReader.Compress).ConfigureAwait(continueOnCapturedContext: false);
+              x.Data = bytes;
 
-            x.Compressed = value.InputReader.Compress;
-            x.HasMore = x.Data != null && x.Data.Length > 0;
+              x.Compressed = value.InputReader.Compress;
+              x.HasMore = x.Data != null && x.Data.Length > 0;
 
-            this.Send(x);
+              this.Send(x);
+            }
+            catch (Exception ex)
+            {
+              this.FailExecution(message.ExecutionId, value, ex);
+            }
           });
         }
       }
+    }
+
+    private void FailExecution(Guid executionId, ExecutionResult value, Exception ex)
+    {
+      value.Exception = new ProviderExceptionDto { Message = ex.Message };
+      try
+      {
+        this.Send(new ProviderActionResultDisposeDto { ExecutionId = executionId });
+      }
+      catch
+      {
+      }
+
+      value.Are?.Set();
     }
 
     private void HandleProtocolCommand(ProviderActionExecuteAcceptedDto message)
@@ -587,6 +622,7 @@ namespace Devart.Obreza.Providers.Remote
       ExecutionResult s;
       if (this.executions.TryRemove(executionId, out s))
       {
+        s.Registration.Dispose();
         try
         {
           this.Send(new ProviderActionResultDisposeDto { ExecutionId = executionId });
@@ -635,6 +671,7 @@ namespace Devart.Obreza.Providers.Remote
       public ParametersSplitter Splitter;
       public UploadSplitter InputReader;
       public bool Next = true;
+      public CancellationTokenRegistration Registration;
     }
 
     private sealed class ParametersSplitter
