@@ -320,14 +320,14 @@ namespace Devart.Obreza.Providers.Remote
 		private void SendResultProvider( Guid providerId, object obj )
 		{
 			T nodeId = state.GetProviderNode( providerId );
-			if( nodeId != null )
+			if( !EqualityComparer<T>.Default.Equals( nodeId, default(T) ) )
 				SendToNode( nodeId, obj );
 		}
 
 		private void SendResultNode( Guid executionId, object obj )
 		{
 			T nodeId = state.GetExecutionNode( executionId );
-			if( nodeId != null )
+			if( !EqualityComparer<T>.Default.Equals( nodeId, default(T) ) )
 				SendToNode( nodeId, obj );
 		}
 
