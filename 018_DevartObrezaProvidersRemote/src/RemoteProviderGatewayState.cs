@@ -354,7 +354,8 @@ namespace Devart.Obreza.Providers.Remote
 
         public void SetNotAcceptedNode(T nodeId)
         {
-            if (this.suspendedNodes[nodeId].HasValue)
+            DateTime? date;
+            if (this.suspendedNodes.TryGetValue(nodeId, out date) && date.HasValue)
                 return;
             this.suspendedNodes[nodeId] = new DateTime?(DateTime.Now);
         }
