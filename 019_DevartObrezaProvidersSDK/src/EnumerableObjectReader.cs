@@ -54,7 +54,12 @@ namespace Devart.Obreza.Providers.SDK
 
         public ObjectReaderProperties Properties { get { return null; } }
 
-        public void Dispose() { }
+        public void Dispose()
+        {
+            (state.Enumerator as IDisposable)?.Dispose();
+            foreach (var s in states)
+                (s.Enumerator as IDisposable)?.Dispose();
+        }
 
         public Task<bool> ReadAsync(CancellationToken cancellationToken = default(CancellationToken))
         {
@@ -171,7 +176,15 @@ namespace Devart.Obreza.Providers.SDK
 
                 }
                 else
+                {
                     value = state.ArrayEnumerator.Current;
+                    if (value == null)
+                    {
+                        state.Value = null;
+                        Token = ObjectReaderToken.NullValue;
+                        Type = ObjectReaderFieldType.None;
+                    }
+                }
             }
             else if (state.Property == state.PropertiesCount)
             {
@@ -310,6 +323,7 @@ namespace Devart.Obreza.Providers.SDK
             private PropertyInfo[] currentTypeProperties;
             private object current;
             private List<string> dictionaryKeys;
+            private List<object> dictionaryKeyObjects;
 
             public int Property;
             public object Value;
@@ -327,8 +341,12 @@ namespace Devart.Obreza.Providers.SDK
                         PropertiesCount = dict.Count;
                         currentTypeProperties = null;
                         dictionaryKeys = new List<string>();
+                        dictionaryKeyObjects = new List<object>();
                         foreach (var key in dict.Keys)
+                        {
                             dictionaryKeys.Add(key.ToString());
+                            dictionaryKeyObjects.Add(key);
+                        }
                     }
                     else
                     {
@@ -383,7 +401,7 @@ namespace Devart.Obreza.Providers.SDK
             public object GetValue()
             {
                 if (dictionaryKeys != null)
-                    return (current as IDictionary)[dictionaryKeys[Property]];
+                    return (current as IDictionary)[dictionaryKeyObjects[Property]];
                 if (currentTypeProperties == null)
                     return Current;
                 return currentTypeProperties[Property].GetValue(Current);
@@ -492,7 +510,8 @@ namespace Devart.Obreza.Providers.SDK
                 return value.UtcDateTime;
             }
             DateTime result;
-            DateTime.TryParse(state.Value.ToString(), CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out result);
+            if (!DateTime.TryParse(state.Value.ToString(), CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out result))
+                throw new Exception(string.Format(InvalidCastMessagePattern, state.Value, "DateTime", currentFieldName));
             return result;
         }
 
@@ -503,7 +522,8 @@ namespace Devart.Obreza.Providers.SDK
             if (state.Value is DateTime)
                 return new DateTimeOffset((DateTime)state.Value);
             DateTimeOffset result;
-            DateTimeOffset.TryParse(state.Value.ToString(), CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal, out result);
+            if (!DateTimeOffset.TryParse(state.Value.ToString(), CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal, out result))
+                throw new Exception(string.Format(InvalidCastMessagePattern, state.Value, "DateTimeOffset", currentFieldName));
             return result;
         }
 
@@ -570,7 +590,8 @@ namespace Devart.Obreza.Providers.SDK
                 return new TimeSpan(time.Ticks);
             }
             TimeSpan result;
-            TimeSpan.TryParse(state.Value.ToString(), CultureInfo.InvariantCulture, out result);
+            if (!TimeSpan.TryParse(state.Value.ToString(), CultureInfo.InvariantCulture, out result))
+                throw new Exception(string.Format(InvalidCastMessagePattern, state.Value, "TimeSpan", currentFieldName));
             return result;
         }
         #endregion
