@@ -11,6 +11,11 @@ namespace Devart.Obreza.Providers.SDK
         {
             dynamic awaitable = @this.Invoke(obj, parameters);
             await awaitable;
+            object awaiter = awaitable.GetAwaiter();
+            if (awaiter.GetType().GetMethod("GetResult").ReturnType == typeof(void))
+            {
+                return null;
+            }
             return awaitable.GetAwaiter().GetResult();
         }
 
