@@ -107,7 +107,9 @@ namespace Devart.Obreza.Providers.SDK
 				|| typeof(IEnumerable).IsAssignableFrom(type) && !type.IsSimpleType())
 			{
 				var genTypes = type.GetGenericArguments();
-				return GetBaseParameterType(genTypes[genTypes.Length - 1]);
+				var itemType = type.IsArray ? type.GetElementType()
+					: genTypes.Length > 0 ? genTypes[genTypes.Length - 1] : typeof(object);
+				return GetBaseParameterType(itemType);
 			}
 
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Nullable<>))
@@ -129,7 +131,8 @@ namespace Devart.Obreza.Providers.SDK
 				|| typeof(IEnumerable).IsAssignableFrom(type) && !type.IsSimpleType())
 			{
 				var tArguments = type.GetGenericArguments();
-				var tArgument = tArguments[tArguments.Length - 1];
+				var tArgument = type.IsArray ? type.GetElementType()
+					: tArguments.Length > 0 ? tArguments[tArguments.Length - 1] : typeof(object);
 				AddToSchema(schema, tArgument);
 			}
 			else if (typeof(IDictionary).IsAssignableFrom(type))
