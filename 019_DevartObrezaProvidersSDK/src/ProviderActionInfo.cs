@@ -150,39 +150,39 @@ namespace Devart.Obreza.Providers.SDK
 					object value;
 					if (field.Type == ObjectReaderFieldType.Int8)
 					{
-						value = (byte)parametersMap[field.Name];
+						value = Convert.ToByte(parametersMap[field.Name]);
 					}
 					else if (field.Type == ObjectReaderFieldType.Int16)
 					{
-						value = (short)parametersMap[field.Name];
+						value = Convert.ToInt16(parametersMap[field.Name]);
 					}
 					else if (field.Type == ObjectReaderFieldType.Int32)
 					{
-						value = (int)parametersMap[field.Name];
+						value = Convert.ToInt32(parametersMap[field.Name]);
 					}
 					else if (field.Type == ObjectReaderFieldType.Int64)
 					{
-						value = (long)parametersMap[field.Name];
+						value = Convert.ToInt64(parametersMap[field.Name]);
 					}
 					else if (field.Type == ObjectReaderFieldType.Double)
 					{
-						value = (double)parametersMap[field.Name];
+						value = Convert.ToDouble(parametersMap[field.Name]);
 					}
 					else if (field.Type == ObjectReaderFieldType.Float)
 					{
-						value = (float)parametersMap[field.Name];
+						value = Convert.ToSingle(parametersMap[field.Name]);
 					}
 					else if (field.Type == ObjectReaderFieldType.Decimal)
 					{
-						value = (decimal)parametersMap[field.Name];
+						value = Convert.ToDecimal(parametersMap[field.Name]);
 					}
 					else if (field.Type == ObjectReaderFieldType.Boolean)
 					{
-						value = (bool)parametersMap[field.Name];
+						value = Convert.ToBoolean(parametersMap[field.Name]);
 					}
 					else if (field.Type == ObjectReaderFieldType.Date || field.Type == ObjectReaderFieldType.DateTime || field.Type == ObjectReaderFieldType.Time)
 					{
-						value = (DateTime)parametersMap[field.Name];
+						value = Convert.ToDateTime(parametersMap[field.Name]);
 					}
 					else if (field.Type == ObjectReaderFieldType.DateTimeOffset)
 					{
