@@ -64,11 +64,20 @@ namespace Devart.Obreza.Providers.SDK
 			var files = directory.EnumerateFiles("*.dll", SearchOption.TopDirectoryOnly).ToArray();
 			foreach (var file in files)
 			{
-				var types = Assembly.LoadFile(file.FullName).GetExportedTypes()
+				Type[] exportedTypes;
+				try
+				{
+					exportedTypes = Assembly.LoadFile(file.FullName).GetExportedTypes();
+				}
+				catch (BadImageFormatException)
+				{
+					continue;
+				}
+				var types = exportedTypes
 					.Where(t => !t.IsAbstract && t.IsSubclassOf(typeof(SDKProvider)));
 				foreach (var type in types)
 				{
-					result.Add(type.Name, type);
+					if (!result.ContainsKey(type.Name)) result.Add(type.Name, type);
 				}
 			}
 			return result;
