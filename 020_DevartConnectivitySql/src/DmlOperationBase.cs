@@ -73,7 +73,7 @@ namespace Devart.Connectivity.Sql
 
         protected SqlSelect PrepareAggregateRefreshStatement(SqlUpdateStatementBase statement, out FieldInfoCollection refreshColumns) {
             refreshColumns = OperationUtilities.DescribeFields(MdObject, statement.Returning.Columns);
-            if (IsAggregateRefreshResult && refreshColumns.Any(f => !f.IsKey)) {
+            if (IsAggregateRefreshResult && refreshColumns.Any(f => !f.IsKey) && MdObject.Fields.Any(f => f.Primary)) {
                 SqlSelect refreshQuery = BuildRefreshStatement(statement, MdObject);
                 statement.Returning.Columns.Clear();
                 foreach (var p in MdObject.Fields.Where(f => f.Primary))
@@ -251,7 +251,7 @@ namespace Devart.Connectivity.Sql
 
             if (forInsert) {
                 foreach (var field in mdObject.Fields) {
-                    if (!processedFields.Contains(field) && field.Required) {
+                    if (!processedFields.Contains(field) && field.Required && !field.HasDefault) {
                         throw new InvalidOperationException(string.Format("Required column '{0}' is missing.", field.Name));
                     }
                 }
