@@ -350,6 +350,7 @@ namespace Devart.Connectivity.Sql.Internal.Parser
       bool flag = false;
       int line = 0;
       int start = 0;
+      int startOffset = 0;
       int type;
       while ((type = NextValidToken()) > -1)
       {
@@ -359,13 +360,18 @@ namespace Devart.Connectivity.Sql.Internal.Parser
           {
             line = lineIndex;
             start = tokenPos;
+            startOffset = StartOffset;
           }
           flag = true;
         }
         else
         {
           if (flag)
-            return CreateToken(type, line, lineIndex, start, currentPos);
+          {
+            SqlToken token = CreateToken(type, line, lineIndex, start, currentPos);
+            token.StartOffset = startOffset;
+            return token;
+          }
           return CreateToken(type, lineIndex, lineIndex, tokenPos, currentPos);
         }
       }
