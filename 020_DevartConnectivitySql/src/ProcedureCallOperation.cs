@@ -149,7 +149,8 @@ namespace Devart.Connectivity.Sql
                 this.Service = service;
                 this.Name = statement.Name;
                 this.Statement = statement;
-                parameterNames = statement.Arguments.Select(x => ((SqlParameter) x).Name).ToArray();
+                parameterNames = statement.Arguments == null ? new string[0]
+                    : statement.Arguments.Select(x => ((SqlParameter) x).Name).ToArray();
                 this.callOperation = callOperation;
             }
 
