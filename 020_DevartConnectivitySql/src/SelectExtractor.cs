@@ -176,12 +176,24 @@ namespace Devart.Connectivity.Sql
               CheckFilter((SqlColumn)expr.Left, expr.Right, expr.Operation);
           else if (expr.Right.Type == SqlNodeType.Column)
             if (expr.Left.Type == SqlNodeType.Constant)
-              AccumulateFilter((SqlColumn)expr.Right, (SqlConstant)expr.Left, expr.Operation);
+              AccumulateFilter((SqlColumn)expr.Right, (SqlConstant)expr.Left, MirrorOperation(expr.Operation));
             else
               CheckFilter((SqlColumn)expr.Right, expr.Left, expr.Operation);
         }
 
         base.VisitBinary(expr);
+      }
+
+      private static BinaryOperation MirrorOperation(BinaryOperation op)
+      {
+        switch (op)
+        {
+          case BinaryOperation.GreaterThan: return BinaryOperation.LessThan;
+          case BinaryOperation.GreaterThanOrEquals: return BinaryOperation.LessThanOrEquals;
+          case BinaryOperation.LessThan: return BinaryOperation.GreaterThan;
+          case BinaryOperation.LessThanOrEquals: return BinaryOperation.GreaterThanOrEquals;
+          default: return op;
+        }
       }
 
       public override void VisitLike(SqlLike expr)
@@ -346,8 +358,8 @@ namespace Devart.Connectivity.Sql
             {
               SqlColumn column2 = (SqlColumn)expr;
               if (!String.IsNullOrEmpty(column2.TableName) && !String.Equals(column.TableName, column2.TableName, StringComparison.CurrentCultureIgnoreCase))
-                cancel = !tableToSelect.TryGetValue(caseSensitiveNames ? column2.TableName : column2.TableName.ToUpper(), out select2) &&
-                  op == BinaryOperation.Equals;
+                cancel = !tableToSelect.TryGetValue(caseSensitiveNames ? column2.TableName : column2.TableName.ToUpper(), out select2) ||
+                  op != BinaryOperation.Equals;
             }
 
             if (cancel)
