@@ -118,6 +118,7 @@ namespace Devart.Connectivity.Sql
         var command = CreateCommand();
 
         var connection = this.pool.Get();
+        DbDataReader reader = null;
         try
         {
           command.Connection = connection;
@@ -134,7 +135,7 @@ namespace Devart.Connectivity.Sql
                 command.Parameters[i].Value = GetCorrectedValue(command.Parameters[i].DbType, parameters[command.Parameters[i].ParameterName].Value);
             }
           }
-          var reader = command.ExecuteReader(behavior == SqlOperationBehavior.SchemaOnly ? CommandBehavior.SchemaOnly | CommandBehavior.KeyInfo : CommandBehavior.KeyInfo);
+          reader = command.ExecuteReader(behavior == SqlOperationBehavior.SchemaOnly ? CommandBehavior.SchemaOnly | CommandBehavior.KeyInfo : CommandBehavior.KeyInfo);
           var resultInfo = new FieldInfoCollection();
           if (reader.FieldCount > 0)
           {
@@ -195,6 +196,8 @@ namespace Devart.Connectivity.Sql
         }
         catch (Exception)
         {
+          if (reader != null)
+            reader.Dispose();
           command.Dispose();
           this.pool.Release(connection);
           throw;
@@ -232,6 +235,7 @@ namespace Devart.Connectivity.Sql
       {
         using (var con = cmd.Connection.BeginTransaction())
         {
+          var restoreTime = new bool[cmd.Parameters.Count];
           for (int i = 0; i < count; i++)
           {
             var bufferRow = buffer[i];
@@ -241,11 +245,18 @@ namespace Devart.Connectivity.Sql
               {
                 cmd.Parameters[f].SQLiteType = SQLiteType.Text;
                 cmd.Parameters[f].Value = ((DateTime)bufferRow[f]).TimeOfDay.ToString();
+                restoreTime[f] = true;
               }
               else
                 cmd.Parameters[f].Value = bufferRow[f];
             }
             cmd.ExecuteNonQuery();
+            for (int f = 0; f < restoreTime.Length; f++)
+              if (restoreTime[f])
+              {
+                cmd.Parameters[f].SQLiteType = SQLiteType.Time;
+                restoreTime[f] = false;
+              }
           }
           con.Commit();
         }
@@ -272,6 +283,12 @@ namespace Devart.Connectivity.Sql
             return DbType.DateTime;
           case TypeCode.Double:
             return DbType.Double;
+          case TypeCode.Single:
+            return DbType.Single;
+          case TypeCode.Decimal:
+            return DbType.Decimal;
+          case TypeCode.Char:
+            return DbType.String;
           case TypeCode.UInt16:
             return DbType.UInt16;
           case TypeCode.UInt32:
