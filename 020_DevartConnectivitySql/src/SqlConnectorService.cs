@@ -154,8 +154,9 @@ namespace Devart.Connectivity.Sql
         switch (chr)
         {
           case '\n':
-          case '\t':
             insideSingleLineComment = false;
+            break;
+          case '\t':
             break;
           case '`':
           case '"':
