@@ -116,6 +116,8 @@ namespace Devart.Connectivity {
       if (length < 0)
         throw new ArgumentException("Invalid length:" + length, "length");
       string str = GetString(i);
+      if (str == null)
+        return 0;
       if (buffer == null)
         return str.Length;
       int count = (int)Math.Min(str.Length - fieldOffset, length);
@@ -224,10 +226,11 @@ namespace Devart.Connectivity {
 
     public int GetValues(object[] values) {
       var innerValues = new object[inner.FieldCount];
-      var r = inner.GetValues(innerValues);
-      for (int i = 0; i < innerValues.Length; i++)
+      var r = isErrorRow ? 0 : inner.GetValues(innerValues);
+      for (int i = 0; i < innerValues.Length && i < values.Length; i++)
         values[i] = innerValues[i];
-      values[values.Length - 1] = errorMessage;
+      if (values.Length > innerValues.Length)
+        values[innerValues.Length] = errorMessage;
       return r + (isErrorRow ? 1 : 0);
     }
 
