@@ -227,7 +227,7 @@ namespace Devart.Connectivity {
           return new DateTime(dateTime.Ticks, DateTimeKind.Utc);
       }
       DateTime result;
-      DateTime.TryParse(value.ToString(), CultureInfo.InvariantCulture, dateTimeStyles, out result);
+      result = DateTime.Parse(value.ToString(), CultureInfo.InvariantCulture, dateTimeStyles);
       if (dbType == DbType.Date)
         result = result.Date;
       else if (dbType == DbType.Time)
@@ -506,7 +506,7 @@ namespace Devart.Connectivity {
     }
 
     public override decimal GetDecimal(object value) {
-      return Convert.ToDecimal(value);
+      return Convert.ToDecimal(value, CultureInfo.InvariantCulture);
     }
 
     public override double GetDouble(object value) {
@@ -517,7 +517,7 @@ namespace Devart.Connectivity {
     }
 
     public override float GetFloat(object value) {
-      return Convert.ToSingle(value);
+      return Convert.ToSingle(value, CultureInfo.InvariantCulture);
     }
 
     public override Guid GetGuid(object value) {
