@@ -45,6 +45,8 @@ namespace Devart.Connectivity {
       string str = GetString(ordinal);
       if (buffer == null)
         return str.Length;
+      if (fieldOffset >= str.Length)
+        return 0;
       int count = (int)Math.Min(str.Length - fieldOffset, length);
       str.CopyTo((int)fieldOffset, buffer, bufferOffset, count);
       return count;
