@@ -33,7 +33,16 @@ namespace Devart.Connectivity
         {
             CheckFile();
             lockedStream = SafeOpen(filePath);
-            TokenInfo token = ReadToken(lockedStream);
+            TokenInfo token;
+            try
+            {
+                token = ReadToken(lockedStream);
+            }
+            catch
+            {
+                UnlockFile();
+                throw;
+            }
             if (version >= token.Version)
                 token.Token = ""; // the same token
             if (string.IsNullOrEmpty(token.Token))
@@ -62,6 +71,7 @@ namespace Devart.Connectivity
                 token.Version = token.Version + 1;
                 token.Token = value;
                 WriteToken(token, lockedStream);
+                lockedStream.Flush();
             }
             finally
             {
