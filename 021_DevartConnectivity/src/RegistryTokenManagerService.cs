@@ -16,6 +16,7 @@ namespace Devart.Connectivity
         private ITokenValueConverter tokenConverter;
         private System.Threading.Timer timer;
         private string lockMarker;
+        private readonly object timerSync = new object();
         public RegistryTokenManagerService(string keyName, ITokenValueConverter tokenConverter)
         {
             if (string.IsNullOrEmpty(keyName))
@@ -33,11 +34,22 @@ namespace Devart.Connectivity
                     token.Token = ""; // the same token
                 if (string.IsNullOrEmpty(token.Token))
                 { // start a timer to refresh the token
-                    timer = new Timer((state) =>
+                    lock (timerSync)
                     {
                         DisposeTimer();
-                        UnlockKey();
-                    }, null, RefreshTokenTimeout * 1000, Timeout.Infinite);
+                        Timer newTimer = null;
+                        newTimer = new Timer((state) =>
+                        {
+                            lock (timerSync)
+                            {
+                                if (timer != newTimer)
+                                    return;
+                                DisposeTimer();
+                                UnlockKey();
+                            }
+                        }, null, RefreshTokenTimeout * 1000, Timeout.Infinite);
+                        timer = newTimer;
+                    }
                 }
                 else
                 {
@@ -53,21 +65,24 @@ namespace Devart.Connectivity
         }
         public TokenInfo SetToken(string value)
         {
-            TokenInfo token = null;
-            try
+            lock (timerSync)
             {
-                DisposeTimer();
-                if (!CheckLock())
-                    return new TokenInfo(string.Empty, 0);
-                token = ReadToken();
-                token.Version = token.Version + 1;
-                token.Token = value;
-                WriteToken(token);
-                return token;
-            }
-            finally
-            {
-                UnlockKey();
+                TokenInfo token = null;
+                try
+                {
+                    DisposeTimer();
+                    if (!CheckLock())
+                        return new TokenInfo(string.Empty, 0);
+                    token = ReadToken();
+                    token.Version = token.Version + 1;
+                    token.Token = value;
+                    WriteToken(token);
+                    return token;
+                }
+                finally
+                {
+                    UnlockKey();
+                }
             }
         }
         private TokenInfo ReadToken()
