@@ -18,6 +18,7 @@ sealed class RemoteHubClient: IDisposable {
 	private readonly String _token;
 	private Boolean _firstConnection;
 	private TraceLevels _traceLevels;
+	private readonly TraceLevels _hubTraceLevels;
 
 	private readonly Int32 _serviceIdleShutdown;
 	private readonly Boolean _useConsoleForSignalRLogging;
@@ -40,6 +41,7 @@ sealed class RemoteHubClient: IDisposable {
 
 		_token = options.getToken();
 		_traceLevels = options.getTraceLevel();
+		_hubTraceLevels = _traceLevels;
 		_serviceIdleShutdown = options.getIdleShutdown();
 		_useConsoleForSignalRLogging = options.isConsoleApplication();
 		_onDispose = onDispose;
@@ -73,7 +75,7 @@ sealed class RemoteHubClient: IDisposable {
 		_hubConnection = new HubConnection(StringResolver.Lookup(-1800887316));
 		_hubConnection.StateChanged += hubConnection_StateChanged;
 		if (_useConsoleForSignalRLogging) {
-			_hubConnection.TraceLevel = _traceLevels;
+			_hubConnection.TraceLevel = _hubTraceLevels;
 			_traceLevels = TraceLevels.None;
 		} else {
 			if ((_traceLevels & TraceLevels.StateChanges) == TraceLevels.StateChanges) {
@@ -126,6 +128,12 @@ sealed class RemoteHubClient: IDisposable {
 	}
 
 	public void Dispose() {
+		if (_timer != null) {
+			_timer.Stop();
+			_timer.Elapsed -= _timer_Elapsed;
+			_timer.Dispose();
+			_timer = null;
+		}
 		closeHubConnection();
 		_remoteServer = null;
 		_hubProxy = null;
@@ -232,6 +240,8 @@ sealed class RemoteHubClient: IDisposable {
 
 	private void hubConnection_Started(Task<String> task) {
 		if (task.IsFaulted) {
+			hubConnection_Error(task.Exception);
+			connecting();
 			return;
 		}
 
