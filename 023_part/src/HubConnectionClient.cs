@@ -156,7 +156,7 @@ sealed class HubConnectionClient : IDisposable
 		{
 			if (_ErrorTime.Value.AddSeconds(_TotalTimeSec + _WaitTimeSec) < DateTime.Now)
 			{
-				string message = String.Format("The device has not reconected for {0} seconds. Abandoning...", _ErrorTime.Value);
+				string message = String.Format("The device has not reconected for {0} seconds. Abandoning...", (int)(DateTime.Now - _ErrorTime.Value).TotalSeconds);
 				_OnError(message);
 
 				Stop(-1);
@@ -280,6 +280,12 @@ sealed class HubConnectionClient : IDisposable
 
 	public void Dispose()
 	{
+		if (_Timer != null)
+		{
+			_Timer.Stop();
+			_Timer.Dispose();
+			_Timer = null;
+		}
 		close();
 		_RemoteServer = null;
 		_Proxy = null;
@@ -318,7 +324,11 @@ sealed class HubConnectionClient : IDisposable
 	void _WriteRegistry(Task<string> task)
 	{
 		if (task.IsFaulted)
+		{
+			_OnError(task.Exception);
+			_TryReconnect();
 			return;
+		}
 
 		var str = task.Result;
 
