@@ -33,7 +33,7 @@ namespace Devart.Connectivity
 
     public override decimal GetDecimal(object value)
     {
-      return Convert.ToDecimal(value);
+      return Convert.ToDecimal(value, CultureInfo.InvariantCulture);
     }
 
     public override double GetDouble(object value)
@@ -43,7 +43,7 @@ namespace Devart.Connectivity
 
     public override float GetFloat(object value)
     {
-      return Convert.ToSingle(value);
+      return Convert.ToSingle(value, CultureInfo.InvariantCulture);
     }
 
     public override Guid GetGuid(object value)
