@@ -245,6 +245,8 @@ namespace Devart.Connectivity
 
 			if (buffer == null)
 				return array.Length;
+			if (fieldOffset >= array.Length)
+				return 0;
 
 			num = (int)Math.Min(array.Length - fieldOffset, length);
 			Buffer.BlockCopy(array, (int)fieldOffset, buffer, bufferOffset, num);
@@ -272,6 +274,8 @@ namespace Devart.Connectivity
 
 			if (buffer == null)
 				return text.Length;
+			if (fieldOffset >= text.Length)
+				return 0;
 
 			int count = (int)Math.Min(text.Length - fieldOffset, length);
 			text.CopyTo((int)fieldOffset, buffer, bufferOffset, count);

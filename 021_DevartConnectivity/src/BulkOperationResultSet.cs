@@ -120,6 +120,8 @@ namespace Devart.Connectivity {
         return 0;
       if (buffer == null)
         return str.Length;
+      if (fieldOffset >= str.Length)
+        return 0;
       int count = (int)Math.Min(str.Length - fieldOffset, length);
       str.CopyTo((int)fieldOffset, buffer, bufferOffset, count);
       return count;
