@@ -183,7 +183,7 @@ namespace Devart.Connectivity
       public override string FormatValue(IParameters parameters)
       {
         var value = parameters[Index].Value;
-        if (value == null || value is string && string.IsNullOrEmpty((string)value))
+        if (value == null || value is DBNull || value is string && string.IsNullOrEmpty((string)value))
           return null;
         return JsonConvert.SerializeObject(value);
       }
