@@ -36,6 +36,7 @@ namespace Devart.Connectivity {
 		private ITokenValueConverter tokenConverter;
 		private Timer timer;
 		private string lockMarker;
+		private readonly object timerSync = new object();
 
 		public RegistryTokenManagerService(string keyName, ITokenValueConverter tokenConverter) {
 			if (string.IsNullOrEmpty(keyName))
@@ -54,7 +55,8 @@ namespace Devart.Connectivity {
 		}
 
 		public TokenInfo GetToken(long? version = null) {
-			DisposeTimer();
+			lock (timerSync)
+				DisposeTimer();
 			AcquireLock();
 			try {
 				var result = ReadToken();
@@ -66,10 +68,16 @@ namespace Devart.Connectivity {
 				if (string.IsNullOrEmpty(result.Token)) {
 					// Fires once after 30000 ms and releases the lock, unless SetToken has already
 					// disposed the timer.
-					timer = new Timer(delegate(object state) {
-						DisposeTimer();
-						UnlockKey();
-					}, null, RefreshTokenTimeout * 1000, Timeout.Infinite);
+					Timer newTimer = null;
+					lock (timerSync)
+						timer = newTimer = new Timer(delegate(object state) {
+							lock (timerSync) {
+								if (timer != newTimer)
+									return;
+								DisposeTimer();
+								UnlockKey();
+							}
+						}, null, RefreshTokenTimeout * 1000, Timeout.Infinite);
 				} else {
 					UnlockKey();
 				}
@@ -82,21 +90,23 @@ namespace Devart.Connectivity {
 		}
 
 		public TokenInfo SetToken(string value) {
-			try {
-				DisposeTimer();
-				// If the lock expired, was taken by another caller, or was never acquired, nothing
-				// is written and version 0 is returned. The finally block still clears the marker.
-				if (!CheckLock())
-					return new TokenInfo(string.Empty, 0);
-				var result = ReadToken();
-				// For example, a stored version of 4 is written back as 5.
-				result.Version = result.Version == null ? null : result.Version + 1;
-				result.Token = value;
-				WriteToken(result);
-				return result;
-			}
-			finally {
-				UnlockKey();
+			lock (timerSync) {
+				try {
+					DisposeTimer();
+					// If the lock expired, was taken by another caller, or was never acquired, nothing
+					// is written and version 0 is returned. The finally block still clears the marker.
+					if (!CheckLock())
+						return new TokenInfo(string.Empty, 0);
+					var result = ReadToken();
+					// For example, a stored version of 4 is written back as 5.
+					result.Version = result.Version == null ? null : result.Version + 1;
+					result.Token = value;
+					WriteToken(result);
+					return result;
+				}
+				finally {
+					UnlockKey();
+				}
 			}
 		}
 
