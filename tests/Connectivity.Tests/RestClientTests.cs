@@ -35,6 +35,28 @@ namespace Connectivity.Tests
       }
     }
 
+    private class ReloginClient : ConnectorJsonClient<Options>
+    {
+      public int Logins;
+      public bool FailLogin;
+
+      public ReloginClient() : base(new Options { FailoverRetries = 0 })
+      {
+      }
+
+      protected override bool IsUnauthorizedException(Exception ex) => ex is UnauthorizedAccessException;
+
+      protected override void InternalLogin()
+      {
+        Logins++;
+        if (FailLogin)
+          throw new InvalidOperationException("login failed");
+        base.InternalLogin();
+      }
+
+      public int Call() => InvokeApiCall(() => Logins < 3 ? throw new UnauthorizedAccessException() : Logins);
+    }
+
     /// <summary>
     /// Answers one request on a loopback port with what respond returns (status, content type, body),
     /// after delayMs.
@@ -120,6 +142,17 @@ namespace Connectivity.Tests
       Exception error = Assert.Throws<Exception>(() => Login().FailoverExecute(url, "GET", null));
       served.Wait();
       Assert.Equal("Name is required. Id is invalid.", error.Message);
+    }
+
+    [Fact]
+    public void FailedReloginDoesNotStopTheNextRelogin()
+    {
+      var client = new ReloginClient();
+      client.Login();
+      client.FailLogin = true;
+      Assert.Throws<InvalidOperationException>(() => client.Call());
+      client.FailLogin = false;
+      Assert.Equal(3, client.Call());
     }
 
     [Fact]
