@@ -40,5 +40,11 @@ namespace Connectivity.Tests
       Assert.Contains("Guid", error.Message);
       Assert.Throws<InvalidOperationException>(() => ConverterFactory.GetConverter(DbType.Xml));
     }
+
+    [Fact]
+    public void UnparsableDateFails()
+    {
+      Assert.Throws<FormatException>(() => ConverterFactory.GetConverter(DbType.DateTime).GetDateTime("not a date"));
+    }
   }
 }
