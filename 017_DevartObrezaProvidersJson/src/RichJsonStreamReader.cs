@@ -417,6 +417,8 @@ namespace Devart.Obreza.Providers.Json
     /// </summary>
     public string GetText(int length)
     {
+      if (this.binaryPosition < 0L)
+        return (string) null;
       string s = Convert.ToString(this.val);
       int num1 = s.Length - (int) this.binaryPosition;
       int num2 = num1 > length ? length : num1;
@@ -427,8 +429,8 @@ namespace Devart.Obreza.Providers.Json
       }
       else
         s = (string) null;
-      // After the position is set to -1, a later call computes a remaining length past the end of
-      // the text. Callers are expected to stop after a short chunk.
+      // A short chunk sets the position to -1, which marks the end of the value; a later call
+      // returns null.
       if (num2 < length)
         this.binaryPosition = -1L;
       return s;
