@@ -41,6 +41,25 @@ namespace Framework.Tests
 		}
 
 		[Fact]
+		public async Task Json_property_after_the_last_schema_field_is_left_out()
+		{
+			var json = await new RichJsonStreamReader(Rows.Replace("\"Note\":null", "\"Note\":null,\"Extra\":[1]"), RowSchema()).ToJsonAsync();
+
+			Assert.True(JToken.DeepEquals(JArray.Parse(Rows), json), json.ToString());
+		}
+
+		[Fact]
+		public async Task Nested_arrays_become_a_json_tree()
+		{
+			var reader = new JsonStreamReader();
+			reader.Init("{\"a\":[[1,2],[3]]}");
+
+			var json = await reader.ToJsonAsync();
+
+			Assert.Equal("{\"a\":[[1,2],[3]]}", json.ToString(Newtonsoft.Json.Formatting.None));
+		}
+
+		[Fact]
 		public async Task Typed_values_keep_their_type()
 		{
 			var when = new DateTime(2024, 2, 29, 13, 45, 10, DateTimeKind.Utc);
