@@ -248,6 +248,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
             }
             catch (Exception ex)
             {
+                conn.Dispose();
                 throw new ProviderException(ex.Message, ex);
             }
             return conn;
