@@ -307,6 +307,16 @@ namespace AdoNet.Tests
 			});
 		}
 
+		[Fact]
+		public async Task CreateObjectsKeepsTheFractionOfASingleColumn()
+		{
+			await WithTable(table => Table(table, Column("id", ProviderDataType.Int32, key: true), Column("ratio", ProviderDataType.Single)), async (provider, table) =>
+			{
+				await Run(provider, "Insert", new Dictionary<string, object> { { "Table", table } }, Rows(new { id = 1, ratio = 1.5 }));
+				Assert.Equal(1.5, (double)(await Select(provider, Query(table, null, "id", "ratio"))).Single()["ratio"]);
+			});
+		}
+
 		private static Task<JArray> Describe(IProvider provider, string table, bool fields = true, bool relations = true) =>
 			Run(provider, "GetObject", new Dictionary<string, object> { { "Name", table }, { "Fields", fields }, { "ParentRelations", relations }, { "ChildRelations", relations } });
 
