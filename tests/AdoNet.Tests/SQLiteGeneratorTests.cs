@@ -60,6 +60,25 @@ namespace AdoNet.Tests
 			}
 		}
 
+		[Fact]
+		public void AQuotedTableNameIsNotQuotedAgain()
+		{
+			var file = Path.GetTempFileName();
+			try
+			{
+				using (var connection = new SQLiteConnection("Data Source=" + file))
+				{
+					connection.Open();
+					Execute(connection, "CREATE TABLE items (id INTEGER)");
+					Execute(connection, SQLiteSQLGenerator.Instance.GetDropTableText(new ObjectDto { Name = "\"items\"" }));
+				}
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+
 		private static void Execute(SQLiteConnection connection, string sql)
 		{
 			using (var cmd = connection.CreateCommand())
