@@ -153,6 +153,7 @@ namespace Devart.Connectivity.Sql
       {
         SQLiteCommand cmd = this.CreateCommand();
         SQLiteConnection conn = this.pool.Get();
+        SQLiteDataReader reader = null;
         try
         {
           cmd.Connection = conn;
@@ -172,7 +173,7 @@ namespace Devart.Connectivity.Sql
               }
             }
           }
-          SQLiteDataReader reader = (SQLiteDataReader)(await cmd.ExecuteReaderAsync((behavior == SqlOperationBehavior.SchemaOnly) ? (CommandBehavior.KeyInfo | CommandBehavior.SchemaOnly) : CommandBehavior.KeyInfo, cancellationToken).ConfigureAwait(false));
+          reader = (SQLiteDataReader)(await cmd.ExecuteReaderAsync((behavior == SqlOperationBehavior.SchemaOnly) ? (CommandBehavior.KeyInfo | CommandBehavior.SchemaOnly) : CommandBehavior.KeyInfo, cancellationToken).ConfigureAwait(false));
           FieldInfoCollection fields = new FieldInfoCollection();
           if (reader.FieldCount > 0)
           {
@@ -234,6 +235,8 @@ namespace Devart.Connectivity.Sql
         }
         catch (Exception)
         {
+          if (reader != null)
+            reader.Dispose();
           cmd.Dispose();
           this.pool.Release(conn);
           throw;
@@ -352,6 +355,7 @@ namespace Devart.Connectivity.Sql
       {
         SQLiteCommand cmd = this.CreateCommand();
         SQLiteConnection connection = this.pool.Get();
+        SQLiteDataReader reader = null;
         try
         {
           cmd.Connection = connection;
@@ -371,7 +375,7 @@ namespace Devart.Connectivity.Sql
               }
             }
           }
-          SQLiteDataReader reader = cmd.ExecuteReader((behavior == SqlOperationBehavior.SchemaOnly) ? (CommandBehavior.KeyInfo | CommandBehavior.SchemaOnly) : CommandBehavior.KeyInfo);
+          reader = cmd.ExecuteReader((behavior == SqlOperationBehavior.SchemaOnly) ? (CommandBehavior.KeyInfo | CommandBehavior.SchemaOnly) : CommandBehavior.KeyInfo);
           FieldInfoCollection fields = new FieldInfoCollection();
           if (reader.FieldCount > 0)
           {
@@ -433,6 +437,8 @@ namespace Devart.Connectivity.Sql
         }
         catch (Exception)
         {
+          if (reader != null)
+            reader.Dispose();
           cmd.Dispose();
           this.pool.Release(connection);
           throw;
