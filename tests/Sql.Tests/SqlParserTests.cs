@@ -62,6 +62,13 @@ namespace Sql.Tests
     }
 
     [Fact]
+    public void ReadsDecimalNumbersWhole()
+    {
+      SqlUpdate update = (SqlUpdate)new CommandTextParser().Parse("UPDATE Orders SET Amount = 12.345 WHERE Id = 1");
+      Assert.Equal(12.345m, Convert.ToDecimal(((SqlConstant)update.Values[0]).Value));
+    }
+
+    [Fact]
     public void RejectsInvalidSql()
     {
       var error = Assert.Throws<InvalidOperationException>(() => new CommandTextParser().Parse("SELECT FROM Orders"));
