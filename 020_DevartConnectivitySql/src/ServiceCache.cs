@@ -81,7 +81,7 @@ namespace Devart.Connectivity.Sql
           {
             command.Connection = connection;
 
-            while (parameters.Next())
+            while (parameters != null && parameters.Next())
             {
               if (buffer == null)
                 buffer = new object[500][];
@@ -420,6 +420,8 @@ namespace Devart.Connectivity.Sql
         lock (entries)
         {
           var entry = this.entries.Values.FirstOrDefault(x => x.Connection == connection);
+          if (entry == null)
+            return;
           entry.RefCount--;
           if (entry.RefCount == 0)
           {
