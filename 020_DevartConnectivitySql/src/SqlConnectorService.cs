@@ -160,7 +160,8 @@ namespace Devart.Connectivity.Sql
             break;
           case '`':
           case '"':
-            insideIdentifier = !insideIdentifier;
+            if (!(insideSingleLineComment || insideMultiLineComment || insideString))
+              insideIdentifier = !insideIdentifier;
             break;
           case '-':
             if (!(insideMultiLineComment || insideString || insideIdentifier)
@@ -242,6 +243,7 @@ namespace Devart.Connectivity.Sql
                 if (!parameters.ContainsKey(nameBuilder))
                   parameters.Add(nameBuilder, DbType.String);
               }
+              pos--;
             }
             break;
         }
