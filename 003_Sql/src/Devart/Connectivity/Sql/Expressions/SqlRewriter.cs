@@ -257,6 +257,7 @@ namespace Devart.Connectivity.Sql.Expressions
       visited.Precision = declaration.Precision;
       visited.Scale = declaration.Scale;
       visited.Length = declaration.Length;
+      visited.Unique = declaration.Unique;
       return visited;
     }
 
