@@ -328,6 +328,8 @@ namespace Devart.Connectivity.Sql.Expressions
     {
       var visited = new SqlStoredProcedure();
       visited.Name = expr.Name;
+      if (expr.Arguments == null)
+        return visited;
       visited.Arguments = new List<SqlNode>(expr.Arguments.Count);
       for (int i = 0; i < expr.Arguments.Count; ++i)
         visited.Arguments.Add(Visit(expr.Arguments[i]));
