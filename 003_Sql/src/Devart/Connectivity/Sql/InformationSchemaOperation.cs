@@ -363,7 +363,7 @@ namespace Devart.Connectivity.Sql
                 IMetadataObject obj = objects[i];
                 IEnumerable<IMetadataObjectField> fields = obj.Fields.Where(f => f.Primary || f.Unique);
                 if (!String.IsNullOrEmpty(constraintName))
-                    fields = obj.Fields.Where(f => String.Equals(f.UniqueKeyName, constraintName));
+                    fields = fields.Where(f => String.Equals(f.UniqueKeyName, constraintName));
 
                 IEnumerable<IGrouping<string, IMetadataObjectField>> fieldsByKeyName = fields.GroupBy(x => x.UniqueKeyName, y => y);
 
