@@ -49,6 +49,23 @@ namespace Sql.Tests
     }
 
     [Fact]
+    public void LikeAndInAfterArithmeticTakeTheWholeSum()
+    {
+      SqlSelect select = (SqlSelect)new CommandTextParser().Parse("select * from t where a + 1 like 'x%' and b * 2 in (1, 2)");
+      SqlBinary where = Assert.IsType<SqlBinary>(select.Where);
+      Assert.Equal(BinaryOperation.And, where.Operation);
+      Assert.Equal(BinaryOperation.Plus, Assert.IsType<SqlBinary>(Assert.IsType<SqlLike>(where.Left).Argument).Operation);
+      Assert.Equal(BinaryOperation.Multiply, Assert.IsType<SqlBinary>(Assert.IsType<SqlIn>(where.Right).Argument).Operation);
+    }
+
+    [Fact]
+    public void GeneratorKeepsParenthesesThatChangeTheValue()
+    {
+      SqlNode node = new CommandTextParser().Parse("select (a + b) * c from t where x - (y - z) = 1");
+      Assert.Equal("SELECT (a + b) * c FROM t WHERE x - (y - z) = 1", ToSQLite(node));
+    }
+
+    [Fact]
     public void ParsesDmlStatements()
     {
       var parser = new CommandTextParser();
