@@ -16,6 +16,7 @@ sealed class HubConnectionClient : IDisposable
 	readonly string _EnterpriseName;
 	bool _FirstConnect;
 	TraceLevels _Trace;
+	readonly TraceLevels _HubTrace;
 	readonly int _WaitTimeSec = 10;
 	readonly int _TotalTimeSec;
 	readonly bool _TraceIsFixed;
@@ -39,6 +40,7 @@ sealed class HubConnectionClient : IDisposable
 		SetWriteLine(writeLine);
 		_EnterpriseName = arguments.GetEnterpriseName();
 		_Trace = arguments.GetTrace();
+		_HubTrace = _Trace;
 		_TotalTimeSec = arguments.GetTotalTimeSec();
 		_TraceIsFixed = arguments.IsTraceFixed();
 		_ClearUIAction = clearUIAction;
@@ -88,7 +90,7 @@ sealed class HubConnectionClient : IDisposable
 
 		if (_TraceIsFixed)
 		{
-			_Connectoin.TraceLevel = _Trace;
+			_Connectoin.TraceLevel = _HubTrace;
 			_Trace = TraceLevels.None;	// already set
 		}
 		else
