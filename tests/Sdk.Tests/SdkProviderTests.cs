@@ -59,6 +59,26 @@ namespace Sdk.Tests
 		}
 
 		[Fact]
+		public async Task ExecuteFunctionTakesAnInt64ForAnInt32Parameter()
+		{
+			var parameters = new DictionaryObjectReader(new Dictionary<object, object> { { "Take", 2L } });
+			var result = await Run(CreateSdkProvider(), "executefunction", new Dictionary<string, object> { { "Name", "Retrieve" } }, parameters);
+			Assert.Equal(2, Rows(result).Count);
+		}
+
+		[Fact]
+		public void EnumerableObjectReaderReadsAnArray()
+		{
+			var rows = Rows(new EnumerableObjectReader(new[] { new Item { Id = 1 }, new Item { Id = 2 } }));
+			Assert.Equal(new object[] { 1, 2 }, rows.Select(r => r["Id"]).ToArray());
+		}
+
+		public class Item
+		{
+			public int Id { get; set; }
+		}
+
+		[Fact]
 		public async Task UnknownOrMissingFunctionNameIsProviderError()
 		{
 			var provider = CreateSdkProvider();
