@@ -1,8 +1,12 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
 using Devart.Data.SQLite;
 using Devart.Obreza.ConnectionProviders;
 using Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators;
+using Devart.Obreza.Providers;
+using Devart.Obreza.Providers.AdoNet.Databases;
 using Xunit;
 
 namespace AdoNet.Tests
@@ -77,6 +81,34 @@ namespace AdoNet.Tests
 			{
 				File.Delete(file);
 			}
+		}
+
+		[Fact]
+		public async Task ProviderGivesTheParametersOfACommandText()
+		{
+			var file = Path.GetTempFileName();
+			try
+			{
+				using (var connection = new SQLiteConnection("Data Source=" + file))
+				{
+					connection.Open();
+					var result = await new CommandRunner().Run(connection, "SELECT :n AS n");
+					Assert.Equal("n", Assert.Single(result.Schema.Fields).Name);
+				}
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+
+		private sealed class CommandRunner : SQLiteProvider
+		{
+			public CommandRunner() : base(new Dictionary<string, object>()) { }
+
+			public Task<IObjectReader> Run(SQLiteConnection connection, string commandText) =>
+				ExecuteCommandText(new InternalConnection(connection), commandText, null, CancellationToken.None,
+					new ObjectReaderProperties(), ProviderActionBehaviour.GenerateCode, false, false);
 		}
 
 		private static void Execute(SQLiteConnection connection, string sql)
