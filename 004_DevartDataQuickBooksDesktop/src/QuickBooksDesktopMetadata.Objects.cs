@@ -3,7 +3,7 @@ namespace Devart.Data.QuickBooksDesktop
     using Devart.Connectivity;
 
     // What the class's callers need, in place of QuickBooksDesktopMetadata.cs (left out of the build, see the README):
-    // the constructor the service calls, the object factory, and LoadObjects over the object definitions of part .9.
+    // the constructor the service calls, the object factory, and LoadObjects over the object definitions of QuickBooksDesktopMetadata.ObjectDefinitions.cs.
     internal sealed partial class QuickBooksDesktopMetadata : ServiceMetadataBase
     {
         private QuickBooksDesktopService _service;
