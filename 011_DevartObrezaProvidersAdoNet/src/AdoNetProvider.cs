@@ -113,7 +113,7 @@ namespace Devart.Obreza.Providers.AdoNet
 			get { return false; }
 		}
 
-#if ADONET_SECOND_COPY // left out: AdoNetProvider.6.cs holds the copy of Execute(name, ...) that is built
+#if ADONET_SECOND_COPY // left out: AdoNetProvider.CommandText.cs holds the copy of Execute(name, ...) that is built
 		public override async Task<IObjectReader> Execute(string name, Dictionary<string, object> options, IObjectReader parameters, CancellationToken cancellationToken = default(CancellationToken), ProviderActionBehaviour actionBehaviour = ProviderActionBehaviour.None, bool disposeProvider = true)
 		{
 			if (actionBehaviour.HasFlag(ProviderActionBehaviour.Queue))
@@ -329,7 +329,7 @@ namespace Devart.Obreza.Providers.AdoNet
 			}
 		}
 
-#if ADONET_SECOND_COPY // left out: AdoNetProvider.6.cs holds the copy of ExecuteCommandText that is built
+#if ADONET_SECOND_COPY // left out: AdoNetProvider.CommandText.cs holds the copy of ExecuteCommandText that is built
 		protected virtual async Task<IObjectReader> ExecuteCommandText(InternalConnection connection, string commandText, IObjectReader parameters, CancellationToken cancellationToken, ObjectReaderProperties properties, ProviderActionBehaviour actionBehaviour, bool disposeProvider, bool bulkQuery = false)
 		{
 			DbDataReaderWrapper result = null;

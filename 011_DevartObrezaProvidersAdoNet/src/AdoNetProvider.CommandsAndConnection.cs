@@ -77,7 +77,7 @@ namespace Devart.Obreza.Providers.AdoNet
 			return await ExecuteInternalDelete(parameters, connection, table).ConfigureAwait(false);
 		}
 
-#if ADONET_SECOND_COPY // left out: AdoNetProvider.7.cs holds the copy of ExecuteSingleRowDelete that is built
+#if ADONET_SECOND_COPY // left out: AdoNetProvider.SingleRowDelete.cs holds the copy of ExecuteSingleRowDelete that is built
 		/// <summary>
 		/// Executes the single row delete.
 		/// </summary>
@@ -437,7 +437,7 @@ namespace Devart.Obreza.Providers.AdoNet
 			return parameters.RootType == ObjectReaderType.List;
 		}
 
-#if ADONET_SECOND_COPY // left out: AdoNetProvider.4.cs holds the copy of GetCurrentRowParameterValues that is built
+#if ADONET_SECOND_COPY // left out: AdoNetProvider.ActionsAndBatchLookup.cs holds the copy of GetCurrentRowParameterValues that is built
 		/// <summary>
 		/// Gets the parameter values of the current row.
 		/// </summary>
