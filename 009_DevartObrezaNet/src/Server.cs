@@ -14,10 +14,10 @@ namespace Devart.Obreza.Net
 {
   public partial class Server
   {
-    private ChannnelListener serverSocket;
+    private ChannelListener serverSocket;
     private List<WorkChannel> channels;
 
-    public Server(ChannnelListener listener)
+    public Server(ChannelListener listener)
     {
       channels = new List<WorkChannel>();
 

@@ -4,7 +4,7 @@ using System.Net.Sockets;
 
 namespace Devart.Obreza.Net.Tcp
 {
-	public sealed class TcpChannelListener : ChannnelListener
+	public sealed class TcpChannelListener : ChannelListener
 	{
 		private static readonly NetLog log = NetLog.Create(typeof(TcpChannelListener));
 

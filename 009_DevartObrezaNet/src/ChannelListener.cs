@@ -3,7 +3,7 @@ using System.Threading;
 
 namespace Devart.Obreza.Net
 {
-	public abstract class ChannnelListener
+	public abstract class ChannelListener
 	{
 		EventHandler<IChannel> onChannelConnected;
 
