@@ -2631,7 +2631,7 @@ WHERE
             {
                 if (dType == ProviderDataType.DateTimeOffset)
                 {
-                    // Workaround for issue #17593 - ETL-like source: Choosing timezonseoffset type for DateTime column causes an exception.
+                    // Workaround for an ETL-like source: choosing timezonseoffset type for DateTime column causes an exception.
                     return "'" + DateTimeOffset.Parse((string)value).UtcDateTime.ToString(DateTimeFormat, provider) + "Z'";
                 }
                 if (oper == ConditionOperator.Contains || oper == ConditionOperator.ContainsNot)
@@ -2662,7 +2662,7 @@ WHERE
 
                 if (dType == ProviderDataType.DateTimeOffset)
                 {
-                    // Workaround for issue #17593 - ETL-like source: Choosing timezonseoffset type for DateTime column causes an exception.
+                    // Workaround for an ETL-like source: choosing timezonseoffset type for DateTime column causes an exception.
                     return "'" + dt.ToString(DateTimeFormat, provider) + "Z'";
                 }
                 return "'" + dt.ToString(DateTimeFormat, provider) + "'";
