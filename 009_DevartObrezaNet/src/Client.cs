@@ -259,7 +259,7 @@ namespace Devart.Obreza.Net
 						{
 							var peeked = this.toSend.Peek();
 
-							if ((object)o == (object)peeked)
+							if (o == peeked)
 							{
 								this.toSend.Dequeue();
 								last = this.toSend.Count == 0;
