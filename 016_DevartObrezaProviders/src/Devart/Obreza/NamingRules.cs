@@ -65,7 +65,7 @@ namespace Devart.Obreza
     private bool removeUnderscores;
     private bool removeInvalidCharacters;
     static List<string> Immutables;
-    static PlurilizationDictionary Exceptions;
+    static PluralizationDictionary Exceptions;
 
     public NamingRules()
       : this(string.Empty, string.Empty, string.Empty, string.Empty, NameCase.Unchanged, Pluralization.Unchanged
@@ -586,7 +586,7 @@ namespace Devart.Obreza
     private static void InitializeDictionaries()
     {
       NamingRules.Immutables = new List<string>(new string[] { "all", "another", "any", "anybody", "anyone", "anything", "both", "each", "other", "either", "everyone", "everybody", "everything", "her", "hers", "herself", "him", "himself", "his", "its", "itself", "mine", "most", "much", "myself", "nothing", "nobody", "none", "one", "oneself", "oneselves", "others", "our", "ourselves", "she", "some", "somebody", "someone", "something", "that", "their", "theirs", "them", "these", "they", "this", "those", "what", "whatever", "which", "whichever", "who", "whoever", "whom", "whomever", "whose", "you", "your", "yours", "yourself" });
-      NamingRules.Exceptions = new PlurilizationDictionary();
+      NamingRules.Exceptions = new PluralizationDictionary();
 
       NamingRules.Exceptions.Add("brother", "brothers");
       NamingRules.Exceptions.Add("child", "children");

@@ -2,11 +2,11 @@ using System.Collections.Generic;
 
 namespace Devart.Obreza.ConnectionProviders.AdoNet
 {
-    internal class PlurilizationDictionary
+    internal class PluralizationDictionary
     {
         Dictionary<string, string> singularToPlural;
         Dictionary<string, string> pluralToSingular;
-        internal PlurilizationDictionary()
+        internal PluralizationDictionary()
         {
             singularToPlural = new Dictionary<string, string>();
             pluralToSingular = new Dictionary<string, string>();

@@ -7,15 +7,15 @@ namespace Devart.Obreza
     /// Provides two method to Search singular known plural form of word and provides
     /// plural form of singular known word.
     /// </summary>
-    internal class PlurilizationDictionary
+    internal class PluralizationDictionary
     {
         private Dictionary<string, string> SingularToPlural;
         private Dictionary<string, string> PluralToSingular;
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="PlurilizationDictionary"/> class.
+        /// Initializes a new instance of the <see cref="PluralizationDictionary"/> class.
         /// </summary>
-        internal PlurilizationDictionary()
+        internal PluralizationDictionary()
         {
             this.SingularToPlural = new Dictionary<string, string>();
             this.PluralToSingular = new Dictionary<string, string>();
