@@ -88,7 +88,13 @@ namespace Devart.Connectivity.RestClient
       }
       catch (Exception ex)
       {
-        InternalLogout();
+        try
+        {
+          InternalLogout();
+        }
+        catch
+        {
+        }
         TokenManagerService = null;
 
         throw  WrapException(ex);
@@ -368,7 +374,13 @@ namespace Devart.Connectivity.RestClient
       }
       catch (Exception ex)
       {
-        await InternalLogoutAsync(cancellationToken).ConfigureAwait(false);
+        try
+        {
+          await InternalLogoutAsync(cancellationToken).ConfigureAwait(false);
+        }
+        catch
+        {
+        }
         TokenManagerService = null;
 
         throw WrapException(ex);
