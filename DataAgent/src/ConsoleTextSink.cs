@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 
 /// <summary>
-/// The console as the text sink of ColorWriter (023_ wrote to a LogTextBox window): the text in the console color of the same name.
+/// The console as the text sink of ColorWriter (the former 023_part wrote to a LogTextBox window): the text in the console color of the same name.
 /// </summary>
 sealed class ConsoleTextSink : ITextSink {
 	private readonly Object sync = new Object();

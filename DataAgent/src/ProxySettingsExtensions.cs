@@ -1,8 +1,8 @@
 using System;
 
 /// <summary>
-/// 022_ reads the proxy (SettingsEntry of 023_, named ProxySettings there) as server, port, user and password;
-/// 023_ reads the same entry as name, id, title and description (WebProxy(name, id), NetworkCredential(title, description)).
+/// The former 022_part reads the proxy (SettingsEntry of the former 023_part, named ProxySettings there) as server, port, user and password;
+/// The former 023_part reads the same entry as name, id, title and description (WebProxy(name, id), NetworkCredential(title, description)).
 /// </summary>
 static class ProxySettingsExtensions {
 	public static String getServer(this SettingsEntry settings) => settings.GetName();

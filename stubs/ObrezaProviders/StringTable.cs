@@ -1,4 +1,4 @@
-// Stand-in for the hidden-string table of 017_ (not in the first commit): an empty string for each id, nothing decoded.
+// Stand-in for the hidden-string table of Devart.Obreza.Providers.Json (not in the first commit): an empty string for each id, nothing decoded.
 namespace Devart.Obreza.Providers.Json
 {
 	/// <summary>

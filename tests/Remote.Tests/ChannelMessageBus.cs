@@ -6,7 +6,7 @@ using Devart.Obreza.Providers.Remote;
 
 namespace Remote.Tests
 {
-	// Test helper: carries the remote protocol over one 009 channel (a TcpChannel), each DTO sent as one object.
+	// Test helper: carries the remote protocol over one Devart.Obreza.Net channel (a TcpChannel), each DTO sent as one object.
 	sealed class ChannelMessageBus : IRemoteProviderMessageBus
 	{
 		readonly IChannel channel;
