@@ -322,8 +322,7 @@ namespace Devart.Obreza.Providers.SDK
             private int propertiesCount;
             private PropertyInfo[] currentTypeProperties;
             private object current;
-            private List<string> dictionaryKeys;
-            private List<object> dictionaryKeyObjects;
+            private List<object> dictionaryKeys;
 
             public int Property;
             public object Value;
@@ -340,13 +339,9 @@ namespace Devart.Obreza.Providers.SDK
                         IDictionary dict = current as IDictionary;
                         PropertiesCount = dict.Count;
                         currentTypeProperties = null;
-                        dictionaryKeys = new List<string>();
-                        dictionaryKeyObjects = new List<object>();
+                        dictionaryKeys = new List<object>();
                         foreach (var key in dict.Keys)
-                        {
-                            dictionaryKeys.Add(key.ToString());
-                            dictionaryKeyObjects.Add(key);
-                        }
+                            dictionaryKeys.Add(key);
                     }
                     else
                     {
@@ -392,7 +387,7 @@ namespace Devart.Obreza.Providers.SDK
             public string GetName()
             {
                 if (dictionaryKeys != null)
-                    return dictionaryKeys[Property];
+                    return dictionaryKeys[Property].ToString();
                 if (currentTypeProperties != null)
                     return currentTypeProperties[Property].Name;
                 return "Item";
@@ -401,7 +396,7 @@ namespace Devart.Obreza.Providers.SDK
             public object GetValue()
             {
                 if (dictionaryKeys != null)
-                    return (current as IDictionary)[dictionaryKeyObjects[Property]];
+                    return (current as IDictionary)[dictionaryKeys[Property]];
                 if (currentTypeProperties == null)
                     return Current;
                 return currentTypeProperties[Property].GetValue(Current);
