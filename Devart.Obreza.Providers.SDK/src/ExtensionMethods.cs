@@ -11,12 +11,12 @@ namespace Devart.Obreza.Providers.SDK
         {
             dynamic awaitable = @this.Invoke(obj, parameters);
             await awaitable;
-            object awaiter = awaitable.GetAwaiter();
-            if (awaiter.GetType().GetMethod("GetResult").ReturnType == typeof(void))
+            dynamic awaiter = awaitable.GetAwaiter();
+            if (((object)awaiter).GetType().GetMethod("GetResult").ReturnType == typeof(void))
             {
                 return null;
             }
-            return awaitable.GetAwaiter().GetResult();
+            return awaiter.GetResult();
         }
 
         public static bool IsSimpleType(this Type type)
