@@ -545,18 +545,14 @@ namespace Devart.Connectivity.Sql.Expressions
 					t == SqlNodeType.AggregateFunction);
 			}
 
-			private static bool IsOR(SqlNode node)
-			{
-				return node.Type == SqlNodeType.Binary && ((SqlBinary)node).Operation == BinaryOperation.Or;
-			}
-
 			private static bool OperandNeedsParens(BinaryOperation op, SqlNode operand, bool right)
 			{
 				if (operand.Type != SqlNodeType.Binary)
 					return false;
 				int operandPrecedence = Precedence(((SqlBinary)operand).Operation);
-				return operandPrecedence < Precedence(op) ||
-					(right && operandPrecedence == Precedence(op) && op != BinaryOperation.And && op != BinaryOperation.Or);
+				int precedence = Precedence(op);
+				return operandPrecedence < precedence ||
+					(right && operandPrecedence == precedence && op != BinaryOperation.And && op != BinaryOperation.Or);
 			}
 
 			private static int Precedence(BinaryOperation op)
