@@ -205,18 +205,12 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
                     str.Append(" || '%')");
                     break;
                 case "ADDDAYS":
-                    str.Append("DATETIME(");
-                    WriteValue(sourceTables, str, function.Values[0], true);
-                    str.Append(", CAST(");
-                    WriteValue(sourceTables, str, function.Values[1], true);
-                    str.Append(" AS TEXT) || ' days')");
-                    break;
                 case "ADDHOURS":
                     str.Append("DATETIME(");
                     WriteValue(sourceTables, str, function.Values[0], true);
                     str.Append(", CAST(");
                     WriteValue(sourceTables, str, function.Values[1], true);
-                    str.Append(" AS TEXT) || ' hours')");
+                    str.Append(function.Name == "ADDDAYS" ? " AS TEXT) || ' days')" : " AS TEXT) || ' hours')");
                     break;
                 case "ABS":
                     this.WriteFunctionCall(sourceTables, str, "ABS", function.Values);
