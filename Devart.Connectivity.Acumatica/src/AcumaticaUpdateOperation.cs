@@ -56,6 +56,11 @@ namespace Devart.Connectivity.Acumatica
         return AcumaticaQueryGenerator.PerformDml(MdObject, statement, parameters);
       }
 
+      private static bool IsRowNotFound(AcumaticaException ex)
+      {
+        return ex.ErrorCode == "PX.Api.ContractBased.NoEntitySatisfiesTheConditionException" || ex.ErrorCode == "WrongPkValue";
+      }
+
       protected override IResultSet ExecuteRemote(IParameters parameters)
       {
         try
@@ -69,7 +74,7 @@ namespace Devart.Connectivity.Acumatica
         }
         catch (AcumaticaException ex)
         {
-          if (ex.ErrorCode == "PX.Api.ContractBased.NoEntitySatisfiesTheConditionException" || ex.ErrorCode == "WrongPkValue")
+          if (IsRowNotFound(ex))
             return new StatisticsResultSet(0);
           throw;
         }
@@ -87,7 +92,7 @@ namespace Devart.Connectivity.Acumatica
           }
           catch (AcumaticaException ex)
           {
-            if (ex.ErrorCode != "PX.Api.ContractBased.NoEntitySatisfiesTheConditionException" && ex.ErrorCode != "WrongPkValue")
+            if (!IsRowNotFound(ex))
               throw;
           }
         }
@@ -134,7 +139,7 @@ namespace Devart.Connectivity.Acumatica
         }
         catch (AcumaticaException ex)
         {
-          if (ex.ErrorCode == "PX.Api.ContractBased.NoEntitySatisfiesTheConditionException" || ex.ErrorCode == "WrongPkValue")
+          if (IsRowNotFound(ex))
             return new StatisticsResultSet(0);
           throw;
         }
@@ -152,7 +157,7 @@ namespace Devart.Connectivity.Acumatica
           }
           catch (AcumaticaException ex)
           {
-            if (ex.ErrorCode != "PX.Api.ContractBased.NoEntitySatisfiesTheConditionException" && ex.ErrorCode != "WrongPkValue")
+            if (!IsRowNotFound(ex))
               throw;
           }
         }
