@@ -288,14 +288,14 @@ namespace Devart.Data.QuickBooksDesktop {
         xmlQuery.BeginTagValue("FromModifiedDate", String.Empty);
         xmlQuery.StartTagBody();
         if (bin3.Type == SqlNodeType.Constant)
-          AppendWhereValue(xmlQuery, bin3, parameters, (QuickBooksDesktopMetadataField)this.metadataObject.GetField("TRANSACTIONDATE"));
+          AppendWhereValue(xmlQuery, bin3, parameters, this.metadataObject.GetField("TRANSACTIONDATE"));
         else
           xmlQuery.AppendPlaceholder(parameters.GetOrdinal(((SqlParameter)bin3).Name));
         xmlQuery.EndTag();
         xmlQuery.BeginTagValue("ToModifiedDate", String.Empty);
         xmlQuery.StartTagBody();
         if (bin4.Type == SqlNodeType.Constant)
-          AppendWhereValue(xmlQuery, bin4, parameters, (QuickBooksDesktopMetadataField)this.metadataObject.GetField("TRANSACTIONDATE"));
+          AppendWhereValue(xmlQuery, bin4, parameters, this.metadataObject.GetField("TRANSACTIONDATE"));
         else
           xmlQuery.AppendPlaceholder(parameters.GetOrdinal(((SqlParameter)bin4).Name));
         xmlQuery.EndTag();
