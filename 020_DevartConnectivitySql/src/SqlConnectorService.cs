@@ -156,8 +156,6 @@ namespace Devart.Connectivity.Sql
           case '\n':
             insideSingleLineComment = false;
             break;
-          case '\t':
-            break;
           case '`':
           case '"':
             if (!(insideSingleLineComment || insideMultiLineComment || insideString))
