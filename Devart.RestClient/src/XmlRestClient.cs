@@ -139,7 +139,7 @@ namespace Devart.RestClient
                 }
                 else
                 {
-                  response.Close();
+                  response.GetResponseStream().Close();
                   throw new XmlRestServiceException(message, ex, response.StatusCode, null);
                 }
 					}
@@ -209,7 +209,7 @@ namespace Devart.RestClient
 							}
 							else
 							{
-								response.Close();
+								response.GetResponseStream().Close();
 								throw new XmlRestServiceException(message, ex, response.StatusCode, null);
 							}
 					}
