@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
@@ -65,26 +66,22 @@ namespace AdoNet.Tests
 		}
 
 		[Fact]
-		public void AQuotedTableNameIsNotQuotedAgain()
+		public Task AQuotedTableNameIsNotQuotedAgain() => WithFile(connection =>
 		{
-			var file = Path.GetTempFileName();
-			try
-			{
-				using (var connection = new SQLiteConnection("Data Source=" + file))
-				{
-					connection.Open();
-					Execute(connection, "CREATE TABLE items (id INTEGER)");
-					Execute(connection, SQLiteSQLGenerator.Instance.GetDropTableText(new ObjectDto { Name = "\"items\"" }));
-				}
-			}
-			finally
-			{
-				File.Delete(file);
-			}
-		}
+			Execute(connection, "CREATE TABLE items (id INTEGER)");
+			Execute(connection, SQLiteSQLGenerator.Instance.GetDropTableText(new ObjectDto { Name = "\"items\"" }));
+			return Task.CompletedTask;
+		});
 
 		[Fact]
-		public async Task ProviderGivesTheParametersOfACommandText()
+		public Task ProviderGivesTheParametersOfACommandText() => WithFile(async connection =>
+		{
+			var result = await new CommandRunner().Run(connection, "SELECT :n AS n");
+			Assert.Equal("n", Assert.Single(result.Schema.Fields).Name);
+		});
+
+		/// <summary>Runs on a connection to a new SQLite file, deleted afterwards.</summary>
+		private static async Task WithFile(Func<SQLiteConnection, Task> run)
 		{
 			var file = Path.GetTempFileName();
 			try
@@ -92,8 +89,7 @@ namespace AdoNet.Tests
 				using (var connection = new SQLiteConnection("Data Source=" + file))
 				{
 					connection.Open();
-					var result = await new CommandRunner().Run(connection, "SELECT :n AS n");
-					Assert.Equal("n", Assert.Single(result.Schema.Fields).Name);
+					await run(connection);
 				}
 			}
 			finally
