@@ -7,6 +7,7 @@ using Devart.Data.SQLite;
 using Devart.Obreza.ConnectionProviders;
 using Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators;
 using Devart.Obreza.Providers;
+using Devart.Obreza.Providers.AdoNet;
 using Devart.Obreza.Providers.AdoNet.Databases;
 using Xunit;
 
@@ -80,6 +81,16 @@ namespace AdoNet.Tests
 			Assert.Equal("n", Assert.Single(result.Schema.Fields).Name);
 		});
 
+		[Fact]
+		public Task UpdateByANullKeyChangesOnlyTheRowsWithoutAKey() => WithFile(connection =>
+		{
+			Execute(connection, "CREATE TABLE items (id INTEGER, label TEXT)");
+			Execute(connection, "INSERT INTO items VALUES (1, 'a'), (NULL, 'b')");
+			Assert.Equal(1, new CommandRunner().Update(connection, "items",
+				new ParameterValue("label", "z", ObjectReaderFieldType.String, 0), new ParameterValue("id", null, ObjectReaderFieldType.Int32, 1)));
+			return Task.CompletedTask;
+		});
+
 		/// <summary>Runs on a connection to a new SQLite file, deleted afterwards.</summary>
 		private static async Task WithFile(Func<SQLiteConnection, Task> run)
 		{
@@ -105,6 +116,12 @@ namespace AdoNet.Tests
 			public Task<IObjectReader> Run(SQLiteConnection connection, string commandText) =>
 				ExecuteCommandText(new InternalConnection(connection), commandText, null, CancellationToken.None,
 					new ObjectReaderProperties(), ProviderActionBehaviour.GenerateCode, false, false);
+
+			public int Update(SQLiteConnection connection, string table, ParameterValue column, ParameterValue key)
+			{
+				using (var command = GenerateUpdateCommand(new InternalConnection(connection), table, new[] { column }, new[] { key }))
+					return command.ExecuteNonQuery();
+			}
 		}
 
 		private static void Execute(SQLiteConnection connection, string sql)

@@ -55,7 +55,7 @@ namespace Devart.Obreza.Providers.AdoNet.Databases
 		protected override string GetFilterCondition(string columnName, string parameterName, object value, bool caseInsensitive = false)
 		{
 			if (value == null || value is DBNull)
-				return string.Format("(@(p1) IS NULL OR {0} IS NULL)", SqlGenerator.Quote(columnName));
+				return string.Format("({1} IS NULL AND {0} IS NULL)", SqlGenerator.Quote(columnName), parameterName);
 
 			if (caseInsensitive)
 				return string.Format("(LOWER({0}) = LOWER({1}))", SqlGenerator.Quote(columnName), parameterName);
