@@ -158,6 +158,8 @@ namespace AdoNet.Tests
 				var filter = new FilterBuilder().StartGroup(GroupOperator.And).Binary(table, "amount", ConditionOperator.Greater, 15).EndGroup().ToGroup();
 				var rows = await Select(provider, Query(table, filter, "id", "name"));
 				Assert.Equal(new[] { "Bob", "Cid" }, rows.Select(r => (string)r["name"]).ToArray());
+				filter = new FilterBuilder().StartGroup(GroupOperator.And).Binary(table, "name", ConditionOperator.Eq, "Bob", ProviderDataType.String).EndGroup().ToGroup();
+				Assert.Equal(2, (int)Assert.Single(await Select(provider, Query(table, filter, "id", "name")))["id"]);
 			});
 		}
 
@@ -314,6 +316,20 @@ namespace AdoNet.Tests
 			{
 				await Run(provider, "Insert", new Dictionary<string, object> { { "Table", table } }, Rows(new { id = 1, ratio = 1.5 }));
 				Assert.Equal(1.5, (double)(await Select(provider, Query(table, null, "id", "ratio"))).Single()["ratio"]);
+			});
+		}
+
+		[Fact]
+		public async Task AGuidColumnKeepsItsValueAndCastsToAGuid()
+		{
+			var uid = Guid.NewGuid();
+			await WithTable(table => Table(table, Column("id", ProviderDataType.Int32, key: true), Column("uid", ProviderDataType.Guid)), async (provider, table) =>
+			{
+				await Run(provider, "Insert", new Dictionary<string, object> { { "Table", table } }, Rows(new { id = 1, uid }));
+				var query = Query(table, null, "id");
+				query.Columns = query.Columns.Append(new ResultColumnDto { Expression = new FunctionDto { Name = "cast", Values = new List<ExpressionDto>
+					{ new ColumnRefDto { Source = table, Column = "uid" }, new ConstantDto { Value = ProviderDataType.Guid } } }, Label = "uid" }).ToArray();
+				Assert.Equal(uid, Guid.Parse((string)(await Select(provider, query)).Single()["uid"]));
 			});
 		}
 

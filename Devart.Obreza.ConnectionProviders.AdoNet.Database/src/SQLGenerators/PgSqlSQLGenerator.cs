@@ -341,7 +341,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
 			}
 			if (dType == ProviderDataType.String)
 			{
-				return Convert.ToString(value, CultureInfo.InvariantCulture) + "::varchar";
+				return base.ConvertConditionValueToString(value, dType, oper) + "::varchar";
 			}
 			if (value is byte[])
 			{
