@@ -274,7 +274,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
 			switch (column.DataType)
 			{
 				case ProviderDataType.Boolean: return "boolean";
-				case ProviderDataType.Guid: return "boolean";
+				case ProviderDataType.Guid: return "uuid";
 				case ProviderDataType.Object:
 				case ProviderDataType.Variant: return "varchar";
 				case ProviderDataType.Single:
@@ -707,9 +707,13 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
 						break;
 					}
 				case ProviderDataType.Boolean:
-				case ProviderDataType.Guid:
 					{
 						typeName = "boolean";
+						break;
+					}
+				case ProviderDataType.Guid:
+					{
+						typeName = "uuid";
 						break;
 					}
 				case ProviderDataType.Binary:
