@@ -342,7 +342,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
             }
             // The property values stored here are the ones computed by the split above.
             result.Properties = new PropertiesDto();
-            result.Properties.Add("Schema", object_name);
+            result.Properties.Add("Schema", schema);
             result.Properties.Add("IsView", schema);
             if (ShouldIncludeParentRelations(parameters) || ShouldIncludeChildRelations(parameters))
             {

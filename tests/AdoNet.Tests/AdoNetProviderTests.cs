@@ -4,6 +4,7 @@ using System.Data.Common;
 using System.Linq;
 using System.Threading.Tasks;
 using Devart.Obreza.ConnectionProviders;
+using Devart.Obreza.ConnectionProviders.AdoNet.Database;
 using Devart.Obreza.Providers;
 using Devart.Obreza.Providers.AdoNet.Databases;
 using Devart.Obreza.Providers.Json;
@@ -387,6 +388,12 @@ namespace AdoNet.Tests
 			await WithCustomers(async (provider, table) =>
 			{
 				var columns = (await Describe(provider, table, relations: false)).Single()["columns"];
+				if (provider is PgSqlProvider)
+				{
+					var properties = new PropertiesDto(Servers().Single(s => s.Type == PgSqlProvider.TypeName).Properties, StringComparer.OrdinalIgnoreCase);
+					var pgObject = new PgSqlConnectionProvider().GetObject(properties, "public." + table, new Dictionary<string, string>());
+					Assert.Equal("public", pgObject.Properties["Schema"]);
+				}
 				Assert.Equal(ProviderDataType.Int32, (ProviderDataType)(int)columns[0]["dataType"]);
 				Assert.True((bool)columns[0]["primaryKey"]);
 				// MySQL keeps a String column as TEXT, PostgreSQL as varchar of its length.
