@@ -71,8 +71,11 @@ namespace Devart.Connectivity.Sql.Expressions
 
 		public virtual void VisitSelect(SqlSelect expr)
 		{
-			for (int i = 0; i < expr.Columns.Count; i++)
-				Visit(expr.Columns[i]);
+			if (expr.HasColumns)
+			{
+				for (int i = 0; i < expr.Columns.Count; i++)
+					Visit(expr.Columns[i]);
+			}
 
 			if (expr.From != null)
 				Visit(expr.From);
