@@ -59,10 +59,12 @@ namespace Devart.Obreza.Providers.AdoNet
       }
       finally
       {
-        // The connection lock is taken before the shared connections lock; a connection still
-        // marked busy, such as one an open reader is using, is left registered and undisposed.
+        // The shared connections lock is taken before the connection lock, as AcquireConnection takes
+        // them; a connection still marked busy, such as one an open reader is using, is left
+        // registered and undisposed.
         if (closeConnection && connection != null)
         {
+          lock (connections)
           lock (connection)
           {
             if (!connection.IsBusy)
