@@ -693,7 +693,7 @@ namespace Devart.Obreza.Providers
 
 			while (length > 0 && mInLargeData)
 			{
-				if (mDisposeStream)
+				if (mDisposeStream && mData.Position >= mData.Length)
 					mData?.Close();
 				mData = await mLoadBatchData().ConfigureAwait(false);
 				if (mData == null)
@@ -840,7 +840,7 @@ namespace Devart.Obreza.Providers
 
 			while (length > 0 && mInLargeData)
 			{
-				if (mDisposeStream)
+				if (mDisposeStream && mData.Position >= mData.Length)
 					mData?.Close();
 				mData = await mLoadBatchData().ConfigureAwait(false);
 				if (mData == null)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using System.Threading.Tasks;
 using Devart.Obreza.Providers;
 using Devart.Obreza.Providers.Json;
@@ -76,15 +77,21 @@ namespace Framework.Tests
 			}
 		}
 
-		[Fact]
-		public async Task Large_blob_is_read_whole_across_its_blocks()
+		[Theory]
+		[InlineData(true, false)]
+		[InlineData(true, true)]
+		[InlineData(false, true)]
+		public async Task Large_value_is_read_whole_across_its_blocks(bool isBlob, bool disposeStream)
 		{
 			var blob = new byte[250000];
 			new Random(1).NextBytes(blob);
+			if (!isBlob)
+				for (int i = 0; i < blob.Length; i++)
+					blob[i] = (byte)('a' + blob[i] % 26);
 			var source = new MemoryStream();
 			ObjectBinaryWriter.WriteStartObject(source);
 			ObjectBinaryWriter.WritePropertyName(source, "Blob");
-			ObjectBinaryWriter.BeginLargeData(source, true);
+			ObjectBinaryWriter.BeginLargeData(source, isBlob);
 			ObjectBinaryWriter.BlockLargeData(source, 150000);
 			source.Write(blob, 0, 150000);
 			ObjectBinaryWriter.EndLargeData(source, 100000);
@@ -93,11 +100,11 @@ namespace Framework.Tests
 
 			using (var storage = new BinaryDataStorage())
 			{
-				await storage.FillAsync(new ObjectBinaryReader(source, null, false));
+				await storage.FillAsync(new ObjectBinaryReader(source, null, disposeStream));
 
 				var values = await storage.GetReader().ToDictionaryAsync();
 
-				Assert.Equal(blob, (byte[])values["Blob"]);
+				Assert.Equal(blob, isBlob ? (byte[])values["Blob"] : Encoding.ASCII.GetBytes((string)values["Blob"]));
 			}
 		}
 
