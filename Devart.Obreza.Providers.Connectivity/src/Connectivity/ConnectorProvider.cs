@@ -210,6 +210,7 @@ namespace Devart.Obreza.Providers.Connectivity
 
                 if (dispose)
                 {
+                    lock (connections)
                     lock (connection)
                     {
                         if (!connection.IsBusy)
