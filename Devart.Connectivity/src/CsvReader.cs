@@ -178,7 +178,10 @@ namespace Devart.Connectivity
         isClosed = endOfStream && lines.Count < 2 && reReadLines.Count == 0;
       }
       else
+      {
         isClosed = true;
+        return false;
+      }
       // A row with an error still returns true, so callers check ErrorMessage to tell a failed row
       // from a good one.
       return true;

@@ -40,6 +40,19 @@ namespace Connectivity.Tests
     }
 
     [Fact]
+    public void NoColumnsMeansNoRow()
+    {
+      using (var reader = Open(""))
+        Assert.False(reader.Read());
+
+      using (var reader = Open("1,2\r\n"))
+      {
+        reader.ColumnNamesInFirstRow = false;
+        Assert.False(reader.Read());
+      }
+    }
+
+    [Fact]
     public void BadRowIsReportedAndReadingGoesOn()
     {
       using (var reader = Open("Id,Name\r\nx,First\r\n3\r\n4,Last\r\n"))
