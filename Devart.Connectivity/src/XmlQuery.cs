@@ -97,7 +97,7 @@ namespace Devart.Connectivity
         var value = parameters[attribute.Index].Value;
 
         if (value == null || value is DBNull)
-          value = placeholder.DefaultValue;
+          value = attribute.DefaultValue;
 
         if (value != null)
           result.AppendFormat(" {0}=\"{1}\"", attribute.Name, FormatValue(value, attribute.MetadataArgument.DbType, attribute.MetadataArgument));
@@ -471,7 +471,7 @@ namespace Devart.Connectivity
       }
 
       public XmlTagPlaceholder(int index, string tagName, IMetadataArgument mdArg, object defValue = null, string tagPrefix = "")
-        : base(index, mdArg, null)
+        : base(index, mdArg, defValue)
       {
         TagName = tagName;
         TagPrefix = tagPrefix;

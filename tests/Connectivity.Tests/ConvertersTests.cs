@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using Devart.Connectivity;
 using Xunit;
@@ -7,6 +8,23 @@ namespace Connectivity.Tests
 {
   public class ConvertersTests
   {
+    private class Parameter : IParameter
+    {
+      public string Name { get; set; }
+      public DbType DbType { get; set; }
+      public object Value { get; set; }
+    }
+
+    private class Parameters : List<IParameter>, IParameters
+    {
+      public IParameter this[string name] => Find(p => p.Name == name);
+      public void Add(string name, DbType dbType, object value = null) => Add(new Parameter { Name = name, DbType = dbType, Value = value });
+      public bool Contains(string name) => this[name] != null;
+      public void Merge(IParameters fromParameters) => throw new NotSupportedException();
+      public void RenameParameter(string name, string newName) => throw new NotSupportedException();
+      public int GetOrdinal(string name) => FindIndex(p => p.Name == name);
+    }
+
     [Fact]
     public void ServiceStringsConvertByColumnType()
     {
@@ -16,6 +34,22 @@ namespace Connectivity.Tests
       Assert.False(ConverterFactory.GetConverter(DbType.Boolean).GetBoolean("0"));
       Assert.Equal(new Guid("0f8fad5b-d9cb-469f-a165-70867728950e"), ConverterFactory.GetConverter(DbType.Guid).GetValue("0f8fad5b-d9cb-469f-a165-70867728950e"));
       Assert.Null(ConverterFactory.GetConverter(DbType.String).GetValue(null));
+    }
+
+    [Fact]
+    public void XmlTagWithoutValueTakesItsDefault()
+    {
+      var query = new XmlQuery();
+      var tag = new XmlQuery.XmlTagPlaceholder(0, "Qty", new MetadataField { Name = "Qty", DbType = DbType.Int32 }, 1);
+      tag.Attributes.Add(new XmlQuery.XmlTagPlaceholderAttribute(1, "unit", new MetadataField { Name = "unit", DbType = DbType.String }));
+      tag.Attributes.Add(new XmlQuery.XmlTagPlaceholderAttribute(2, "note", new MetadataField { Name = "note", DbType = DbType.String }));
+      query.AddPlaceholder(tag);
+      var parameters = new Parameters();
+      parameters.Add("Qty", DbType.Int32);
+      parameters.Add("unit", DbType.String, "kg");
+      parameters.Add("note", DbType.String);
+
+      Assert.Equal("<Qty unit=\"kg\" >1</Qty>" + Environment.NewLine, query.Format(parameters));
     }
 
     [Fact]
