@@ -145,6 +145,18 @@ namespace Connectivity.Tests
     }
 
     [Fact]
+    public void XmlClientTakesTheMessageFromAnErrorArray()
+    {
+      string url = Serve((request, body) => Tuple.Create(400, "application/json", "[{\"message\":\"Name is required. \"},\"Id is invalid.\"]"), out Task served);
+
+      var client = new XmlClient(new Options { FailoverRetries = 0 });
+      client.Login();
+      Exception error = Assert.Throws<Exception>(() => client.FailoverExecute(url, "GET", null));
+      served.Wait();
+      Assert.Equal("Name is required. Id is invalid.", error.Message);
+    }
+
+    [Fact]
     public void FailedReloginDoesNotStopTheNextRelogin()
     {
       var client = new ReloginClient();

@@ -68,7 +68,9 @@ namespace Devart.Connectivity.RestClient
                 if (requestException.Error != null)
                 {
                     JArray tokenArray = new JArray();
-                    if (requestException.Error["errors"] is JArray)
+                    if (requestException.Error is JArray)
+                        tokenArray = (JArray)requestException.Error;
+                    else if (requestException.Error["errors"] is JArray)
                         tokenArray = (JArray)requestException.Error["errors"];
                     else if (requestException.Error["Errors"] is JArray)
                         tokenArray = (JArray)requestException.Error["Errors"];
@@ -77,7 +79,7 @@ namespace Devart.Connectivity.RestClient
 
                     foreach (JToken token in tokenArray)
                     {
-                        var t = token["error"];
+                        var t = token is JObject ? token["error"] : token;
                         if (t == null)
                             t = token["Error"];
                         if (t == null)
