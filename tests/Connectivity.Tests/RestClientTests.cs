@@ -145,6 +145,16 @@ namespace Connectivity.Tests
     }
 
     [Fact]
+    public void JsonClientTakesPlainStringErrors()
+    {
+      string url = Serve((request, body) => Tuple.Create(400, "application/json", "{\"errors\":[\"Name is required.\"]}"), out Task served);
+
+      Exception error = Assert.Throws<Exception>(() => Login().FailoverExecute(url, "GET", null));
+      served.Wait();
+      Assert.Equal("Name is required.", error.Message);
+    }
+
+    [Fact]
     public void XmlClientTakesTheMessageFromAnErrorArray()
     {
       string url = Serve((request, body) => Tuple.Create(400, "application/json", "[{\"message\":\"Name is required. \"},\"Id is invalid.\"]"), out Task served);

@@ -75,7 +75,7 @@ namespace Devart.Connectivity.RestClient
           errors.Add((JToken) ex.Error);
         foreach (JToken errorItem in errors)
         {
-          JToken errorValue = errorItem[(object) "error"];
+          JToken errorValue = errorItem is JObject ? errorItem[(object) "error"] : errorItem;
           if (errorValue == null)
             errorValue = errorItem[(object) "Error"];
           if (errorValue == null)
