@@ -42,9 +42,9 @@ namespace Devart.Connectivity.Acumatica {
           rowExistenceSelect = new SqlSelect() {
             From = statement.Table,
             Columns = keyColumns,
-            Where = keyColumns.Select((x, i) => new SqlBinary(BinaryOperation.Equals, x, statement.Values[i])).Aggregate((x, y) => y == null ? x : new SqlBinary(BinaryOperation.And, x, y)),
+            Where = keyColumns.Select(x => new SqlBinary(BinaryOperation.Equals, x, statement.Values[statement.Columns.IndexOf(x)])).Aggregate((x, y) => y == null ? x : new SqlBinary(BinaryOperation.And, x, y)),
           };
-          rowExistenceParamNames = keyColumns.Select((x, i) => ((SqlParameter) statement.Values[i]).Name).ToList();
+          rowExistenceParamNames = keyColumns.Select(x => ((SqlParameter) statement.Values[statement.Columns.IndexOf(x)]).Name).ToList();
         }
 
         if (mdObject.IsAttachments) {

@@ -78,6 +78,16 @@ namespace Acumatica.Tests
     }
 
     [Fact]
+    public void InsertOfExistingKeyAfterOtherColumnsIsRefused()
+    {
+      var error = Assert.Throws<AcumaticaException>(() => Execute("INSERT INTO Customer (CustomerName, CustomerID, CustomerClass, Status, StatementCycleID) " +
+        "VALUES ('Other', 'C001', 'DEFAULT', 'Active', 'MONTHLY')", new Parameters()));
+
+      Assert.Contains("'CustomerID' = 'C001'", error.Message);
+      Assert.Equal("Acme Supplies", (string)server.Records("Customer").Single(r => (string)r["CustomerID"]["value"] == "C001")["CustomerName"]["value"]);
+    }
+
+    [Fact]
     public void SelectReadsEveryPage()
     {
       for (int i = 0; i < 501; i++)
