@@ -250,15 +250,7 @@ namespace Devart.Connectivity.Acumatica
             if (rightType != SqlNodeType.Column)
               return null;
 
-            left = this.Visit(expr.Right);
-            if (left == null)
-              return null;
-
-            right = this.Visit(expr.Left);
-            if (right == null)
-              return null;
-
-            break;
+            return this.VisitBinary(new SqlBinary(MirrorBinaryOperation(expr.Operation), expr.Right, expr.Left));
 
           default:
             return null;
@@ -270,6 +262,18 @@ namespace Devart.Connectivity.Acumatica
         binary.Right = right;
 
         return binary;
+      }
+
+      private static BinaryOperation MirrorBinaryOperation(BinaryOperation oper)
+      {
+        switch (oper)
+        {
+          case BinaryOperation.LessThan:                return BinaryOperation.GreaterThan;
+          case BinaryOperation.LessThanOrEquals:        return BinaryOperation.GreaterThanOrEquals;
+          case BinaryOperation.GreaterThan:             return BinaryOperation.LessThan;
+          case BinaryOperation.GreaterThanOrEquals:     return BinaryOperation.LessThanOrEquals;
+          default: return oper;
+        }
       }
 
       private static bool IsValidBinaryOperation(BinaryOperation oper, AcumaticaMetadataField mdField)
