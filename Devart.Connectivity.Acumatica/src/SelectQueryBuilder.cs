@@ -125,7 +125,8 @@ namespace Devart.Connectivity.Acumatica
     {
       if (select.Where != null)
       {
-        query.UrisAppend("&$filter=");
+        query.UrisAppendUriParameterDelimiter();
+        query.UrisAppend("$filter=");
         var filterVisitor = new AcumaticaFilterVisitor(query, mdObject, parameters);
         filterVisitor.Visit(select.Where);
       }
