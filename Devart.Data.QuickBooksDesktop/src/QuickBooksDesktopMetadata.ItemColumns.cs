@@ -275,8 +275,8 @@ namespace Devart.Data.QuickBooksDesktop
       this.AddField(entityFilterColumn, "QuantityOnSalesOrder", NativeType.Quantity, 15, false, 0, true);
       this.AddField(entityFilterColumn, "QuantityOnPurchaseOrder", NativeType.Quantity, 16, false, 0, true);
       this.AddField(entityFilterColumn, "Value", NativeType.Quantity, 17, false, 0, true);
-      this.AddField(entityFilterColumn, "DateModified", NativeType.Quantity, 18, false, 0, true);
-      this.AddField(entityFilterColumn, "DateCreated", NativeType.Quantity, 19, false, 0, true);
+      this.AddField(entityFilterColumn, "DateModified", NativeType.Date, 18, false, 0, true);
+      this.AddField(entityFilterColumn, "DateCreated", NativeType.Date, 19, false, 0, true);
     }
 
     private void InitItemTemplateColumns()
