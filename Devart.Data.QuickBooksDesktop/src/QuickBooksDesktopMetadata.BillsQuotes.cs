@@ -73,7 +73,7 @@ namespace Devart.Data.QuickBooksDesktop {
 
 			CreateField(obj, "RemoveItemID", "Item", "_Remove", NativeType.String, 6, false, 100, true);
 			CreateField(obj, "RemoveItem", "Item", "_Remove", NativeType.String, 7, false, 159, true);
-			CreateField(obj, "Level", NativeType.Boolean, 8, 0, true);
+			CreateField(obj, "Level", NativeType.Integer, 8, 0, true);
 			CreateField(obj, "QBCompanyFileId", NativeType.String, 9, false, 100, true);
 			CreateField(obj, "Name", NativeType.String, 10, false, 41, true);
 			CreateField(obj, "Description", NativeType.String, 11, false, 21, true);
