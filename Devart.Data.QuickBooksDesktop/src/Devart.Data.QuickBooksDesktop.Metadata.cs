@@ -212,9 +212,9 @@ namespace Devart.Data.QuickBooksDesktop {
     CreateField(checkLineObjDataExtType1, @"DataExtValueType");
     CreateField(checkLineObj, @"ExcludedCompanyID", @"DataExtValueEx", @"DataExtValueEx", NativeType.String, 74, false, 50, true);
     CreateField(checkLineObj, @"DataExtName", @"DataExtValueEx", @"DataExtValueEx", NativeType.String, 75, false, 50, true);
-    CreateField(checkLineObj, @"DataExtValue", @"DataExtValueEx", @"DataExtValueEx", NativeType.Boolean, 76, false, 0, true);
+    CreateField(checkLineObj, @"DataExtValueEx.DataExtValue", @"DataExtValueEx", @"DataExtValueEx", NativeType.Boolean, 76, false, 0, true);
     CreateField(checkLineObj, @"DataExtValue", @"DataExtValueEx", @"DataExtValueEx", NativeType.String, 77, false, 50, true).NotNullOrEmptyOnUpdate = true;
-    QuickBooksDesktopMetadataField checkLineObjtimeStamp = CreateField(checkLineObj, @"DataExtValue", @"DataExtValueEx", @"DataExtValueEx", NativeType.Date, 78, false, 0, true);
+    QuickBooksDesktopMetadataField checkLineObjtimeStamp = CreateField(checkLineObj, @"DataExtValueEx.Date", @"DataExtValueEx", @"DataExtValueEx", NativeType.Date, 78, false, 0, true);
     checkLineObjtimeStamp.NotNullOrEmptyOnUpdate = true;
 
     QuickBooksDesktopMetadataField checkLineObjAccountEntityRef = CreateField(checkLineObj, @"CheckLine_AccountEntityRef", NativeType.String, 100, false, 38, true);
