@@ -208,7 +208,7 @@ namespace Devart.Data.QuickBooksDesktop
 					this.inWhere = true;
 					result.Where = base.Visit(e.Where);
 					this.inWhere = false;
-					if (result.Where == null)
+					if (result.Where == null || !SelectTransformer.SelectRewriter.IsCondition(result.Where))
 					{
 						return null;
 					}
@@ -291,6 +291,10 @@ namespace Devart.Data.QuickBooksDesktop
 				}
 				SqlNode sqlNode2 = base.Visit(e.Right);
 				if (sqlNode == null || sqlNode2 == null)
+				{
+					return null;
+				}
+				if ((operation == BinaryOperation.And || operation == BinaryOperation.Or) && (!SelectTransformer.SelectRewriter.IsCondition(sqlNode) || !SelectTransformer.SelectRewriter.IsCondition(sqlNode2)))
 				{
 					return null;
 				}
@@ -497,6 +501,12 @@ namespace Devart.Data.QuickBooksDesktop
 			public override SqlNode VisitCoreFunction(SqlCoreFunction e)
 			{
 				return null;
+			}
+
+			// a column, constant or parameter standing alone as a condition is no filter the request can carry
+			private static bool IsCondition(SqlNode node)
+			{
+				return node.Type == SqlNodeType.Binary || node.Type == SqlNodeType.Like || node.Type == SqlNodeType.In;
 			}
 
 			internal sealed partial class FilterBuilder

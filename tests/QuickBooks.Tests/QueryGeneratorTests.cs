@@ -29,5 +29,20 @@ namespace QuickBooks.Tests
       Assert.Contains("<IncludeRetElement>Description</IncludeRetElement>", xml);
       Assert.Contains("</InvoiceLineQueryRq>", xml);
     }
+
+    // A condition that no field's filter takes is not sent: the SELECT is not rewritten as a whole, and the partial
+    // rewrite reads the rows without it, for the local engine to filter.
+    [Theory]
+    [InlineData("SELECT __ItemID FROM InvoiceLine WHERE FALSE")]
+    [InlineData("SELECT __ItemID FROM InvoiceLine WHERE __ItemID = 'T-1' AND FALSE")]
+    public void ConditionNoFilterTakesIsNotDropped(string sql)
+    {
+      var metadata = new QuickBooksDesktopMetadata(null);
+      var hostInfo = new QuickBooksDesktopHostInfo("13.0");
+      var select = (SqlSelect)new CommandTextParser().Parse(sql);
+
+      Assert.Null(SelectTransformer.Transform(metadata, select, hostInfo, false));
+      Assert.Null(SelectTransformer.Transform(metadata, select, hostInfo, true).Where);
+    }
   }
 }
