@@ -1,30 +1,13 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using Devart.Connectivity;
+using Devart.Connectivity.Sql;
 using Xunit;
 
 namespace Connectivity.Tests
 {
   public class ConvertersTests
   {
-    private class Parameter : IParameter
-    {
-      public string Name { get; set; }
-      public DbType DbType { get; set; }
-      public object Value { get; set; }
-    }
-
-    private class Parameters : List<IParameter>, IParameters
-    {
-      public IParameter this[string name] => Find(p => p.Name == name);
-      public void Add(string name, DbType dbType, object value = null) => Add(new Parameter { Name = name, DbType = dbType, Value = value });
-      public bool Contains(string name) => this[name] != null;
-      public void Merge(IParameters fromParameters) => throw new NotSupportedException();
-      public void RenameParameter(string name, string newName) => throw new NotSupportedException();
-      public int GetOrdinal(string name) => FindIndex(p => p.Name == name);
-    }
-
     [Fact]
     public void ServiceStringsConvertByColumnType()
     {

@@ -133,25 +133,17 @@ namespace Connectivity.Tests
       }
     }
 
-    [Fact]
-    public void ServiceErrorBodyBecomesTheMessage()
+    // Error objects with a message of their own or under "error", and plain string errors.
+    [Theory]
+    [InlineData("{\"errors\":[{\"message\":\"Name is required. \"},{\"error\":{\"message\":\"Id is invalid.\"}}]}", "Name is required. Id is invalid.")]
+    [InlineData("{\"errors\":[\"Name is required.\"]}", "Name is required.")]
+    public void ServiceErrorBodyBecomesTheMessage(string errorBody, string message)
     {
-      string url = Serve((request, body) => Tuple.Create(400, "application/json",
-        "{\"errors\":[{\"message\":\"Name is required. \"},{\"error\":{\"message\":\"Id is invalid.\"}}]}"), out Task served);
+      string url = Serve((request, body) => Tuple.Create(400, "application/json", errorBody), out Task served);
 
       Exception error = Assert.Throws<Exception>(() => Login().FailoverExecute(url, "GET", null));
       served.Wait();
-      Assert.Equal("Name is required. Id is invalid.", error.Message);
-    }
-
-    [Fact]
-    public void JsonClientTakesPlainStringErrors()
-    {
-      string url = Serve((request, body) => Tuple.Create(400, "application/json", "{\"errors\":[\"Name is required.\"]}"), out Task served);
-
-      Exception error = Assert.Throws<Exception>(() => Login().FailoverExecute(url, "GET", null));
-      served.Wait();
-      Assert.Equal("Name is required.", error.Message);
+      Assert.Equal(message, error.Message);
     }
 
     [Fact]
