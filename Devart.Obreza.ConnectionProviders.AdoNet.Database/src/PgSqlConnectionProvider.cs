@@ -369,8 +369,8 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
 
                             parentRelation.Properties = new PropertiesDto();
                             parentRelation.Properties.Add("DestTable", parentRelation.RelatedTable);
-                            parentRelation.Properties.Add("DestSchema", (string)key["foreign_table_name"]);
-                            parentRelation.Properties.Add("DestTableName", (string)key["foreign_table_schema"]);
+                            parentRelation.Properties.Add("DestSchema", (string)key["foreign_table_schema"]);
+                            parentRelation.Properties.Add("DestTableName", (string)key["foreign_table_name"]);
                             parentRelations.Add(parentRelation);
                         }
                     }
@@ -403,8 +403,8 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database
 
                             childRelation.Properties = new PropertiesDto();
                             childRelation.Properties.Add("DestTable", childRelation.RelatedTable);
-                            childRelation.Properties.Add("DestSchema", (string)key["object_name"]);
-                            childRelation.Properties.Add("DestTableName", (string)key["schema_name"]);
+                            childRelation.Properties.Add("DestSchema", (string)key["schema_name"]);
+                            childRelation.Properties.Add("DestTableName", (string)key["object_name"]);
                             childRelations.Add(childRelation);
                         }
                     }

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Devart.Obreza.ConnectionProviders;
 using Devart.Obreza.ConnectionProviders.AdoNet.Database;
+using Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators;
 using Devart.Obreza.Providers;
 using Devart.Obreza.Providers.AdoNet.Databases;
 using Devart.Obreza.Providers.Json;
@@ -334,6 +335,9 @@ namespace AdoNet.Tests
 			});
 		}
 
+		private static PropertiesDto PgProperties() =>
+			new PropertiesDto(Servers().Single(s => s.Type == PgSqlProvider.TypeName).Properties, StringComparer.OrdinalIgnoreCase);
+
 		private static Task<JArray> Describe(IProvider provider, string table, bool fields = true, bool relations = true) =>
 			Run(provider, "GetObject", new Dictionary<string, object> { { "Name", table }, { "Fields", fields }, { "ParentRelations", relations }, { "ChildRelations", relations } });
 
@@ -377,6 +381,16 @@ namespace AdoNet.Tests
 				var child = (await Describe(provider, table)).Single()["childRelations"].Single();
 				Assert.Contains(orders, (string)child["relatedTable"]);
 				Assert.Equal("customer", (string)child["relatedColumn"]);
+				if (provider is PgSqlProvider)
+				{
+					var pg = new PgSqlConnectionProvider();
+					var parentProperties = pg.GetObject(PgProperties(), "public." + orders, new Dictionary<string, string>()).ParentRelations.Single().Properties;
+					Assert.Equal(new[] { "public", table }, new[] { parentProperties["DestSchema"], parentProperties["DestTableName"] });
+					var childProperties = pg.GetObject(PgProperties(), "public." + table, new Dictionary<string, string>()).ChildRelations.Single().Properties;
+					Assert.Equal(new[] { "public", orders }, new[] { childProperties["DestSchema"], childProperties["DestTableName"] });
+					var fkName = PgSqlSQLGenerator.Instance.GetFK_GetNameText(orders, new RelationDto { Column = "customer" });
+					Assert.Equal((string)parent["name"], (string)(await Run(provider, "ExecuteCommand", new Dictionary<string, object> { { "CommandText", fkName } })).Single()["constraint_name"]);
+				}
 				await Run(provider, "Insert", new Dictionary<string, object> { { "Table", table } }, Rows(new { id = 4, name = "Dee", amount = 40 }));
 				Assert.Equal(4, (await Select(provider, Query(table, null, "id"))).Count);
 			});
@@ -390,8 +404,7 @@ namespace AdoNet.Tests
 				var columns = (await Describe(provider, table, relations: false)).Single()["columns"];
 				if (provider is PgSqlProvider)
 				{
-					var properties = new PropertiesDto(Servers().Single(s => s.Type == PgSqlProvider.TypeName).Properties, StringComparer.OrdinalIgnoreCase);
-					var pgObject = new PgSqlConnectionProvider().GetObject(properties, "public." + table, new Dictionary<string, string>());
+					var pgObject = new PgSqlConnectionProvider().GetObject(PgProperties(), "public." + table, new Dictionary<string, string>());
 					Assert.Equal("public", pgObject.Properties["Schema"]);
 				}
 				Assert.Equal(ProviderDataType.Int32, (ProviderDataType)(int)columns[0]["dataType"]);

@@ -767,18 +767,18 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
 		public override string GetFK_GetNameText(string childTableName, RelationDto relation)
 		{
 			StringBuilder sb = new StringBuilder( @"SELECT ""tc"".""constraint_name"" FROM ""information_schema"".""table_constraints"" tc
-    INNER JOIN ""information_schema"".""constraint_column_usage"" ccu ON ccu.""constraint_name"" = tc.""constraint_name"" AND ccu.""table_name"" = tc.""table_name""
+    INNER JOIN ""information_schema"".""key_column_usage"" ccu ON ccu.""constraint_name"" = tc.""constraint_name"" AND ccu.""table_name"" = tc.""table_name""
     WHERE ");
 			string schemaName, tableName;
 			if (Split(childTableName, false, out schemaName, out tableName))
 			{
-				sb.Append(@" ""tc"".""table_schema"" = '"+EscapeLiteral(schemaName)+"'");
+				sb.Append(@" ""tc"".""table_schema"" = '"+EscapeLiteral(schemaName)+"' AND");
 			}
 			else
 			{
 				tableName = childTableName;
 			}
-			sb.Append(@" AND ""tc"".""table_name"" = '" + EscapeLiteral(tableName) + @"' and tc.constraint_type = 'FOREIGN KEY' and ccu.""column_name"" = '" + EscapeLiteral(relation.Column) +
+			sb.Append(@" ""tc"".""table_name"" = '" + EscapeLiteral(tableName) + @"' and tc.constraint_type = 'FOREIGN KEY' and ccu.""column_name"" = '" + EscapeLiteral(relation.Column) +
 				@"'  order by tc.constraint_name desc limit 1;");
 
 			return sb.ToString();
