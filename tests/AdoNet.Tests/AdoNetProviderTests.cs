@@ -335,6 +335,21 @@ namespace AdoNet.Tests
 			});
 		}
 
+		[Fact]
+		public async Task ChangeTimeZoneReadsTheValueInTheGivenZone()
+		{
+			await WithTable(table => Table(table, Column("id", ProviderDataType.Int32, key: true), Column("at", ProviderDataType.DateTimeOffset)), async (provider, table) =>
+			{
+				if (!(provider is PgSqlProvider))
+					return; // a function of the PostgreSQL generator alone
+				await Run(provider, "Insert", new Dictionary<string, object> { { "Table", table } }, Rows(new { id = 1, at = new DateTimeOffset(2020, 1, 2, 3, 4, 5, TimeSpan.FromHours(2)) }));
+				var query = Query(table, null, "id");
+				query.Columns = query.Columns.Append(new ResultColumnDto { Expression = new FunctionDto { Name = "ChangeTimeZone", Values = new List<ExpressionDto>
+					{ new ColumnRefDto { Source = table, Column = "at" }, new ConstantDto { Value = "UTC" } } }, Label = "at" }).ToArray();
+				Assert.Equal(new DateTime(2020, 1, 2, 1, 4, 5), (DateTime)(await Select(provider, query)).Single()["at"]);
+			});
+		}
+
 		private static PropertiesDto PgProperties() =>
 			new PropertiesDto(Servers().Single(s => s.Type == PgSqlProvider.TypeName).Properties, StringComparer.OrdinalIgnoreCase);
 

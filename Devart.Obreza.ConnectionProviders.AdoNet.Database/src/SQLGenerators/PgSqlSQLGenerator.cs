@@ -519,10 +519,10 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
 				case "ChangeTimeZone":
 					{
 						str.Append("(");
-						WriteValueList(sourceTables, str, function.Values, true);
-						str.Append(" at time zone '");
-						WriteValueList(sourceTables, str, function.Values, true);
-						str.Append("')");
+						WriteValue(sourceTables, str, function.Values[0], true);
+						str.Append(" at time zone ");
+						WriteValue(sourceTables, str, function.Values[1], true);
+						str.Append(")");
 						break;
 					}
 				case "Year":
