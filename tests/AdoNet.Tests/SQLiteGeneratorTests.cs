@@ -91,6 +91,29 @@ namespace AdoNet.Tests
 			return Task.CompletedTask;
 		});
 
+		[Fact]
+		public Task InsertedBytesAreStoredAsBytesAndFoundByTheirValue() => WithFile(connection =>
+		{
+			var generator = SQLiteSQLGenerator.Instance;
+			var data = new byte[] { 1, 2, 255 };
+			Execute(connection, "CREATE TABLE items (id INTEGER, data BLOB)");
+			Execute(connection, generator.GenerateModificationStatement(new ModificationModelDto { Action = ModificationAction.Insert, Source = "items", Values = new[]
+			{
+				new ModificationValueDto { Column = new ColumnRefDto { Column = "id" }, Value = new ConstantDto { Value = 1 } },
+				new ModificationValueDto { Column = new ColumnRefDto { Column = "data" }, Value = new ConstantDto { Value = data } }
+			} }));
+			using (var cmd = connection.CreateCommand())
+			{
+				cmd.CommandText = generator.GenerateSelectStatement(new QueryModelDto
+				{
+					Columns = new[] { new ResultColumnDto { Expression = new ColumnRefDto { Source = "items", Column = "data" } } },
+					Filter = new FilterBuilder().StartGroup(GroupOperator.And).Binary("items", "data", ConditionOperator.Eq, data, ProviderDataType.Binary).EndGroup().ToGroup()
+				});
+				Assert.Equal(data, Assert.IsType<byte[]>(cmd.ExecuteScalar()));
+			}
+			return Task.CompletedTask;
+		});
+
 		/// <summary>Runs on a connection to a new SQLite file, deleted afterwards.</summary>
 		private static async Task WithFile(Func<SQLiteConnection, Task> run)
 		{

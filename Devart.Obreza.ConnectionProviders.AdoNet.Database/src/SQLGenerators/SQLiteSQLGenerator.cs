@@ -163,7 +163,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
         {
             if (value is byte[])
             {
-                return "'" + ByteArrayToBinaryString((byte[])value) + "'";
+                return "X'" + ByteArrayToBinaryString((byte[])value) + "'";
             }
             else if (value is double)
             {
@@ -180,7 +180,7 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
         {
             if (value is byte[])
             {
-                return "'" + Convert.ToBase64String((byte[])value) + "'";
+                return "X'" + ByteArrayToBinaryString((byte[])value) + "'";
             }
 
             return base.ConvertDmlValueToString(value, dType, oper);
