@@ -129,7 +129,7 @@ namespace Devart.Data.QuickBooksDesktop {
       QuickBooksDesktopMetadataObject metaObject = this.AddObject(customerObjectName, objectName, "CustomerRef", 0);
       metaObject.RetTag = "CustomerRef";          
       metaObject.AddTag = "CustomerAdd";
-      metaObject.ModTag = "ListID";
+      metaObject.ModTag = "CustomerMod";
       CreateLineGroupRet(metaObject);
       AddItemField(metaObject);
 

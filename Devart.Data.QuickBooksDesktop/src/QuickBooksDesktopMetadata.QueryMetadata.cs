@@ -204,7 +204,7 @@ namespace Devart.Data.QuickBooksDesktop
       };
       AddObjectReferenceField(metadataObject, "AccountRefListID", "ListID", "AccountRef", NativeType.String, 25, false, 100, true);
       AddObjectReferenceField(metadataObject, "AccountRefFullName", "FullName", "AccountRef", NativeType.String, 26, false, 159, true);
-      field = AddField(metadataObject, "ClassRefFullName", NativeType.Decimal, 27, 0, true);
+      field = AddField(metadataObject, "ClassRefFullName", NativeType.String, 27, false, 159, true);
       field = AddField(metadataObject, "ExchangeRate", NativeType.String, 28, false, 4095, true);
       AddField(metadataObject, "IsRecurring", NativeType.Boolean, 29, false, 0, true).NotNullOrEmptyOnUpdate = true;
       field = AddObjectReferenceField(metadataObject, "ItemRefListID", "ListID", "ItemRef", NativeType.String, 30, false, 100, true);
