@@ -578,7 +578,7 @@ namespace Devart.Obreza.Providers.AdoNet
 				var res = result;
 				result = null;
 
-				var reader = new DbDataReaderObjectReader(res, true, true);
+				var reader = new ObjectReader(this, connection, res, true, true);
 
 				reader.Properties = properties;
 
@@ -607,7 +607,7 @@ namespace Devart.Obreza.Providers.AdoNet
                 var res = result;
                 result = null;
 
-                var reader = new DbDataReaderObjectReader(res, true, true);
+                var reader = new ObjectReader(this, connection, res, true, true);
 
                 reader.Properties = properties;
 

@@ -166,6 +166,22 @@ namespace AdoNet.Tests
 		}
 
 		[Fact]
+		public async Task AQueryModelKeepsItsConnectionWhileReadAndFreesItWhenDisposed()
+		{
+			await WithCustomers(async (provider, table) =>
+			{
+				var session = new Dictionary<string, object> { { "CommandText", provider is MySqlProvider ? "SELECT CONNECTION_ID() AS sid" : "SELECT pg_backend_pid() AS sid" } };
+				var first = (long)(await Run(provider, "ExecuteCommand", session)).Single()["sid"];
+				using (var query = await provider.Execute("ExecuteQueryModel", new Dictionary<string, object> { { "QueryModel", Query(table, null, "id") } }, null, System.Threading.CancellationToken.None, ProviderActionBehaviour.None, true))
+				{
+					Assert.NotEqual(first, (long)(await Run(provider, "ExecuteCommand", session)).Single()["sid"]);
+					Assert.Equal(new[] { 1, 2, 3 }, ((JArray)await query.ToJsonAsync()).Select(r => (int)r["id"]).ToArray());
+				}
+				Assert.Equal(first, (long)(await Run(provider, "ExecuteCommand", session)).Single()["sid"]);
+			});
+		}
+
+		[Fact]
 		public async Task QueryModelJoinsTwoTables()
 		{
 			await WithCustomers(async (provider, table) =>
