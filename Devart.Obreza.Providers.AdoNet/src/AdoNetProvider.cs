@@ -189,6 +189,11 @@ namespace Devart.Obreza.Providers.AdoNet
 			}
 			catch (Exception ex)
 			{
+				if (connection != null)
+					lock (connection)
+					{
+						connection.IsBusy = false;
+					}
 				if (ex is ProviderException)
 					throw;
 
@@ -198,11 +203,6 @@ namespace Devart.Obreza.Providers.AdoNet
 			{
 				if (dispose)
 					Dispose();
-				if (connection != null)
-					lock (connection)
-					{
-						connection.IsBusy = false;
-					}
 			}
 		}
 
