@@ -35,6 +35,7 @@ namespace Devart.Connectivity
     private Stream stream;
     private byte[] buffer = new byte[512];
     private StringBuilder leftChars = new StringBuilder();
+    private Decoder decoder;
     private StringBuilder rowBuilder = new StringBuilder();
     private StringBuilder lineBuilder = new StringBuilder();
     private int rowNumber = 0;
@@ -351,7 +352,9 @@ namespace Devart.Connectivity
         else
           first = lastReadedFileRowNum == 1 && bytesRead == 0 && Encoding.GetPreamble().Length != 0;
 
-        leftChars.Append(Encoding.GetString(buffer, 0, bytesRead));
+        decoder = decoder ?? Encoding.GetDecoder();
+        char[] chars = new char[decoder.GetCharCount(buffer, 0, bytesRead)];
+        leftChars.Append(chars, 0, decoder.GetChars(buffer, 0, bytesRead, chars, 0));
         // The loop resumes at readedChars and keeps rowDelimiterCount across stream reads, so a
         // delimiter split between two buffers is still found. Each character equal to the next
         // expected delimiter character advances the count.

@@ -73,5 +73,16 @@ namespace Connectivity.Tests
         Assert.Equal(2, reader.ErrorsCount);
       }
     }
+
+    [Fact]
+    public void MultiByteCharacterSplitBetweenBuffersIsKept()
+    {
+      using (var reader = Open("A\r\n\u00e9\u00e9"))
+      {
+        reader.BufferSize = 4;
+        Assert.True(reader.Read());
+        Assert.Equal("\u00e9\u00e9", reader["A"]);
+      }
+    }
   }
 }
