@@ -491,7 +491,8 @@ namespace Devart.Connectivity
       switch (type)
       {
         case DbType.Byte:
-          values.Add(Encoding.GetBytes(str));
+          valid = byte.TryParse(str, out byte resU8);
+          values.Add(valid ? resU8 : (byte)0);
           break;
         case DbType.Int16:
           // A failed parse still adds a default value. The false result then makes SetValues stop,

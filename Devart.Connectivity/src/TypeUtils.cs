@@ -109,8 +109,8 @@ namespace Devart.Connectivity
         case DbType.Object:
           return typeof(string);
 
-        // CsvReader keeps Byte columns as byte arrays, while this method maps Byte to a single
-        // byte and Binary to byte[].
+        // CsvReader keeps Byte columns as single bytes, as this method maps Byte, and Binary maps
+        // to byte[].
         case DbType.Binary: return typeof(byte[]);
         case DbType.Boolean: return typeof(bool);
         case DbType.Byte: return typeof(byte);

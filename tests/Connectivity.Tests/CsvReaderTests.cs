@@ -84,5 +84,17 @@ namespace Connectivity.Tests
         Assert.Equal("\u00e9\u00e9", reader["A"]);
       }
     }
+
+    [Fact]
+    public void ByteColumnHoldsTheParsedNumber()
+    {
+      using (var reader = Open("B\r\n200"))
+      {
+        reader.SetTypes(new[] { DbType.Byte });
+        Assert.True(reader.Read());
+        Assert.Null(reader.ErrorMessage);
+        Assert.Equal((byte)200, reader["B"]);
+      }
+    }
   }
 }
