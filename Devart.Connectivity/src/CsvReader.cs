@@ -67,7 +67,7 @@ namespace Devart.Connectivity
 
     public object this[string name] { get { if (columns.TryGetValue(name, out int i)) return GetObject(i); else throw new Exception("Invalid name"); } }
     public object this[int i] { get { return GetObject(i); } }
-    public int FieldCount { get { return columns.Count; } }
+    public int FieldCount { get { return columnNames == null ? 0 : columnNames.Length; } }
     public Encoding Encoding { get; set; }
     public bool IsClosed { get { return isClosed; } }
     public int RecordsReaded { get { return rowNumber - 1; } }
@@ -171,8 +171,8 @@ namespace Devart.Connectivity
             SetError("Empty row found");
 
         }
-        else if (values.Count != columns.Count)
-          SetError("Values count(" + values.Count.ToString() + ") is less then columns count(" + columns.Count.ToString() + ")");
+        else if (values.Count != columnNames.Length)
+          SetError("Values count(" + values.Count.ToString() + ") is less then columns count(" + columnNames.Length.ToString() + ")");
 
         // The reader stays open while the last row spanned several lines or lines wait for replay,
         // because ResetError may still requeue them for the next Read.
@@ -207,7 +207,8 @@ namespace Devart.Connectivity
       for (int i = 0; i < values.Count; i++)
       {
         columnNames[i] = values[i] as string;
-        columns.Add(values[i] as string, i);
+        if (!columns.ContainsKey(columnNames[i]))
+          columns.Add(columnNames[i], i);
       }
 
       isClosed = columns.Count == 0;
@@ -466,7 +467,7 @@ namespace Devart.Connectivity
         return true;
       }
 
-      bool valid = columns.Count == 0 || values.Count < columns.Count;
+      bool valid = columnNames.Length == 0 || values.Count < columnNames.Length;
 
       if(!valid)
       {

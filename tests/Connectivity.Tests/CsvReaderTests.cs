@@ -96,5 +96,18 @@ namespace Connectivity.Tests
         Assert.Equal((byte)200, reader["B"]);
       }
     }
+
+    [Fact]
+    public void RepeatedHeaderNameKeepsItsFirstColumn()
+    {
+      using (var reader = Open("Id,Name,Id\r\n1,x,2"))
+      {
+        Assert.True(reader.Read());
+        Assert.Null(reader.ErrorMessage);
+        Assert.Equal(3, reader.FieldCount);
+        Assert.Equal("1", reader["Id"]);
+        Assert.Equal("2", reader[2]);
+      }
+    }
   }
 }
