@@ -38,15 +38,27 @@ namespace Connectivity.Tests
     [Fact]
     public void LocalDateTimeIsSentAsUtc()
     {
-      var uri = new UriQuery();
-      uri.AppendValue(new DateTime(2024, 3, 5, 10, 0, 0, DateTimeKind.Utc).ToLocalTime(), DbType.DateTime);
-      Assert.Equal("2024-03-05T10%3A00%3A00Z", uri.Format(new Parameters()));
+      // A local zone off UTC, so that a local value's clock time differs from its UTC time.
+      var zone = Environment.GetEnvironmentVariable("TZ");
+      Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+      TimeZoneInfo.ClearCachedData();
+      try
+      {
+        var uri = new UriQuery();
+        uri.AppendValue(new DateTime(2024, 3, 5, 10, 0, 0, DateTimeKind.Utc).ToLocalTime(), DbType.DateTime);
+        Assert.Equal("2024-03-05T10%3A00%3A00Z", uri.Format(new Parameters()));
 
-      var json = new JsonQuery();
-      json.BeginArray();
-      json.AppendValue("2024-03-05T12:00:00+02:00", DbType.DateTime);
-      json.EndArray();
-      Assert.Equal("[\"2024-03-05T10:00:00Z\"]", json.Format(new Parameters()));
+        var json = new JsonQuery();
+        json.BeginArray();
+        json.AppendValue("2024-03-05T12:00:00+02:00", DbType.DateTime);
+        json.EndArray();
+        Assert.Equal("[\"2024-03-05T10:00:00Z\"]", json.Format(new Parameters()));
+      }
+      finally
+      {
+        Environment.SetEnvironmentVariable("TZ", zone);
+        TimeZoneInfo.ClearCachedData();
+      }
     }
 
     [Fact]
