@@ -852,15 +852,15 @@ where attrs.attnum > 0
                         value = DateTimeOffset.MinValue;
                     }
 
-                    return (T)Convert.ChangeType(value, typeof(T));
+                    return (T)Convert.ChangeType(value.ToString("o"), typeof(T));
                 }
                 else
-                    return (T)Convert.ChangeType(new DateTimeOffset(stamp.Value, TimeSpan.Zero), typeof(T));
+                    return (T)Convert.ChangeType(new DateTimeOffset(stamp.Value, TimeSpan.Zero).ToString("o"), typeof(T));
             }
             else if (providerType == (int)PgSqlType.Time)
             {
-                // Time columns are read as TimeSpan values before conversion to T.
-                return (T)Convert.ChangeType(dr.GetTimeSpan(ordinal), typeof(T));
+                // Time columns are read as TimeSpan values, whose text is converted to T.
+                return (T)Convert.ChangeType(dr.GetTimeSpan(ordinal).ToString(), typeof(T));
             }
             else if (dr.GetProviderSpecificFieldType(ordinal) == typeof(PgSqlArray))
             {

@@ -352,7 +352,7 @@ namespace AdoNet.Tests
 		}
 
 		[Fact]
-		public async Task ChangeTimeZoneReadsTheValueInTheGivenZone()
+		public async Task ZonedTimestampsAndTimesAreReadAndChangeTimeZoneConvertsThem()
 		{
 			await WithTable(table => Table(table, Column("id", ProviderDataType.Int32, key: true), Column("at", ProviderDataType.DateTimeOffset)), async (provider, table) =>
 			{
@@ -363,6 +363,10 @@ namespace AdoNet.Tests
 				query.Columns = query.Columns.Append(new ResultColumnDto { Expression = new FunctionDto { Name = "ChangeTimeZone", Values = new List<ExpressionDto>
 					{ new ColumnRefDto { Source = table, Column = "at" }, new ConstantDto { Value = "UTC" } } }, Label = "at" }).ToArray();
 				Assert.Equal(new DateTime(2020, 1, 2, 1, 4, 5), (DateTime)(await Select(provider, query)).Single()["at"]);
+				await Run(provider, "ExecuteCommand", new Dictionary<string, object> { { "CommandText", "ALTER TABLE " + table + " ADD t time DEFAULT '03:04:05'" } });
+				var row = (await Select(provider, Query(table, null, "at", "t"))).Single();
+				Assert.Equal(new DateTimeOffset(2020, 1, 2, 3, 4, 5, TimeSpan.FromHours(2)), DateTimeOffset.Parse((string)row["at"]));
+				Assert.Equal("03:04:05", (string)row["t"]);
 			});
 		}
 
