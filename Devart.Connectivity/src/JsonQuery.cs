@@ -226,7 +226,7 @@ namespace Devart.Connectivity
             break;
           case DbType.DateTime:
           case DbType.DateTime2:
-            value = (((DateTime)value).Kind == DateTimeKind.Local ? ((DateTime)value).ToUniversalTime() : (DateTime)value).ToString(DateTimeFormat, CultureInfo.InvariantCulture);
+            value = ConverterFactory.GetConverter(DbType.DateTime).GetDateTime(value).ToString(DateTimeFormat, CultureInfo.InvariantCulture);
             break;
           case DbType.Time:
             value = ((DateTime)value).ToString(TimeFormat, CultureInfo.InvariantCulture);

@@ -175,8 +175,7 @@ namespace Devart.Connectivity
 							break;
 						case DbType.DateTime:
 						case DbType.DateTime2:
-							DateTime dateTime = value is string ? DateTime.Parse((string)value) : value is TimeSpan ? new DateTime(((TimeSpan)value).Ticks, DateTimeKind.Utc) : (DateTime)value;
-							s = (dateTime.Kind == DateTimeKind.Local ? dateTime.ToUniversalTime() : dateTime).ToString(DateTimeFormat, CultureInfo.InvariantCulture);
+							s = ConverterFactory.GetConverter(DbType.DateTime).GetDateTime(value is string ? DateTime.Parse((string)value) : value is TimeSpan ? new DateTime(((TimeSpan)value).Ticks, DateTimeKind.Utc) : (DateTime)value).ToString(DateTimeFormat, CultureInfo.InvariantCulture);
 							break;
 						case DbType.Time:
 							s = (value is string ? DateTime.Parse((string)value) : value is TimeSpan ? new DateTime(((TimeSpan)value).Ticks, DateTimeKind.Utc) : (DateTime)value).ToString(TimeFormat, CultureInfo.InvariantCulture);
