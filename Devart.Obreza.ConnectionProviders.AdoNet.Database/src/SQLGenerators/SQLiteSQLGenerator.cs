@@ -176,16 +176,6 @@ namespace Devart.Obreza.ConnectionProviders.AdoNet.Database.SQLGenerators
             return base.ConvertConditionValueToString(value, dType, oper);
         }
 
-        protected override string ConvertDmlValueToString(object value, ProviderDataType dType, ConditionOperator oper)
-        {
-            if (value is byte[])
-            {
-                return "X'" + ByteArrayToBinaryString((byte[])value) + "'";
-            }
-
-            return base.ConvertDmlValueToString(value, dType, oper);
-        }
-
         protected override void WriteFunction(IDictionary<string, ObjectDto> sourceTables, StringBuilder str, FunctionDto function)
         {
             switch (function.Name)
