@@ -69,10 +69,7 @@ namespace Devart.Obreza.Providers.AdoNet
           {
             if (!connection.IsBusy)
             {
-              lock (connections)
-              {
-                connections.Remove(connection);
-              }
+              connections.Remove(connection);
               connection.Dispose();
             }
           }

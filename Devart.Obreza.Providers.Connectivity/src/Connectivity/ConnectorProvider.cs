@@ -215,10 +215,7 @@ namespace Devart.Obreza.Providers.Connectivity
                     {
                         if (!connection.IsBusy)
                         {
-                            lock (connections)
-                            {
-                                connections.Remove(connection);
-                            }
+                            connections.Remove(connection);
                             connection.Dispose();
                         }
                     }
