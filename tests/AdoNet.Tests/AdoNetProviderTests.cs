@@ -357,7 +357,7 @@ namespace AdoNet.Tests
 			await WithTable(table => Table(table, Column("id", ProviderDataType.Int32, key: true), Column("at", ProviderDataType.DateTimeOffset)), async (provider, table) =>
 			{
 				if (!(provider is PgSqlProvider))
-					return; // a function of the PostgreSQL generator alone
+					return; // ChangeTimeZone and the zoned-value readers are the PostgreSQL provider's alone
 				await Run(provider, "Insert", new Dictionary<string, object> { { "Table", table } }, Rows(new { id = 1, at = new DateTimeOffset(2020, 1, 2, 3, 4, 5, TimeSpan.FromHours(2)) }));
 				var query = Query(table, null, "id");
 				query.Columns = query.Columns.Append(new ResultColumnDto { Expression = new FunctionDto { Name = "ChangeTimeZone", Values = new List<ExpressionDto>
