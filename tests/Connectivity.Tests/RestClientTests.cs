@@ -85,6 +85,8 @@ namespace Connectivity.Tests
           context.Response.StatusCode = answer.Item1;
           context.Response.ContentType = answer.Item2;
           context.Response.ContentLength64 = bytes.Length;
+          // No kept-alive connection: closing the listener would answer on it again (Mono writes an empty 200).
+          context.Response.KeepAlive = false;
           context.Response.OutputStream.Write(bytes, 0, bytes.Length);
           context.Response.Close();
         }
